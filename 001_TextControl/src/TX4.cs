@@ -108,7 +108,7 @@ namespace TextControl
         /// and returns the whole file unchanged.
         /// </summary>
         public static byte[] GetContent(Page page, string contentFileName, List<string> errors) {
-            byte[] data = File.ReadAllBytes(contentFileName);
+            byte[] data = System.IO.File.ReadAllBytes(contentFileName);
 
             // Sequential layout maps the file bytes straight onto the header fields.
             tagFHEAD fileHeader = Utils.ReadFromByte<tagFHEAD>(data);
