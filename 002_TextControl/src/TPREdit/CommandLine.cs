@@ -182,6 +182,11 @@ namespace TextControl.TPREdit
                     database = d;
                     LOGGER.DebugFormat("Datenbank erkannt: {0}", database);
                 }
+                else if (arg.StartsWith(ARG_SQLINI, true, Thread.CurrentThread.CurrentCulture))
+                {
+                    sqlini = arg.Substring(ARG_SQLINI.Length);
+                    LOGGER.DebugFormat("sql.ini erkannt: {0}", sqlini);
+                }
                 else if (arg.StartsWith(ARG_FILE, true, Thread.CurrentThread.CurrentCulture))
                 {
                     var d = arg.Substring(ARG_FILE.Length);

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using TextControl.TPREdit.Config;
-using TextControl.TPREdit.Session;
 using TextControl.TPREdit.Xml;
 
 namespace TextControl.TPREdit

@@ -111,8 +111,8 @@ namespace TextControl.TPREdit
             }
 
             // Any edit mode below ADVANCED counts as user mode.
-            bool userMode = runtimeConfig.editMode < EditMode.ADVANCED;
-            Xml.Page pageUser = new Xml.Page();
+            bool userMode = runtimeConfig.editMode < Config.EditMode.Entwickler;
+            TextControl.Xml.Page pageUser = new TextControl.Xml.Page();
             // In user mode, size, margin and header/footer distances each fall back to the system
             // value on their own, whenever that user group is null.
             pageUser.size = (userMode && dataModel.UserReport.User.format.page.size != null) ? dataModel.UserReport.User.format.page.size : dataModel.UserReport.System.format.page.size;
@@ -168,9 +168,9 @@ namespace TextControl.TPREdit
 
         private void okButton_Click(object sender, EventArgs e)
         {
-            Xml.Page pageSystem = dataModel.UserReport.System.format.page;
-            bool userMode = runtimeConfig.editMode < EditMode.ADVANCED;
-            Xml.Page pageUser = dataModel.UserReport.User.format.page;
+            TextControl.Xml.Page pageSystem = dataModel.UserReport.System.format.page;
+            bool userMode = runtimeConfig.editMode < Config.EditMode.Entwickler;
+            TextControl.Xml.Page pageUser = dataModel.UserReport.User.format.page;
 
             // In user mode, a size equal to the system size clears the user override, so later
             // changes to the system value still apply. Only differing values are stored as the
@@ -184,9 +184,9 @@ namespace TextControl.TPREdit
             else
             {
                 if (userMode)
-                    pageUser.size = new Xml.Size(Convert.ToDouble(width.Value), Convert.ToDouble(height.Value));
+                    pageUser.size = new TextControl.Xml.Size(Convert.ToDouble(width.Value), Convert.ToDouble(height.Value));
                 else
-                    pageSystem.size = new Xml.Size(Convert.ToDouble(width.Value), Convert.ToDouble(height.Value));
+                    pageSystem.size = new TextControl.Xml.Size(Convert.ToDouble(width.Value), Convert.ToDouble(height.Value));
             }
 
             if (pageSystem.margin.top == Convert.ToDouble(marginTop.Value) && pageSystem.margin.bottom == Convert.ToDouble(marginBottom.Value) &&
@@ -198,9 +198,9 @@ namespace TextControl.TPREdit
             else
             {
                 if (userMode)
-                    pageUser.margin = new Xml.Margin(Convert.ToDouble(marginLeft.Value), Convert.ToDouble(marginTop.Value), Convert.ToDouble(marginRight.Value), Convert.ToDouble(marginBottom.Value));
+                    pageUser.margin = new TextControl.Xml.Margin(Convert.ToDouble(marginLeft.Value), Convert.ToDouble(marginTop.Value), Convert.ToDouble(marginRight.Value), Convert.ToDouble(marginBottom.Value));
                 else
-                    pageSystem.margin = new Xml.Margin(Convert.ToDouble(marginLeft.Value), Convert.ToDouble(marginTop.Value), Convert.ToDouble(marginRight.Value), Convert.ToDouble(marginBottom.Value));
+                    pageSystem.margin = new TextControl.Xml.Margin(Convert.ToDouble(marginLeft.Value), Convert.ToDouble(marginTop.Value), Convert.ToDouble(marginRight.Value), Convert.ToDouble(marginBottom.Value));
             }
 
             if (pageSystem.headerFooterDistance.headerDistance == Convert.ToDouble(headerDistance.Value) &&
@@ -214,10 +214,10 @@ namespace TextControl.TPREdit
             else
             {
                 if (userMode)
-                    pageUser.headerFooterDistance = new Xml.HeaderFooterDistance(Convert.ToDouble(firstHeaderDistance.Value), Convert.ToDouble(firstFooterDistance.Value),
+                    pageUser.headerFooterDistance = new TextControl.Xml.HeaderFooterDistance(Convert.ToDouble(firstHeaderDistance.Value), Convert.ToDouble(firstFooterDistance.Value),
                                                                                     Convert.ToDouble(headerDistance.Value), Convert.ToDouble(footerDistance.Value));
                 else
-                    pageSystem.headerFooterDistance = new Xml.HeaderFooterDistance(Convert.ToDouble(firstHeaderDistance.Value), Convert.ToDouble(firstFooterDistance.Value),
+                    pageSystem.headerFooterDistance = new TextControl.Xml.HeaderFooterDistance(Convert.ToDouble(firstHeaderDistance.Value), Convert.ToDouble(firstFooterDistance.Value),
                                                                                     Convert.ToDouble(headerDistance.Value), Convert.ToDouble(footerDistance.Value));
             }
 

@@ -7,7 +7,6 @@ namespace TextControl.TPREdit {
 	using System.Windows.Forms;
 	using System.Diagnostics;
 
-    using TextControl.Runtime.UpperLimits;
 
 	using TXTextControl;
 
@@ -240,7 +239,7 @@ namespace TextControl.TPREdit {
 						progressWindow.SetProgress(-1);
 						progressWindow.Cancellation = null;
 
-					    TextControl.Mail.MAPI mapi = new TextControl.Mail.MAPI();
+					    global::TextControl.Mail.MAPI mapi = new global::TextControl.Mail.MAPI();
 
 						mapi.AddAttachment(fileName);
 						mapi.AddRecipientTo(runtimeConfig.config.eMailHotline);

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Management;
 using TextControl.UI;
-using TextControl.TPREdit.TXAdapter;
 using TextControl.TPREdit.Print;
 using TextControl.TPREdit.Config;
 using log4net;

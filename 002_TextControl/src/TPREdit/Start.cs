@@ -76,12 +76,12 @@ namespace TextControl.TPREdit
                     // This stage reads runtimeConfig.config.fixedFont and defaultFont, but config
                     // is assigned only in the next stage; if it is still unset here, the copies
                     // throw and the error is reported as a logging configuration failure.
-                    runtimeConfig.localSettings = Xml.LocalSettings.Load("TPREdit");
+                    runtimeConfig.localSettings = LocalSettings.Load("TPREdit");
                     // Per-user fonts that are absent are filled field by field from the central
                     // configuration, so every later reader can rely on both fonts being non-null.
                     if (runtimeConfig.localSettings.fixedFont == null)
                     {
-                        runtimeConfig.localSettings.fixedFont = new Xml.Font();
+                        runtimeConfig.localSettings.fixedFont = new TextControl.Xml.Font();
                         runtimeConfig.localSettings.fixedFont.fontName = runtimeConfig.config.fixedFont.fontName;
                         runtimeConfig.localSettings.fixedFont.fontSize = runtimeConfig.config.fixedFont.fontSize;
                         runtimeConfig.localSettings.fixedFont.bold = runtimeConfig.config.fixedFont.bold;
@@ -93,7 +93,7 @@ namespace TextControl.TPREdit
                     }
                     if (runtimeConfig.localSettings.defaultFont == null)
                     {
-                        runtimeConfig.localSettings.defaultFont = new Xml.Font();
+                        runtimeConfig.localSettings.defaultFont = new TextControl.Xml.Font();
                         runtimeConfig.localSettings.defaultFont.fontName = runtimeConfig.config.defaultFont.fontName;
                         runtimeConfig.localSettings.defaultFont.fontSize = runtimeConfig.config.defaultFont.fontSize;
                         runtimeConfig.localSettings.defaultFont.bold = runtimeConfig.config.defaultFont.bold;
@@ -428,7 +428,7 @@ namespace TextControl.TPREdit
             // then defaults to Preview rather than the configured default mode.
             if (commandLine.notify > 0)
             {
-                runtimeConfig.editMode = commandLine.mode == Config.EditMode.Unbekannt ? Config.EditMode.Preview : commandLine.mode;
+                runtimeConfig.editMode = commandLine.mode == Config.EditMode.Unbekannt ? Config.EditMode.Anwender : commandLine.mode;
                 runtimeConfig.hwndParent = new IntPtr(commandLine.notify);
             }
             else

@@ -99,7 +99,7 @@ namespace TextControl.TPREdit
             if (this.dataModel.FieldDictionary.ContainsKey(fieldname))
             {
                 PrintField printField = this.dataModel.FieldDictionary[fieldname];
-                bool readOnly = this.runtimeConfig.readOnly == true || this.runtimeConfig.editMode == RuntimeConfig.EditMode.FieldConfig || printField.type != OptionType.NONE;
+                bool readOnly = this.runtimeConfig.readOnly == true || this.runtimeConfig.editMode == Config.EditMode.Anwender || printField.type != PrintFieldType.Report;
                 List<FieldOption> oldFieldOptions = printField.fieldOptions;
                 FieldOptionDialog fieldOptionDialog = new FieldOptionDialog(this.dataModel, printField, readOnly);
                 fieldOptionDialog.StartPosition = FormStartPosition.CenterParent;

@@ -9,21 +9,14 @@ using System.Resources;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
-using Gupta.SQLBase.Data;
 using log4net;
 using log4net.Config;
 using TextControl.Common;
-using TextControl.TPREdit.Macro;
-using TextControl.TPREdit.Tasks;
 using TextControl.TPREdit.UI;
-using TextControl.TPREdit.Common;
 using TextControl.TPREdit.Print;
 using TextControl.TPREdit.Xml;
 using TextControl.UI;
-using TextControl.UI.BarCode;
-using TextControl.UI.BarCode.Barcode;
 using TXTextControl;
-using TXTextControl.Server;
 using Graphics = System.Drawing.Graphics;
 
 namespace TextControl.TPREdit
@@ -397,7 +390,7 @@ namespace TextControl.TPREdit
                         ReportControl repCon = (ReportControl)tp.Controls[0];
                         // The last argument is true for edit modes that sort below
                         // EditMode.Template.
-                        Print.Print.AdjustPage(dataModel.UserReport, repCon.TextControl, runtimeConfig.editMode < EditMode.Template);
+                        Print.Print.AdjustPage(dataModel.UserReport, repCon.TextControl, runtimeConfig.editMode < Config.EditMode.Entwickler, null);
                     }
                     dataModel.SetDirty();
                     UpdatePropertyGrid(dataModel);

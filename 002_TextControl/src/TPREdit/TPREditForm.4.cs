@@ -12,22 +12,8 @@ namespace TextControl.TPREdit {
 
 
     using TXTextControl;
-    using TXTextControl.DocumentServer;
-    using TXTextControl.DocumentServer.Text.HistoryEntries;
-    using UI.TXBarcodeControl;
 
-    using TextControl.TPREdit.Cfg;
-    using TextControl.TPREdit.Design;
-    using TextControl.TPREdit.Import;
-    using TextControl.TPREdit.Ribbon;
     using TextControl.TPREdit.Xml;
-    using TextControl.TPREdit.Events;
-    using TextControl.TPREdit.Dialog;
-    using TextControl.TPREdit.Dialog.Import;
-    using TextControl.TPREdit.Fields;
-    using TextControl.TPREdit.Fields.Actions;
-    using TextControl.TPREdit.Mappe;
-    using TextControl.TPREdit.Preview;
     using TextControl.TPREdit.Print;
     using Gupta.SQLBase.Data;
     using System.Data.Odbc;

@@ -6,6 +6,7 @@ using System.IO;
 using System.Windows.Forms;
 using log4net;
 using TextControl.Common;
+using TextControl.TPREdit.Config;
 using TextControl.TPREdit.Print;
 using TextControl.TPREdit.Xml;
 using TextControl.UI;
@@ -407,7 +408,7 @@ namespace TextControl.TPREdit {
             // report. On first edit, this handler copies the system page size, margin or
             // header/footer distance into the user format. It then redirects the property to that
             // copy, so the system values are never written.
-            if (runtimeConfig.editMode < EditMode.freeX)
+            if (runtimeConfig.editMode < EditMode.Entwickler)
             {
                 if (changeEventArgs.Property.BackedObject is Size)
                 {
@@ -455,7 +456,7 @@ namespace TextControl.TPREdit {
             // Below freeX, control options are edited on a user-side copy, as in
             // userReport_PropertyChanging. At freeX and above the options are not redirected, and
             // only a rename is checked.
-            if (runtimeConfig.editMode < EditMode.freeX)
+            if (runtimeConfig.editMode < EditMode.Entwickler)
             {
                 PropertyTable table = (PropertyTable)sender;
                 Control control = (Control)table.BackedObject;
@@ -514,7 +515,7 @@ namespace TextControl.TPREdit {
         /// </summary>
         public void control_PropertyChanged(object sender, PropertyChangeEventArgs changeEventArgs)
         {
-            if (runtimeConfig.editMode < EditMode.freeX)
+            if (runtimeConfig.editMode < EditMode.Entwickler)
             {
                 PropertyTable table = (PropertyTable)sender;
                 Control control = (Control)table.BackedObject;
@@ -629,7 +630,7 @@ namespace TextControl.TPREdit {
                         control.SetData(dataModel.GetControlData(xmlControl.name));
 
                         // für jedes Control muss die jeweilige Seite eingestellt werden
-                        Print.Print.AdjustPage(dataModel.UserReport, control.TextControl, runtimeConfig.editMode < EditMode.freeX, null);
+                        Print.Print.AdjustPage(dataModel.UserReport, control.TextControl, runtimeConfig.editMode < EditMode.Entwickler, null);
                         control.TextControl.ViewMode = ViewMode.Normal;
 
                         // prevent designing
@@ -790,7 +791,7 @@ namespace TextControl.TPREdit {
         /// </summary>
         private void SetPreview(bool value)
         {
-            bool designEnabled = runtimeConfig.editMode > EditMode.basic;
+            bool designEnabled = runtimeConfig.editMode > EditMode.Anwender;
             // Leaving preview falls back to the read-only setting from the command line, so it is
             // not simply cleared.
             runtimeConfig.readOnly = value;
@@ -896,9 +897,9 @@ namespace TextControl.TPREdit {
             ReportControl reportControl = GetActiveReportControl();
 
             // Schreibrecht?
-            bool writable = runtimeConfig.editMode != EditMode.basic && !runtimeConfig.readOnly;
+            bool writable = runtimeConfig.editMode != EditMode.Anwender && !runtimeConfig.readOnly;
 
-            ribbonOrbMenuItemRtxOpen.Enabled = runtimeConfig.editMode != EditMode.basic;
+            ribbonOrbMenuItemRtxOpen.Enabled = runtimeConfig.editMode != EditMode.Anwender;
             ribbonOrbMenuItemRtxSaveAs.Enabled = writable && !String.IsNullOrEmpty(dataModel.CurrentDocument);
             ribbonOrbMenuItemRtxSave.Enabled = writable && !String.IsNullOrEmpty(dataModel.CurrentDocument);
             ribbonOrbMenuItemTxExport.Enabled = reportControl != null; 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Odbc;
 using TextControl.Common;
-using TextControl.TPREdit.Exceptions;
 using TextControl.TPREdit.Xml;
 
 namespace TextControl.TPREdit.Print.PrintAdapter

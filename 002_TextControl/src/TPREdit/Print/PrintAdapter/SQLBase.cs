@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using TextControl.Common;
-using TextControl.TPREdit.Exceptions;
 using TextControl.TPREdit.Xml;
 
 namespace TextControl.TPREdit.Print.PrintAdapter
