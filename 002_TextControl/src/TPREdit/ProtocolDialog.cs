@@ -187,7 +187,7 @@ namespace TextControl.TPREdit {
                 if(dataModel.UserReport != null) {
                     backgroundWorker.ReportProgress(-1, "Logo Datei kopieren");
                     string logo = TextControlUtils.GetLogoFileName(runtimeConfig.config.defaultLogoName, dataModel.GetDocumentPath());
-                    File.Copy(logo, outputPath + Path.DirectorySeparatorChar + Path.GetFileName(logo));
+                    if (logo != null) File.Copy(logo, outputPath + Path.DirectorySeparatorChar + Path.GetFileName(logo));
                 }
 
 				dataModel.BackgroundWorker = backgroundWorker;
