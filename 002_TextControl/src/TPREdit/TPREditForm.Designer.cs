@@ -34,6 +34,7 @@ namespace TextControl.TPREdit
             this.folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog();
             this.ribbonMain = new System.Windows.Forms.Ribbon();
             this.ribbonOrbMenuItemRtxOpen = new System.Windows.Forms.RibbonOrbMenuItem();
+            this.ribbonOrbMenuItemRlvOpen = new System.Windows.Forms.RibbonOrbMenuItem();
             this.ribbonOrbMenuItemRtxSaveAs = new System.Windows.Forms.RibbonOrbMenuItem();
             this.ribbonOrbMenuItemRtxSave = new System.Windows.Forms.RibbonButton();
             this.ribbonOrbMenuItemTxExport = new System.Windows.Forms.RibbonButton();
@@ -118,6 +119,12 @@ namespace TextControl.TPREdit
             this.ribbonCheckBoxProperties = new System.Windows.Forms.RibbonCheckBox();
             this.ribbonButtonViewControls = new System.Windows.Forms.RibbonButton();
             this.ribbonPanelDatafile = new System.Windows.Forms.RibbonPanel();
+            this.ribbonPanelDatabase = new System.Windows.Forms.RibbonPanel();
+            this.ribbonButtonDatabaseRtxOpen = new System.Windows.Forms.RibbonButton();
+            this.ribbonButtonDatabaseRtxSave = new System.Windows.Forms.RibbonButton();
+            this.ribbonButtonDatabaseRtxDelete = new System.Windows.Forms.RibbonButton();
+            this.ribbonButtonDatabaseRlvImport = new System.Windows.Forms.RibbonButton();
+            this.ribbonButtonExportAll = new System.Windows.Forms.RibbonButton();
             this.ribbonButtonOpenData = new System.Windows.Forms.RibbonButton();
             this.ribbonButtonCloseData = new System.Windows.Forms.RibbonButton();
             this.ribbonSeparator4 = new System.Windows.Forms.RibbonSeparator();
@@ -223,6 +230,7 @@ namespace TextControl.TPREdit
             this.ribbonMain.OrbDropDown.BorderRoundness = 8;
             this.ribbonMain.OrbDropDown.Location = new System.Drawing.Point(0, 0);
             this.ribbonMain.OrbDropDown.MenuItems.Add(this.ribbonOrbMenuItemRtxOpen);
+            this.ribbonMain.OrbDropDown.MenuItems.Add(this.ribbonOrbMenuItemRlvOpen);
             this.ribbonMain.OrbDropDown.MenuItems.Add(this.ribbonOrbMenuItemRtxSaveAs);
             this.ribbonMain.OrbDropDown.MenuItems.Add(this.ribbonOrbMenuItemRtxSave);
             this.ribbonMain.OrbDropDown.MenuItems.Add(this.ribbonOrbMenuItemTxExport);
@@ -258,6 +266,13 @@ namespace TextControl.TPREdit
             this.ribbonOrbMenuItemRtxOpen.SmallImage = ((System.Drawing.Image)(resources.GetObject("ribbonOrbMenuItemRtxOpen.SmallImage")));
             this.ribbonOrbMenuItemRtxOpen.Text = "Öffnen...";
             this.ribbonOrbMenuItemRtxOpen.Click += new System.EventHandler(this.ribbonOrbMenuItemRtxOpen_Click);
+            // 
+            // ribbonOrbMenuItemRlvOpen
+            // 
+            this.ribbonOrbMenuItemRlvOpen.DropDownArrowDirection = System.Windows.Forms.RibbonArrowDirection.Left;
+            this.ribbonOrbMenuItemRlvOpen.Name = "ribbonOrbMenuItemRlvOpen";
+            this.ribbonOrbMenuItemRlvOpen.Text = "RLV importieren...";
+            this.ribbonOrbMenuItemRlvOpen.Click += new System.EventHandler(this.ribbonButtonRlvOpen_Click);
             // 
             // ribbonOrbMenuItemRtxSaveAs
             // 
@@ -1014,6 +1029,7 @@ namespace TextControl.TPREdit
             this.ribbonTabAdvanced.Panels.Add(this.ribbonPanelReport);
             this.ribbonTabAdvanced.Panels.Add(this.ribbonPanelView);
             this.ribbonTabAdvanced.Panels.Add(this.ribbonPanelDatafile);
+            this.ribbonTabAdvanced.Panels.Add(this.ribbonPanelDatabase);
             this.ribbonTabAdvanced.Text = "Erweitert";
             this.ribbonTabAdvanced.ActiveChanged += new System.EventHandler(this.ribbonTabAdvanced_ActiveChanged);
             // 
@@ -1165,6 +1181,52 @@ namespace TextControl.TPREdit
             this.ribbonButtonExportData.ToolTip = "Speichern";
             this.ribbonButtonExportData.Click += new System.EventHandler(this.ribbonButtonExportData_Click);
             // 
+            // ribbonPanelDatabase
+            // 
+            this.ribbonPanelDatabase.ButtonMoreVisible = false;
+            this.ribbonPanelDatabase.Items.Add(this.ribbonButtonDatabaseRtxOpen);
+            this.ribbonPanelDatabase.Items.Add(this.ribbonButtonDatabaseRtxSave);
+            this.ribbonPanelDatabase.Items.Add(this.ribbonButtonDatabaseRtxDelete);
+            this.ribbonPanelDatabase.Items.Add(this.ribbonButtonDatabaseRlvImport);
+            this.ribbonPanelDatabase.Items.Add(this.ribbonButtonExportAll);
+            this.ribbonPanelDatabase.Name = "ribbonPanelDatabase";
+            this.ribbonPanelDatabase.Text = "Datenbank";
+            // 
+            // ribbonButtonDatabaseRtxOpen
+            // 
+            this.ribbonButtonDatabaseRtxOpen.Name = "ribbonButtonDatabaseRtxOpen";
+            this.ribbonButtonDatabaseRtxOpen.Text = "Öffnen";
+            this.ribbonButtonDatabaseRtxOpen.ToolTip = "Bericht aus der Datenbank öffnen";
+            this.ribbonButtonDatabaseRtxOpen.Click += new System.EventHandler(this.ribbonButtonDatabaseRtxOpen_Click);
+            // 
+            // ribbonButtonDatabaseRtxSave
+            // 
+            this.ribbonButtonDatabaseRtxSave.Name = "ribbonButtonDatabaseRtxSave";
+            this.ribbonButtonDatabaseRtxSave.Text = "Speichern";
+            this.ribbonButtonDatabaseRtxSave.ToolTip = "Bericht in der Datenbank speichern";
+            this.ribbonButtonDatabaseRtxSave.Click += new System.EventHandler(this.ribbonButtonDatabaseRtxSave_Click);
+            // 
+            // ribbonButtonDatabaseRtxDelete
+            // 
+            this.ribbonButtonDatabaseRtxDelete.Name = "ribbonButtonDatabaseRtxDelete";
+            this.ribbonButtonDatabaseRtxDelete.Text = "Löschen";
+            this.ribbonButtonDatabaseRtxDelete.ToolTip = "Bericht aus der Datenbank löschen";
+            this.ribbonButtonDatabaseRtxDelete.Click += new System.EventHandler(this.ribbonButtonDatabaseRtxDelete_Click);
+            // 
+            // ribbonButtonDatabaseRlvImport
+            // 
+            this.ribbonButtonDatabaseRlvImport.Name = "ribbonButtonDatabaseRlvImport";
+            this.ribbonButtonDatabaseRlvImport.Text = "RLV importieren";
+            this.ribbonButtonDatabaseRlvImport.ToolTip = "RLV-Bericht aus der Datenbank importieren";
+            this.ribbonButtonDatabaseRlvImport.Click += new System.EventHandler(this.ribbonButtonDatabaseRlvImport_Click);
+            // 
+            // ribbonButtonExportAll
+            // 
+            this.ribbonButtonExportAll.Name = "ribbonButtonExportAll";
+            this.ribbonButtonExportAll.Text = "Alle konvertieren";
+            this.ribbonButtonExportAll.ToolTip = "Alle RLV-Berichte der Datenbank in RTX konvertieren";
+            this.ribbonButtonExportAll.Click += new System.EventHandler(this.ribbonButtonExportAll_Click);
+            // 
             // ribbonTabOverallView
             // 
             this.ribbonTabOverallView.Name = "ribbonTabOverallView";
@@ -1305,6 +1367,7 @@ namespace TextControl.TPREdit
         private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog;
         private System.Windows.Forms.Ribbon ribbonMain;
         private System.Windows.Forms.RibbonOrbMenuItem ribbonOrbMenuItemRtxOpen;
+        private System.Windows.Forms.RibbonOrbMenuItem ribbonOrbMenuItemRlvOpen;
         private System.Windows.Forms.RibbonOrbMenuItem ribbonOrbMenuItemRtxSaveAs;
         private System.Windows.Forms.RibbonButton ribbonOrbMenuItemRtxSave;
         private System.Windows.Forms.RibbonButton ribbonOrbMenuItemTxExport;
@@ -1389,6 +1452,12 @@ namespace TextControl.TPREdit
         private System.Windows.Forms.RibbonCheckBox ribbonCheckBoxProperties;
         private System.Windows.Forms.RibbonButton ribbonButtonViewControls;
         private System.Windows.Forms.RibbonPanel ribbonPanelDatafile;
+        private System.Windows.Forms.RibbonPanel ribbonPanelDatabase;
+        private System.Windows.Forms.RibbonButton ribbonButtonDatabaseRtxOpen;
+        private System.Windows.Forms.RibbonButton ribbonButtonDatabaseRtxSave;
+        private System.Windows.Forms.RibbonButton ribbonButtonDatabaseRtxDelete;
+        private System.Windows.Forms.RibbonButton ribbonButtonDatabaseRlvImport;
+        private System.Windows.Forms.RibbonButton ribbonButtonExportAll;
         private System.Windows.Forms.RibbonButton ribbonButtonOpenData;
         private System.Windows.Forms.RibbonButton ribbonButtonCloseData;
         private System.Windows.Forms.RibbonSeparator ribbonSeparator4;
