@@ -54,6 +54,25 @@ namespace TextControl.Tests
 		}
 
 		[Fact]
+		public void ProcessCommandLineTakesTheSqlIniLineOfTheDatabase()
+		{
+			string sqlini = BasicsTests.TempFile("sql.ini", "[win32client]\nserverpath=srvalle/hostalle/*,\nserverpath=srv1/host1/tpredit,\nserverpath=srvspaet/hostspaet/*,\n");
+			RuntimeConfig runtimeConfig = Runtime(TPREdit.Config.EditMode.Unbekannt);
+			runtimeConfig.commandLine.Read(new string[] { "/DB:TPREDIT", "/INI:" + sqlini, "/MODE:sys" });
+			Start.ProcessCommandLine(runtimeConfig);
+
+			Assert.Equal(sqlini, runtimeConfig.sqlini);
+			Assert.Equal("srv1", runtimeConfig.databaseServername);
+			Assert.Equal("host1", runtimeConfig.databaseHost);
+			Assert.Equal(TPREdit.Config.EditMode.Systemverwalter, runtimeConfig.editMode);
+
+			runtimeConfig.commandLine.Read(new string[] { "/DB:andere", "/MODE:" });
+			Start.ProcessCommandLine(runtimeConfig);
+			Assert.Equal("srvspaet", runtimeConfig.databaseServername);
+			Assert.Equal(TPREdit.Config.EditMode.Anwender, runtimeConfig.editMode);
+		}
+
+		[Fact]
 		public void GetDatabaseTakesSqlBaseOnlyWithSqlIni()
 		{
 			RuntimeConfig runtimeConfig = new RuntimeConfig();
