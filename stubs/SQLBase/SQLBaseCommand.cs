@@ -66,13 +66,12 @@ namespace Gupta.SQLBase.Data
 		private static readonly Regex AtFunction = new Regex(@"@(?=[A-Za-z_]\w*\s*\()");
 		private static readonly Regex OuterMark = new Regex(@"\(\s*\+\s*\)");
 		private static readonly Regex OuterColumn = new Regex(@"([\w.]+)\s*\(\s*\+\s*\)");
-		private static readonly Regex CountOnly = new Regex(@"^\s*select\s+count\s*\(\s*\*\s*\)\s+from\s", RegexOptions.IgnoreCase);
 
 		/// <summary>
 		/// @LEFT/@RIGHT/@LENGTH/@IF/@ISNA( become the functions left/right/length/if/isna (the last
 		/// two come from the database setup). Within each part of a UNION, the outer join
 		/// "FROM a, b WHERE b.x (+) = a.y AND ..." becomes "FROM a LEFT OUTER JOIN b ON b.x = a.y
-		/// WHERE ...". The ORDER BY of SELECT COUNT(*), which PostgreSQL refuses, is dropped.
+		/// WHERE ...".
 		/// </summary>
 		internal static string Translate(string sql)
 		{
@@ -83,10 +82,6 @@ namespace Gupta.SQLBase.Data
 			{
 				orderBy = " " + s.Substring(order[order.Count - 1]);
 				s = s.Substring(0, order[order.Count - 1]);
-				if (CountOnly.IsMatch(s))
-				{
-					orderBy = "";
-				}
 			}
 			if (!OuterMark.IsMatch(s))
 			{
@@ -209,9 +204,13 @@ namespace Gupta.SQLBase.Data
 	{
 		internal readonly OdbcParameter odbc;
 
+		/// <summary>
+		/// A NUL in a text value (a file read as text, e.g. a TX4 block) is sent as U+2400, which
+		/// PostgreSQL text can hold; SQLBaseDataReader turns it back.
+		/// </summary>
 		public SQLBaseParameter(string parameterName, object value)
 		{
-			odbc = new OdbcParameter(parameterName, value);
+			odbc = new OdbcParameter(parameterName, value is string ? ((string)value).Replace('\0', '\u2400') : value);
 		}
 
 		public DbType DbType

@@ -8,7 +8,8 @@ namespace Gupta.SQLBase.Data
 {
 	/// <summary>
 	/// Long text columns (PostgreSQL text) come as char[], as the callers expect of LONG VARCHAR;
-	/// GetBytes gives their Windows-1252 bytes.
+	/// GetBytes gives their Windows-1252 bytes. PostgreSQL text holds no NUL, so NUL is kept there
+	/// as U+2400 (see SQLBaseParameter) and turned back here.
 	/// </summary>
 	public class SQLBaseDataReader : IDisposable
 	{
@@ -47,7 +48,7 @@ namespace Gupta.SQLBase.Data
 
 		public long GetBytes(int ordinal, long dataOffset, byte[] buffer, int bufferOffset, int length)
 		{
-			byte[] data = LongEncoding.GetBytes(Convert.ToString(odbc.GetValue(ordinal)));
+			byte[] data = LongEncoding.GetBytes(Convert.ToString(odbc.GetValue(ordinal)).Replace('\u2400', '\0'));
 			if (buffer == null)
 			{
 				return data.Length;
@@ -82,7 +83,7 @@ namespace Gupta.SQLBase.Data
 			object value = odbc.GetValue(ordinal);
 			if (IsLong(ordinal) && value is string)
 			{
-				return ((string)value).ToCharArray();
+				return ((string)value).Replace('\u2400', '\0').ToCharArray();
 			}
 			return value;
 		}

@@ -525,10 +525,11 @@ namespace TXTextControl
 			Notify(true);
 		}
 
-		/// <summary>Loads a document over the selection (the whole document when all is selected).</summary>
+		/// <summary>Loads a document over the selection (the whole document, with its sections and headers and
+		/// footers, when all is selected, an empty document too).</summary>
 		internal void LoadSel(Document f)
 		{
-			if (T.Length > 0 && SelStart == 0 && SelLength >= T.Length && Host == null)
+			if (SelStart == 0 && SelLength >= T.Length && Host == null)
 			{
 				LoadAll(f);
 				SetSel(T.Length, 0);

@@ -3,11 +3,11 @@
 //
 // InternalUnicodeFormat: see InternalFormat.cs. RichTextFormat: see Rtf.cs. PlainText: the text (ANSI when saved to
 // a file). HTMLFormat: paragraphs with their fonts; reading keeps the text. AdobePDF: a PDF 1.4 file written by hand
-// (catalog, pages, one page and content stream per page, Helvetica fonts, xref, trailer) with the laid out text of
-// every page; reading takes the text back out of the content streams. WordprocessingML: a minimal .docx package
-// (content types, relationships, word/document.xml with paragraphs, runs, tabs, breaks and the page setup).
-// MSWord: written as RTF, which Word opens as a .doc; a true binary .doc would be far bigger. A binary .doc that is
-// not RTF is read by picking out its runs of text.
+// (catalog, pages, one page and content stream per page, Helvetica fonts, JPEG images, xref, trailer) with the laid
+// out text and images of every page; reading takes the text back out of the content streams. WordprocessingML: a
+// minimal .docx package (content types, relationships, word/document.xml with paragraphs, runs, tabs, breaks and the
+// page setup). MSWord: written as RTF, which Word opens as a .doc; a true binary .doc would be far bigger. A binary
+// .doc that is not RTF is read by picking out its runs of text.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -276,12 +276,21 @@ namespace TXTextControl
 			objects.Add("<< /Type /Pages /Kids [" + kids + "] /Count " + pages.Count + " >>");
 			foreach (string font in new[] { "Helvetica", "Helvetica-Bold", "Helvetica-Oblique", "Helvetica-BoldOblique" })
 				objects.Add("<< /Type /Font /Subtype /Type1 /BaseFont /" + font + " /Encoding /WinAnsiEncoding >>");
+			List<string> images = new List<string>();
 			foreach (PageInfo pg in pages)
 			{
 				double w = pg.Sec.W / 20.0, h = pg.Sec.H / 20.0;
-				StringBuilder c = new StringBuilder();
+				StringBuilder c = new StringBuilder(), xo = new StringBuilder();
 				foreach (DrawItem item in d.Render(pg.Number))
 				{
+					// images (watermark, logo) as JPEG XObjects, placed at their laid out size
+					string image = item.Img != null ? PdfImage(item.Img) : null;
+					if (image != null)
+					{
+						images.Add(image);
+						xo.AppendFormat("/Im{0} {1} 0 R ", images.Count, 6 + 2 * pages.Count + images.Count);
+						c.AppendFormat(IC, "q {0:0.##} 0 0 {1:0.##} {2:0.##} {3:0.##} cm /Im{4} Do Q\n", item.W / 20.0, item.H / 20.0, item.X / 20.0, h - (item.Y + item.H) / 20.0, images.Count);
+					}
 					if (item.Img != null || item.Text.Length == 0)
 						continue;
 					int font = 1 + (item.F.Bold ? 1 : 0) + (item.F.Italic ? 2 : 0);
@@ -290,11 +299,12 @@ namespace TXTextControl
 					c.AppendFormat(IC, "BT /F{0} {1:0.##} Tf {2:0.###} {3:0.###} {4:0.###} rg {5:0.##} {6:0.##} Td ({7}) Tj ET\n",
 						font, size, col.R / 255.0, col.G / 255.0, col.B / 255.0, item.X / 20.0, h - item.Y / 20.0 - size * 0.9, PdfText(item.Text));
 				}
-				objects.Add(string.Format(IC, "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 {0:0.##} {1:0.##}] /Resources << /Font << /F1 3 0 R /F2 4 0 R /F3 5 0 R /F4 6 0 R >> >> /Contents {2} 0 R >>",
-					w, h, objects.Count + 2));
+				objects.Add(string.Format(IC, "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 {0:0.##} {1:0.##}] /Resources << /Font << /F1 3 0 R /F2 4 0 R /F3 5 0 R /F4 6 0 R >> /XObject << {3}>> >> /Contents {2} 0 R >>",
+					w, h, objects.Count + 2, xo));
 				string content = c.ToString();
 				objects.Add("<< /Length " + Ansi.GetByteCount(content) + " >>\nstream\n" + content + "endstream");
 			}
+			objects.AddRange(images);
 			MemoryStream ms = new MemoryStream();
 			Action<string> put = s =>
 			{
@@ -315,6 +325,32 @@ namespace TXTextControl
 			x.Append("trailer\n<< /Size " + (objects.Count + 1) + " /Root 1 0 R >>\nstartxref\n" + xref + "\n%%EOF\n");
 			put(x.ToString());
 			return ms.ToArray();
+		}
+
+		/// <summary>The image as a JPEG stream object (hex coded, so the file stays text), null if it has no picture.</summary>
+		private static string PdfImage(Image img)
+		{
+			try
+			{
+				using (System.Drawing.Image p = System.Drawing.Image.FromStream(new MemoryStream(img.Bytes())))
+				using (System.Drawing.Bitmap b = new System.Drawing.Bitmap(p.Width, p.Height))
+				{
+					using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(b))
+					{
+						g.Clear(System.Drawing.Color.White);
+						g.DrawImage(p, 0, 0, p.Width, p.Height);
+					}
+					MemoryStream ms = new MemoryStream();
+					b.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+					string hex = BitConverter.ToString(ms.ToArray()).Replace("-", "") + ">";
+					return string.Format(IC, "<< /Type /XObject /Subtype /Image /Width {0} /Height {1} /ColorSpace /DeviceRGB /BitsPerComponent 8 /Filter [/ASCIIHexDecode /DCTDecode] /Length {2} >>\nstream\n{3}\nendstream",
+						b.Width, b.Height, hex.Length, hex);
+				}
+			}
+			catch (Exception)
+			{
+				return null;
+			}
 		}
 
 		internal static Document LoadPdf(byte[] data)

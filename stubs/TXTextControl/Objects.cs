@@ -503,13 +503,17 @@ namespace TXTextControl
 			}
 		}
 
+		/// <summary>
+		/// The characters of the section without its last one and without its section break: the overall view takes
+		/// a block's text as the Length - (heading line) + 1 characters after the heading line.
+		/// </summary>
 		public int Length
 		{
 			get
 			{
 				int s, e;
 				Doc.SectionRange(Number - 1, out s, out e);
-				return e - s;
+				return Math.Max(0, e - s - (e > s && Doc.T[e - 1] == Document.SB ? 2 : 1));
 			}
 		}
 

@@ -3,7 +3,7 @@
 // from the callers in this repo; not the vendor's code.
 //
 // The box shows the document's text one character per text position (structure characters as line ends, cell ends
-// as tabs). A change typed in the box is taken over into the document as the difference between the old and the new
+// as tabs, a table row's last one as a line end). A change typed in the box is taken over into the document as the difference between the old and the new
 // text; a change made through the API redraws the box. The box's key and mouse events are passed on as this
 // control's own events.
 using System;
@@ -28,6 +28,9 @@ namespace TXTextControl
 		private bool burst, restoring;
 		private int loads;
 
+		/// <summary>The selection or the input position changed (by the user or through the API).</summary>
+		public event EventHandler InputPositionChanged;
+
 		public TextControl()
 		{
 			box.Dock = DockStyle.Fill;
@@ -45,7 +48,9 @@ namespace TXTextControl
 					return;
 				Doc.SelStart = Math.Min(box.SelectionStart, Doc.Length);
 				Doc.SelLength = Math.Min(box.SelectionLength, Doc.Length - Doc.SelStart);
+				InputPositionChanged?.Invoke(this, EventArgs.Empty);
 			};
+			box.HandleCreated += (s, e) => BeginInvoke((Action)Refill);
 			box.KeyDown += (s, e) => OnKeyDown(e);
 			box.KeyUp += (s, e) => OnKeyUp(e);
 			box.KeyPress += (s, e) => OnKeyPress(e);
@@ -107,7 +112,7 @@ namespace TXTextControl
 			for (int i = 0; i < Doc.Length; i++)
 			{
 				char c = Doc.T[i];
-				b.Append(c == Document.CE ? '\t' : Document.IsTerm(c) || c == Document.LB ? '\n' : c);
+				b.Append(c == Document.CE && !Doc.IsRowEnd(i) ? '\t' : Document.IsTerm(c) || c == Document.LB ? '\n' : c);
 			}
 			return b.ToString();
 		}
@@ -121,14 +126,17 @@ namespace TXTextControl
 			{
 				if (text)
 				{
-					if (loads != Doc.LoadCount || current == null || current.Length == 0 && undo.Count == 0)
+					// Undo and Redo load the kept state: that is no new document
+					if (restoring)
+						loads = Doc.LoadCount;
+					else if (loads != Doc.LoadCount || current == null || current.Length == 0 && undo.Count == 0)
 					{
 						loads = Doc.LoadCount;
 						undo.Clear();
 						redo.Clear();
 						Settle();
 					}
-					else if (!burst && !restoring)
+					else if (!burst)
 					{
 						Remember();
 						burst = true;
@@ -145,8 +153,7 @@ namespace TXTextControl
 						}
 					}
 					shown = Display();
-					box.Text = shown;
-					PaintBox(0, shown.Length);
+					FillBox();
 				}
 				box.Select(Math.Min(Doc.SelStart, box.TextLength), Math.Min(Doc.SelLength, Math.Max(0, box.TextLength - Doc.SelStart)));
 			}
@@ -156,45 +163,62 @@ namespace TXTextControl
 			}
 			if (text)
 				OnTextChanged(EventArgs.Empty);
+			else
+				InputPositionChanged?.Invoke(this, EventArgs.Empty);
 		}
 
-		/// <summary>Gives the box the fonts and colours of the document and marks highlighted fields.</summary>
-		private void PaintBox(int from, int to)
+		/// <summary>
+		/// Fills the box run by run, each run typed in with its font and colours (a highlighted field with its highlight
+		/// colour). Formatting the box's text afterwards leaves stale line positions in Mono's box (lines drawn over
+		/// each other), and formatting set before the box has a window is dropped when it gets one.
+		/// </summary>
+		private void FillBox()
 		{
-			if (box.TextLength != Doc.Length)
-				return;
-			int i = from;
-			while (i < to)
+			box.Clear();
+			Color[] back = new Color[shown.Length];
+			foreach (TextField field in Doc.All<TextField>())
+			{
+				if (field.HighlightMode == HighlightMode.Always)
+					for (int k = field.Sp.S; k < field.Sp.S + field.Sp.L && k < back.Length; k++)
+						back[k] = field.HighlightColor.IsEmpty ? Color.LightGray : field.HighlightColor;
+			}
+			int i = 0;
+			while (i < shown.Length)
 			{
 				int j = i + 1;
-				while (j < to && Doc.CF[j] == Doc.CF[i])
+				while (j < shown.Length && Doc.CF[j] == Doc.CF[i] && back[j] == back[i])
 					j++;
 				CharFmt f = Doc.CF[i];
-				box.Select(i, j - i);
+				box.Select(box.TextLength, 0);
 				try
 				{
 					FontStyle style = (f.Bold ? FontStyle.Bold : 0) | (f.Italic ? FontStyle.Italic : 0) | (f.Underlined ? FontStyle.Underline : 0) | (f.Strike ? FontStyle.Strikeout : 0);
-					box.SelectionFont = new Font(f.Font, Math.Max(1f, f.Size / 20f), style);
+					box.SelectionFont = new Font(f.Font, Math.Max(1f, f.Size * zoom / 2000f), style);
 					box.SelectionColor = f.Fore.A > 0 ? f.Fore : Color.Black;
-					box.SelectionBackColor = f.Back.A > 0 ? f.Back : box.BackColor;
+					box.SelectionBackColor = !back[i].IsEmpty ? back[i] : f.Back.A > 0 ? f.Back : box.BackColor;
 				}
 				catch (Exception)
 				{
 				}
+				box.SelectedText = shown.Substring(i, j - i);
 				i = j;
 			}
-			foreach (TextField field in Doc.All<TextField>())
+		}
+
+		/// <summary>Fills the box again once it has a window (see FillBox).</summary>
+		private void Refill()
+		{
+			if (syncing)
+				return;
+			syncing = true;
+			try
 			{
-				if (field.HighlightMode != HighlightMode.Always || field.Sp.L == 0)
-					continue;
-				try
-				{
-					box.Select(field.Sp.S, field.Sp.L);
-					box.SelectionBackColor = field.HighlightColor.IsEmpty ? Color.LightGray : field.HighlightColor;
-				}
-				catch (Exception)
-				{
-				}
+				FillBox();
+				box.Select(Math.Min(Doc.SelStart, box.TextLength), Math.Min(Doc.SelLength, Math.Max(0, box.TextLength - Doc.SelStart)));
+			}
+			finally
+			{
+				syncing = false;
 			}
 		}
 
@@ -327,14 +351,9 @@ namespace TXTextControl
 			get { return zoom; }
 			set
 			{
+				// Mono's box does not draw its own zoom; the runs are filled in again in zoomed fonts
 				zoom = Math.Max(10, Math.Min(400, value));
-				try
-				{
-					box.ZoomFactor = zoom / 100f;
-				}
-				catch (Exception)
-				{
-				}
+				Refill();
 			}
 		}
 

@@ -113,11 +113,12 @@ namespace TXTextControl
 		OutsideTextField
 	}
 
+	/// <summary>The callers take PrintLayout ("Seite") and PageView (preview, its check mark) as the same page view.</summary>
 	public enum ViewMode
 	{
 		Normal,
 		PrintLayout,
-		PageView,
+		PageView = PrintLayout,
 		MultiPage
 	}
 

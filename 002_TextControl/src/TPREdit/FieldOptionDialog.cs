@@ -15,10 +15,11 @@ namespace TextControl.TPREdit
 	/// Dialog für die Feldoptionen eines Berichtsfeldes. The options are shown with their
 	/// description from the configuration (Feldoptionen); options can be added from the option list
 	/// of the edit mode (Experte for Entwickler, Normal otherwise; all options if that list is not
-	/// configured), removed and given a parameter. The dialog works on a copy. OK stores the options
-	/// where RebuildFields takes them from: in Entwickler mode in the system report's field,
-	/// otherwise in the user report's copy of the field (dropped again when its options equal the
-	/// system's, as the import does), and updates the print field and the dirty flag.
+	/// configured, which the serializer reads as empty), removed and given a parameter. The dialog
+	/// works on a copy. OK stores the options where RebuildFields takes them from: in Entwickler
+	/// mode in the system report's field, otherwise in the user report's copy of the field (dropped
+	/// again when its options equal the system's, as the import does), and updates the print field
+	/// and the dirty flag.
 	/// </summary>
 	public class FieldOptionDialog : Form
 	{
@@ -63,7 +64,7 @@ namespace TextControl.TPREdit
 			}
 
 			List<FieldOptionName> list = dataModel.RuntimeConfig.editMode == EditMode.Entwickler ? config.expertOptions : config.normalOptions;
-			offered.AddRange(list != null ? list : (IEnumerable<FieldOptionName>)Enum.GetValues(typeof(FieldOptionName)));
+			offered.AddRange(list != null && list.Count > 0 ? list : (IEnumerable<FieldOptionName>)Enum.GetValues(typeof(FieldOptionName)));
 
 			textBoxParameter.ReadOnly = readOnly;
 			comboBoxOption.Enabled = !readOnly;

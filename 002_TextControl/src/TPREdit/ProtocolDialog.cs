@@ -42,6 +42,8 @@ namespace TextControl.TPREdit {
 
 		private string fileName	= null;
 		private string outputPath = null;
+		// The report's output folder, given back after the export has used its own.
+		private string reportOutputPath = null;
 		private int flags = 0;
 
 		private ProgressWindow progressWindow;
@@ -266,6 +268,7 @@ namespace TextControl.TPREdit {
 				progressWindow = null;
 			}
 
+			dataModel.OutputPath = reportOutputPath;
 			this.UseWaitCursor = false;
 			Cursor.Current = Cursors.Default;
 
@@ -287,6 +290,7 @@ namespace TextControl.TPREdit {
 				outputPath = Path.GetTempPath() + Path.DirectorySeparatorChar + DateTime.Now.ToString("'ex'yyyyMMddHHmmss");
 				Directory.CreateDirectory(outputPath);
 
+				reportOutputPath = dataModel.OutputPath;
 				dataModel.OutputPath = outputPath;
 				dataModel.ExportPath = outputPath + Path.DirectorySeparatorChar + "DATA.RTX-DAT";
 				// 1024 is added only when a user report is loaded, and the export file is then

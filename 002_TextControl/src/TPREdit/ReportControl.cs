@@ -27,8 +27,7 @@ namespace TextControl.TPREdit
 			this.textControl.TextChanged += new EventHandler(this.textControl_TextChanged);
 			this.textControl.KeyDown += new KeyEventHandler(this.textControl_KeyDown);
 			this.textControl.KeyPress += new KeyPressEventHandler(this.textControl_KeyPress);
-			this.textControl.KeyUp += new KeyEventHandler(this.textControl_KeyUp);
-			this.textControl.MouseUp += new MouseEventHandler(this.textControl_MouseUp);
+			this.textControl.InputPositionChanged += new EventHandler(this.textControl_InputPositionChanged);
 			this.textControl.MouseDoubleClick += new MouseEventHandler(this.textControl_MouseDoubleClick);
 			this.Controls.Add(this.textControl);
 		}
@@ -246,14 +245,12 @@ namespace TextControl.TPREdit
 			}
 		}
 
-		private void textControl_KeyUp(object sender, KeyEventArgs e)
+		private void textControl_InputPositionChanged(object sender, EventArgs e)
 		{
-			PositionChanged();
-		}
-
-		private void textControl_MouseUp(object sender, MouseEventArgs e)
-		{
-			PositionChanged();
+			if (!this.loading)
+			{
+				PositionChanged();
+			}
 		}
 
 		/// <summary>

@@ -444,6 +444,17 @@ namespace TextControl.TPREdit
             if (dlg.IsChanged)
             {
                 dataModel.SetDirty();
+                // UpdateTabControl only knows the blocks in the model: tabs of removed or renamed
+                // blocks are closed here.
+                foreach (TabPage tabPage in tabControl.TabPages.Cast<TabPage>().ToList())
+                {
+                    ReportControl reportControl = (ReportControl)tabPage.Controls[0];
+                    if (reportControl.Type == ReportControlType.Control && dataModel.GetControl(reportControl.ControlName) == null)
+                    {
+                        tabControl.TabPages.Remove(tabPage);
+                        tabPage.Dispose();
+                    }
+                }
                 UpdateTabControl();
                 UpdateStatusbar();
                 // If a text block is shown in the property grid, it is re-fetched by name after
@@ -452,7 +463,10 @@ namespace TextControl.TPREdit
                 if (control != null)
                 {
                     control = dataModel.GetControl(control.name);
-                    UpdatePropertyGrid(control);
+                    if (control != null)
+                        UpdatePropertyGrid(control);
+                    else
+                        multiPropertyGrid.Remove("Textbaustein");
                 }
             }
         }
@@ -859,6 +873,7 @@ namespace TextControl.TPREdit
                 // separator. For example, "C:\out" becomes "C:\out\druckdb\".
                 dataModel.OutputPath = runtimeConfig.outputPath + Path.DirectorySeparatorChar + "druckdb" +
                     Path.DirectorySeparatorChar;
+                Directory.CreateDirectory(dataModel.OutputPath);
                 // The save runs in the background. Only errors raised while starting it are caught
                 // here.
                 StartProcess(192, processDatamodel, dataModel, processUpdateGUI);
@@ -961,7 +976,7 @@ namespace TextControl.TPREdit
             // dirty flag is cleared last, after the tab has been recreated.
             dataModel.CreateOverallView();
             CreateOverallTab();
-            dataModel.ClearDirty("Gesamt");
+            ClearDirty("Gesamt");
         }
 
         /// <summary>

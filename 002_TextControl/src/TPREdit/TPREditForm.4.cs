@@ -132,9 +132,7 @@ namespace TextControl.TPREdit {
         /// <returns>ReportControl</returns>
         public ReportControl GetReportControl(string name) {
             ReportControl reportControl = null;
-            // Looks the tab up by its Name key and gives null when none matches. ChangeControlName
-            // updates only the tab Text, so after a rename this still finds the tab under its old
-            // name.
+            // Looks the tab up by its Name key and gives null when none matches.
             TabPage tabPage = tabControl.TabPages[name];
             if (tabPage != null) {
                 reportControl = (ReportControl)tabPage.Controls[0];
@@ -245,12 +243,19 @@ namespace TextControl.TPREdit {
                 }
 
                 foreach (TabPage tab in tabControl.TabPages) {
-                    // The match on tab Text is exact and case-sensitive. Tab Name and Tag keep the
-                    // old value.
-                    if (string.Equals(tab.Text, oldName)) {
-                        tab.Text = newName;
+                    // The tab, its report control, the block content and the change mark are
+                    // found by the name, so they all take the new one.
+                    if (string.Equals(tab.Name, oldName)) {
+                        tab.Name = newName;
+                        tab.Tag = newName;
+                        ((ReportControl)tab.Controls[0]).ControlName = newName;
                     }
                 }
+                dataModel.UpdateControl(newName, dataModel.GetControlData(oldName));
+                if (dataModel.ClearDirty(oldName)) {
+                    dataModel.SetDirty(newName);
+                }
+                UpdateTabDirty();
 
             }
             return ret;

@@ -723,9 +723,8 @@ namespace TextControl.TPREdit {
         {
             ReportControl reportControl = GetActiveReportControl();
             // Pending overall view edits are committed first, so they reach the controls before
-            // the tabs are read back. reportControl is assumed non-null, meaning at least one tab
-            // is open.
-            if (reportControl.Type == ReportControlType.OverallView)
+            // the tabs are read back. With no tab open there is nothing to read back.
+            if (reportControl != null && reportControl.Type == ReportControlType.OverallView)
             {
                 CommitChangesOverallView();
             }

@@ -269,10 +269,10 @@ namespace TextControl.TPREdit {
         }
 
         /// <summary>
-        /// Draws the text rotated and centred on a white, rotated-bounds-sized metafile. A null
+        /// Draws the text rotated and centred on a white, rotated-bounds-sized image. A null
         /// text is drawn as an empty string.
         /// </summary>
-        public static Metafile CreateMetafile(String text, String fontname, float fontsize, FontStyle fontstyle, Color fontColor, float rotation, List<string> errors) {
+        public static System.Drawing.Image CreateMetafile(String text, String fontname, float fontsize, FontStyle fontstyle, Color fontColor, float rotation, List<string> errors) {
             LOGGER.InfoFormat("Font erzeugen: {0}, {1}, {2}, {3}", fontname, fontsize, fontstyle, fontColor);
             Font font = new Font(fontname, fontsize, fontstyle);
             if (font == null) {
@@ -303,7 +303,8 @@ namespace TextControl.TPREdit {
             RectangleF r = GetRotatedTextBounds(text, font, stringFormat, rotation, 96);
             r.Inflate(font.Size, font.Size);
 
-            Metafile image = MakeMetafile(r.Width, r.Height, null);
+            // A bitmap, since Mono's GDI+ does not record what is drawn into a metafile.
+            Bitmap image = new Bitmap((int)Math.Ceiling(r.Width), (int)Math.Ceiling(r.Height));
 
             using (Graphics graphics = Graphics.FromImage(image)) {
                 graphics.Clear(Color.White);

@@ -221,6 +221,47 @@ namespace TextControl.UI
 
 
 
+        // Mono keeps the selected index when a page is inserted or removed before or at it: the page
+        // shown is then not the selected one (or none is shown) and no SelectedIndexChanged is raised.
+        // Once the change is done, the page shown (or, with none, the one at the index) is selected.
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+            if (IsHandleCreated)
+            {
+                BeginInvoke(new MethodInvoker(ShowSelectedTab));
+            }
+        }
+
+        protected override void OnControlRemoved(ControlEventArgs e)
+        {
+            base.OnControlRemoved(e);
+            if (IsHandleCreated)
+            {
+                BeginInvoke(new MethodInvoker(ShowSelectedTab));
+            }
+        }
+
+        private void ShowSelectedTab()
+        {
+            TabPage selected = SelectedTab;
+            if (selected == null || selected.Visible)
+            {
+                return;
+            }
+            foreach (TabPage page in TabPages)
+            {
+                if (page.Visible)
+                {
+                    SelectedTab = page;
+                    return;
+                }
+            }
+            int index = SelectedIndex;
+            SelectedIndex = -1;
+            SelectedIndex = index;
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))

@@ -628,8 +628,9 @@ namespace TextControl.TPREdit.External
                     if (reader.Read())
                     {
                         // The new key is the current maximum plus 1, read inside the same
-                        // transaction as the insert. For example, a maximum of 41 gives 42.
-                        fileId = (int)reader["K_I_FILE_NUMMER"] + 1;
+                        // transaction as the insert. For example, a maximum of 41 gives 42; the
+                        // NULL maximum of an empty table gives 1.
+                        fileId = (reader["K_I_FILE_NUMMER"] as int? ?? 0) + 1;
 
                         reader.Close();                    
                         command.Dispose();  

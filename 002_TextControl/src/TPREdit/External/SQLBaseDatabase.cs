@@ -570,7 +570,8 @@ namespace TextControl.TPREdit.External
 					dr = cmd.ExecuteReader();
 					if (dr.Read())
 					{
-						id = (int)dr["K_I_FILE_NUMMER"] + 1;
+						// MAX of an empty table is NULL: the first file gets 1.
+						id = (dr["K_I_FILE_NUMMER"] as int? ?? 0) + 1;
 						dr.Close();
 						cmd.Dispose();
 						// Insert File

@@ -683,9 +683,8 @@ namespace TextControl.TPREdit.Print
                             if(printFieldManager.CarryFieldNames.Contains(textField.Name)) {
                                 if(!first)
                                     sb.Append(", ");
-                                // Only the field value is written for footers. The name argument
-                                // is passed but has no placeholder in the format string.
-                                sb.AppendFormat("{1}", textField.Name, textField.Text);
+                                // Written as name=value, like the header fields.
+                                sb.AppendFormat("{0}={1}", textField.Name, textField.Text);
                                 first = false;
                             }
                         }

@@ -4,12 +4,14 @@ using DatenArt = TextControl.TPREdit.Print.DatenArt;
 namespace TextControl.TPREdit.RLV
 {
 	/// <summary>
-	/// Tables of the RLV import, one row per data kind (Art): the kind number (Arten), the name of
-	/// its entry in the [RLV] section (RlvEntries, "DA" and the four-digit kind, e.g. "DA4000"),
-	/// the data ID that each print table column carries for that kind (ColVerweis) and the default
-	/// page break options of its block.
-	/// The data ID of a FELDER.COL field is kind * 100 + column number (1-based), e.g. 400003 is
-	/// column 3 (c_druck_3) of the positions (4000).
+	/// Tables of the RLV import, one row per data kind: the kind number (Arten), the name of its
+	/// entry in the [RLV] section (RlvEntries, "DA" and the upper-case DatenArt name, e.g. DAPOS;
+	/// the header and footer entries DAKOPF1/2 and DAFUSS1/2 carry no kind), the data ID of each
+	/// print table column for that kind (ColVerweis) and the default page break options of its
+	/// block.
+	/// The data ID of a field in the FELDER.COL file is kind * 100 + column number (1-based in
+	/// SelectColumn), e.g. 400002 is c_druck_2 of the positions (4000), 100001 c_druck_1 of the
+	/// Vorwort (1000).
 	/// </summary>
 	public static class Const
 	{
@@ -27,39 +29,39 @@ namespace TextControl.TPREdit.RLV
 			DatenArt.Gezahlt, DatenArt.GezahltF, DatenArt.Lohnsumme
 		};
 
+		public static readonly string[] RlvEntries = new string[]
+		{
+			"DASTEUER", "DAGLOBAL", "DAKUNDEN", "DAMANDANT",
+			"DAGLOBAL1", "DAGLOBAL2", "DAGLOBAL3", "DAGLOBAL4", "DAGLOBAL5", "DAGLOBAL6", "DAGLOBAL7",
+			"DAVORWORT", "DAVORWORT1", "DAVORWORT2",
+			"DATITELH", "DAPOS", "DATITELF",
+			"DASTITELH", "DASTITEL", "DASTITELF", "DASLOSF",
+			"DASSCHLUSSH", "DASSCHLUSS", "DASSCHLUSSF", "DASBRUTTOF",
+			"DANACHWORT", "DANACHWORT2", "DANACHWORT3",
+			"DAZULAGENH", "DAZULAGEN", "DAZULAGENF",
+			"DARSCHLUSS", "DARLISTEH", "DARLISTE", "DARLISTEF",
+			"DAGEZAHLT", "DAGEZAHLTF", "DALOHNSUMME"
+		};
+
 		/// <summary>
-		/// Columns of the print table te_druck.
+		/// Data columns of the print table te_druck (stubs/postgres/setup.sql).
 		/// </summary>
 		public static readonly string[] SelectColumn = new string[]
 		{
-			"c_druck_1", "c_druck_2", "c_druck_3", "c_druck_4", "c_druck_5", "c_druck_6",
-			"c_druck_7", "c_druck_8", "c_druck_9", "c_druck_10", "c_druck_11", "c_druck_12",
-			"i_druck_1", "i_druck_2", "i_druck_3", "i_druck_4",
-			"d_druck_1", "d_druck_2", "l_druck_1", "l_druck_2"
+			"c_druck_1", "c_druck_2", "c_druck_3", "i_druck_1", "i_druck_2", "i_druck_3", "i_druck_4",
+			"n_druck_1", "n_druck_2", "d_druck_1", "l_druck_1"
 		};
-
-		public static readonly string[] RlvEntries = Names();
 
 		public static readonly int[][] ColVerweis = References();
 
 		/// <summary>
-		/// Universal reports have the same columns.
+		/// Universal reports number their columns the same way.
 		/// </summary>
 		public static readonly int[][] ColVerweisUni = ColVerweis;
 
 		public static readonly bool[] VorherSeitenwechsel = Flags();
 		public static readonly bool[] NachherSeitenwechsel = Flags(DatenArt.Vorwort);
 		public static readonly bool[] Zusammenhalten = Flags(DatenArt.Pos);
-
-		private static string[] Names()
-		{
-			string[] names = new string[Arten.Length];
-			for (int row = 0; row < Arten.Length; row++)
-			{
-				names[row] = string.Format("DA{0:0000}", Arten[row]);
-			}
-			return names;
-		}
 
 		private static int[][] References()
 		{

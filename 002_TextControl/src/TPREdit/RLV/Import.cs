@@ -277,11 +277,11 @@ namespace TextControl.TPREdit.RLV
             Dictionary<string, Control> doubleControl = new Dictionary<string, Control>();
             Dictionary<string, string> userContents = new Dictionary<string, string>();
             Section propertiesSection = null;
-            // The existence check and the open use different spellings of the name. This relies on
-            // the file system ignoring case.
+            // The [Editor] options of the old editor are read from the current working directory.
             if (System.IO.File.Exists("TPREdit.ini"))
             {
-                File propertyIniFile = new File("TPREDit.ini");
+                File propertyIniFile = new File("TPREdit.ini");
+                Read(propertyIniFile);
                 propertiesSection = propertyIniFile.GetSection("Editor");
             }
             else
@@ -324,6 +324,13 @@ namespace TextControl.TPREdit.RLV
                     {
                         byte[] content = GetContent(control.type, userReport, contentFileName, readFormat, false);
                         control.data = content;
+                    }
+                    else
+                    {
+                        string msg = string.Format("Report {0}: Datei '{1}' für Textbaustein '{2}' nicht gefunden",
+                            userReport.SystemName, contentFileName, control.name);
+                        importErrors.Add(msg);
+                        LOGGER.Error(msg);
                     }
                     // The user variant of a block file sits next to the system file under the same
                     // name plus the user extension. It is picked up for the user pass below.
@@ -665,9 +672,10 @@ namespace TextControl.TPREdit.RLV
                 if (!text.Equals(newText))
                 {
                     // Line.Start counts from one while Select takes a zero-based position, hence
-                    // the minus one; only trailing blanks and tabs of the last line are removed.
-                    textControl.Select(line.Start - 1, line.Length);
-                    textControl.Selection.Text = newText;
+                    // the minus one; only the trailing blanks and tabs of the last line are
+                    // selected and removed, so fields in that line stay.
+                    textControl.Select(line.Start - 1 + newText.Length, text.Length - newText.Length);
+                    textControl.Selection.Text = "";
                 }
             }
             // Writes the normalised document back over the block's data, so the block now holds

@@ -84,8 +84,9 @@ namespace TextControl.TPREdit.Print.PrintAdapter {
       StringBuilder sqlBuilder = new StringBuilder();
 			sqlBuilder.Append("SELECT COUNT(*)");
 			sqlBuilder.Append(" FROM te_druck{0}");
+			// No ORDER BY: a count has no rows to order, and servers that follow the SQL standard
+			// refuse one on a column that is not aggregated.
 			sqlBuilder.Append(" WHERE i_druck_pid = {1} AND i_druck_lfd >= 0");
-			sqlBuilder.Append(" ORDER BY i_druck_lfd");
 			String sql = sqlBuilder.ToString();
 			// Welche Tabelle verwenden: statisch TE_DRUCK oder dynamisch TE_DRUCK_<pid>
 			switch (runtimeConfig.config.tableMode) {

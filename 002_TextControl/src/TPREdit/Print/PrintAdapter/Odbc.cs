@@ -73,9 +73,8 @@ namespace TextControl.TPREdit.Print.PrintAdapter
                 OdbcCommand odbcCommand = odbc.CreateCommand();
                 odbcCommand.CommandText = countQuery;
 
-                // The unboxing cast needs the driver to return a boxed int. A long or decimal
-                // result throws InvalidCastException.
-                count = (int)odbcCommand.ExecuteScalar();
+                // The driver may return the count as a long or decimal, so it is converted.
+                count = Convert.ToInt32(odbcCommand.ExecuteScalar());
                 // Only this short-lived count command is disposed here. The main command and
                 // reader are not touched.
                 odbcCommand.Dispose();

@@ -72,9 +72,8 @@ namespace TextControl.TPREdit.Print.PrintAdapter
                 Gupta.SQLBase.Data.SQLBaseCommand sqlbCommand = sqlconnect.CreateCommand();
                 sqlbCommand.CommandText = countQuery;
 
-                // The unboxing cast needs the provider to return a boxed int. Any other numeric
-                // type throws InvalidCastException.
-                count = (int)sqlbCommand.ExecuteScalar();
+                // The provider may return the count as a long or decimal, so it is converted.
+                count = Convert.ToInt32(sqlbCommand.ExecuteScalar());
                 sqlbCommand.Dispose();
             }
 
