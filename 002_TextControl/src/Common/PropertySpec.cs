@@ -1,5 +1,3 @@
-// Stand-in for TPREdit's missing PropertySpec (one row of a PropertyTable shown in a PropertyGrid):
-// written from the callers in this repo (TPREdit/UI/MultiPropertyGrid.cs, TPREdit/TPREditForm.cs).
 using System;
 
 namespace TextControl.Common

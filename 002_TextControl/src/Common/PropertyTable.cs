@@ -1,5 +1,3 @@
-// Stand-in for TPREdit's missing PropertyTable (a property bag shown in a PropertyGrid): written
-// from the callers in this repo (TPREdit/UI/MultiPropertyGrid.cs, TPREdit/TPREditForm.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;

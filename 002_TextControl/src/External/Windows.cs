@@ -1,4 +1,3 @@
-// Stand-in for the missing project class TextControl.External.Windows: written from the callers in this repo.
 using System;
 using System.Runtime.InteropServices;
 

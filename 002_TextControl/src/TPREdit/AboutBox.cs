@@ -1,4 +1,3 @@
-// Stand-in for the missing project class TextControl.TPREdit.AboutBox: written from the callers in this repo.
 using System.Drawing;
 using System.IO;
 using System.Reflection;

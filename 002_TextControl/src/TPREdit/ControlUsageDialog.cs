@@ -1,4 +1,3 @@
-// Stand-in for the missing project class TextControl.TPREdit.ControlUsageDialog: written from the callers in this repo.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;

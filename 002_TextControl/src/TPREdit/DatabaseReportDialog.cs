@@ -1,4 +1,3 @@
-// Stand-in for the missing project class TextControl.TPREdit.DatabaseReportDialog: written from the callers in this repo.
 using System;
 using System.Data;
 using System.Drawing;

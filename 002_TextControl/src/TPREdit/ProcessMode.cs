@@ -1,4 +1,3 @@
-// Stand-in for the missing project types TextControl.TPREdit.ProcessMode and ProcessActions: written from the callers in this repo.
 namespace TextControl.TPREdit
 {
 	/// <summary>

@@ -1,4 +1,3 @@
-// Stand-in for the missing project class TextControl.TPREdit.RuntimeConfig: written from the callers in this repo.
 using System;
 using System.Text;
 using TextControl.TPREdit.Config;

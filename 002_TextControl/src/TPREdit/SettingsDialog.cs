@@ -1,4 +1,3 @@
-// Stand-in for the missing project class TextControl.TPREdit.SettingsDialog: written from the callers in this repo.
 using System;
 using System.Drawing;
 using System.Windows.Forms;

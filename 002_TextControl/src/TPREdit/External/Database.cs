@@ -1,4 +1,3 @@
-// Stand-in for the missing project class TextControl.TPREdit.External.Database: written from the callers in this repo.
 using System.Data;
 
 namespace TextControl.TPREdit.External

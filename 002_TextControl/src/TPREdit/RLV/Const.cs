@@ -1,4 +1,3 @@
-// Stand-in for the missing project class TextControl.TPREdit.RLV.Const: written from the callers in this repo.
 using DatenArt = TextControl.TPREdit.Print.DatenArt;
 
 namespace TextControl.TPREdit.RLV

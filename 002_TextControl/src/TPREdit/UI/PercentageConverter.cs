@@ -1,5 +1,3 @@
-// Stand-in for TPREdit's missing PercentageConverter: written from the callers in this repo
-// (TPREdit/UI/MultiPropertyGrid.cs), not taken from any original.
 using System;
 using System.ComponentModel;
 using System.Globalization;

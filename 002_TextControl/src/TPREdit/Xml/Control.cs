@@ -1,4 +1,3 @@
-// Stand-in for the missing project class TextControl.TPREdit.Xml.Control: written from the callers in this repo.
 using System.Xml.Serialization;
 
 namespace TextControl.TPREdit.Xml

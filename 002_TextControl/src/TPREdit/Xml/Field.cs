@@ -1,4 +1,3 @@
-// Stand-in for the missing project class TextControl.TPREdit.Xml.Field: written from the callers in this repo.
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;

@@ -1,4 +1,3 @@
-// Stand-in for the missing project class TextControl.TPREdit.Xml.FieldOption: written from the callers in this repo.
 using System.Collections.Generic;
 using System.Xml.Serialization;
 

@@ -1,4 +1,3 @@
-// Stand-in for the missing project class TextControl.TPREdit.Xml.UserReport: written from the callers in this repo.
 using System.IO;
 
 namespace TextControl.TPREdit.Xml
