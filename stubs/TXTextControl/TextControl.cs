@@ -253,7 +253,11 @@ namespace TXTextControl
 			if (Display() != now)
 				FromDocument(true);
 			else
+			{
+				// Mono's box leaves parts of a changed line with tabs undrawn
+				box.Invalidate();
 				OnTextChanged(EventArgs.Empty);
+			}
 		}
 
 		protected override void OnGotFocus(EventArgs e)

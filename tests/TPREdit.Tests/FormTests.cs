@@ -86,7 +86,7 @@ namespace TextControl.Tests
 		[Fact]
 		public void OverallViewCommitsAnEditIntoItsBlockAndRollsBackTheNext()
 		{
-			using (TPREditForm form = Open("gesamt"))
+			using (TPREditForm form = Open("fenster-gesamt"))
 			{
 				DataModel dataModel = Get<DataModel>(form, "dataModel");
 				TabControl tabs = Tabs(form);
@@ -113,6 +113,144 @@ namespace TextControl.Tests
 				Assert.DoesNotContain("Weg", overall.Text);
 				Assert.Equal(2, overall.Sections.Count);
 				Assert.False(dataModel.IsDirty("Gesamt"));
+			}
+		}
+
+		[Fact]
+		public void ARenamedBlockKeepsItsTabThroughEditingAndIsSavedUnderTheNewName()
+		{
+			using (TPREditForm form = Open("fenster-umbenennen"))
+			{
+				// the property grid's rename of "Vorwort"
+				MethodInfo rename = typeof(TPREditForm).GetMethod("ChangeControlName", BindingFlags.NonPublic | BindingFlags.Instance);
+				Assert.True((bool)rename.Invoke(form, new object[] { "Anrede", "Vorwort" }));
+				TabControl tabs = Tabs(form);
+				foreach (int tab in new[] { 1, 2 })
+				{
+					tabs.SelectedIndex = tab;
+					Application.DoEvents();
+				}
+				Assert.StartsWith("Anrede: Anschreiben", form.GetActiveTextControl().Text);
+				tabs.SelectedIndex = 0;
+				Application.DoEvents();
+				form.GetActiveTextControl().Selection.Text = "Neu ";
+				Assert.Equal("Anrede*", tabs.TabPages[0].Text);
+
+				Call(form, "ribbonOrbMenuItemRtxSave_Click");
+				Wait(form);
+				string saved = System.IO.File.ReadAllText(Path.Combine(Path.GetDirectoryName(Get<DataModel>(form, "dataModel").CurrentDocument), "BEISPIEL.RTX"));
+				Assert.Contains("Name=\"Anrede\"", saved);
+				Assert.Contains("Neu Sehr", Encoding.UTF8.GetString(Get<DataModel>(form, "dataModel").GetControlData("Anrede")));
+			}
+		}
+
+		[Fact]
+		public void SavingWorksWithAllTabsHidden()
+		{
+			using (TPREditForm form = Open("fenster-ohne-reiter"))
+			{
+				RibbonCheckBox blocks = Get<RibbonCheckBox>(form, "ribbonCheckBoxControls");
+				RibbonCheckBox overall = Get<RibbonCheckBox>(form, "ribbonCheckBoxOverallView");
+				blocks.Checked = false;
+				Call(form, "ribbonCheckBoxControls_CheckBoxCheckChanged");
+				overall.Checked = false;
+				Call(form, "ribbonCheckBoxOverallView_CheckBoxCheckChanged");
+				Assert.Equal(0, Tabs(form).TabCount);
+
+				Call(form, "ribbonOrbMenuItemRtxSave_Click");
+				Wait(form);
+				Assert.Empty(Get<DataModel>(form, "dataModel").Errors);
+			}
+		}
+
+		[Fact]
+		public void ClosingATabHidesItsBlockAndShowsTheNextTab()
+		{
+			using (TPREditForm form = Open("fenster-schliessen"))
+			{
+				TabControl tabs = Tabs(form);
+				tabs.SelectedIndex = 0;
+				Application.DoEvents();
+				typeof(TPREditForm).GetField("clickedTab", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, 0);
+				Call(form, "closeTabMenuItem_Click");
+				Wait(form);
+
+				Assert.False(Get<DataModel>(form, "dataModel").GetControl("Vorwort").designVisible);
+				Assert.Equal("Position", tabs.TabPages[0].Text);
+				Assert.True(tabs.SelectedTab.Visible);
+			}
+		}
+
+		[Fact]
+		public void ZoomAppliesToTheActiveTabAndGoesWithTheNextOne()
+		{
+			using (TPREditForm form = Open("fenster-zoom"))
+			{
+				TabControl tabs = Tabs(form);
+				tabs.SelectedIndex = 0;
+				Application.DoEvents();
+				RibbonButton item = new RibbonButton();
+				item.Tag = "200";
+				form.GetType().GetMethod("ribbonButtonLayoutZoom_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { item, EventArgs.Empty });
+				Assert.Equal(200, form.GetActiveTextControl().ZoomFactor);
+
+				tabs.SelectedIndex = 1;
+				Application.DoEvents();
+				Assert.Equal(200, form.GetActiveTextControl().ZoomFactor);
+			}
+		}
+
+		[Fact]
+		public void UndoAndRedoOfAnEdit()
+		{
+			using (TPREditForm form = Open("fenster-rueckgaengig"))
+			{
+				Tabs(form).SelectedIndex = 1;
+				Application.DoEvents();
+				TXTextControl.TextControl text = form.GetActiveTextControl();
+				string before = text.Text;
+				text.Selection.Text = "Neu";
+				Application.DoEvents();
+
+				Call(form, "ribbonButtonUndo_Click");
+				Assert.Equal(before, text.Text);
+				Call(form, "ribbonButtonRedo_Click");
+				Assert.StartsWith("Neu", text.Text);
+			}
+		}
+
+		[Fact]
+		public void QuittingWithoutSavableChangesClosesAndKeepsTheWindowSettings()
+		{
+			using (TPREditForm form = Open("fenster-beenden"))
+			{
+				string settings = Path.Combine(Path.GetTempPath(), "tpredit-tests", "appdata", "NORLELIN_Software_GmbH", "teamBAU", "TPREdit", "settings.xml");
+				System.IO.File.Delete(settings);
+				// read-only (/RO): changes are not asked for
+				Get<DataModel>(form, "dataModel").SetDirty();
+				Get<RuntimeConfig>(form, "runtimeConfig").readOnly = true;
+
+				Call(form, "ribbonOrbMenuItemQuit_Click");
+				Application.DoEvents();
+				Assert.True(form.IsDisposed);
+				Assert.True(System.IO.File.Exists(settings));
+			}
+		}
+
+		[Fact]
+		public void ProtocolDialogSetsTheLogLevelAndKeepsItAsStartValue()
+		{
+			RuntimeConfig runtimeConfig = ModelTests.Runtime(EditMode.Entwickler);
+			runtimeConfig.localSettings = new Xml.LocalSettings();
+			using (ProtocolDialog dialog = new ProtocolDialog(runtimeConfig, new DataModel(runtimeConfig)))
+			{
+				dialog.Show();
+				Get<RadioButton>(dialog, "radioButtonLevelDebug").Checked = true;
+				Assert.Equal(log4net.Core.Level.Debug, Common.LogUtils.GetLogLevel());
+				Get<Button>(dialog, "buttonLevelDefault").PerformClick();
+				Assert.Equal("DEBUG", runtimeConfig.localSettings.GetParameter("System.LogLevel"));
+				Get<RadioButton>(dialog, "radioButtonLevelWarn").Checked = true;
+				Assert.Equal(log4net.Core.Level.Warn, Common.LogUtils.GetLogLevel());
 			}
 		}
 	}

@@ -41,7 +41,7 @@ namespace TextControl.TPREdit
         public static readonly String ARG_TX4FILE = "/TX4:";       // erzeugt TX4-Datei, öffnet das Dokument und beendet das Programm;
         public static readonly String ARG_TXFILE = "/TX:";         // erzeugt TX-Datei, öffnet das Dokument und beendet das Programm;
         public static readonly String ARG_END = "/END:";           // beendet das Programm nach Übergabe aller Parameter;
-        public static readonly String ARG_CONVERT = "/CONV:";      // konvertiert alle Excel- und CSV-Dateien in einem Verzeichnis in eine RTF-Datei und beendet das Programm;
+        public static readonly String ARG_CONVERT = "/CONV:";      // konvertiert alle RLV-Berichte eines Verzeichnisses in RTX-Dateien im selben Verzeichnis (mit #_result_.log), mit /END:1 wird das Programm danach beendet;
         public static readonly String ARG_DIRECT = "/DIRECT";      // TPR-Dateien direkt an den Drucker schicken
         public static readonly String ARG_DYNDBTABELLE = "/DYNDBTABELLE";// ermöglicht die Einmischung der dynamischen Felder teamBAU:DynTab:Spalte in jedem Dokument
         public static readonly String ARG_SQLINI = "/INI:";        // Name der sql.ini-Datei
@@ -434,7 +434,7 @@ namespace TextControl.TPREdit
         [System.ComponentModel.DefaultValue(false)]
         public bool batch = false;
 
-        // wandelt alle Excel- und CSV-Dateien ab Directory in RTF-Datei um
+        // wandelt alle RLV-Berichte des Verzeichnisses in RTX-Dateien um
         [XmlAttribute(AttributeName = "CONV")]
         [System.ComponentModel.DefaultValue(null)]
         public String convertDirectory = null;

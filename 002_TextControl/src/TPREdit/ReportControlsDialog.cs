@@ -1,4 +1,3 @@
-// Stand-in for the missing project class TextControl.TPREdit.ReportControlsDialog: written from the callers in this repo.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

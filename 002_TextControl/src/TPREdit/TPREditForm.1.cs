@@ -290,6 +290,17 @@ namespace TextControl.TPREdit
             UpdateStatusbar();
             UpdateRibbon();
 
+            // /CONV: converts the RLV reports of a folder into RTX files in the same folder; /END:1 quits afterwards
+            CommandLine commandLine = runtimeConfig.commandLine;
+            if (!String.IsNullOrEmpty(commandLine.convertDirectory))
+            {
+                dataModel.CurrentDocument = Path.GetFullPath(commandLine.convertDirectory);
+                dataModel.ExportPath = dataModel.CurrentDocument;
+                Execution.LOGGER.InfoFormat("Verzeichnis der Kommandozeile konvertieren: {0}", dataModel.CurrentDocument);
+                StartProcess(DataModel.CONVERT | (commandLine.batch ? DataModel.CLOSE : 0), processDatamodel, dataModel, completeExport);
+                return;
+            }
+
             // /FILE: or a plain name; /DATA: is already in runtimeConfig.currentDataDocument
             string document = runtimeConfig.commandLine.document;
             if (!String.IsNullOrEmpty(document))
@@ -304,6 +315,24 @@ namespace TextControl.TPREdit
                 // the preview mode shows the preview
                 if (preview || runtimeConfig.viewPreviewAuto)
                     processMode |= (int)ProcessMode.OpenPreview;
+
+                // /PDF: /RTF: /DOC: /DOCX: /TX: /TX4: save the preview as that file, and the program
+                // quits afterwards with /END:1 or BatchBeenden; /DIRECT prints the preview when it
+                // is built (processDirectPrint), and quits afterwards with /END:1
+                if (!String.IsNullOrEmpty(commandLine.exportfile))
+                {
+                    dataModel.ExportType = commandLine.exporttype;
+                    dataModel.ExportPath = Path.GetFullPath(commandLine.exportfile);
+                    processMode |= DataModel.PREVIEW | DataModel.FILEEXPORT;
+                    if (!commandLine.direct && (commandLine.batch || runtimeConfig.config.exitOnBatch))
+                        processMode |= DataModel.CLOSE;
+                }
+                if (commandLine.direct)
+                {
+                    processMode |= DataModel.PREVIEW;
+                    StartProcess(processMode, processDatamodel, dataModel, processDirectPrint, null);
+                    return;
+                }
                 StartProcess(processMode, processDatamodel, dataModel, processUpdateGUI, null);
             }
         }

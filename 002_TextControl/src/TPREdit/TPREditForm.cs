@@ -216,11 +216,25 @@ namespace TextControl.TPREdit {
         /// <param name="flags">&lt;c&gt;Long&lt;/c&gt;</param>
         private void processPreparePrintPreview(Int32 flags)
         {
-            CallPrintDialogImpl();
+            CallPrintDialogImpl(false);
         }
 
-        private void CallPrintDialogImpl()
+        /// <summary>
+        /// Completion of the start with /DIRECT: prints the built preview without the print dialog.
+        /// </summary>
+        private void processDirectPrint(Int32 flags)
         {
+            processUpdateGUI(flags);
+            CallPrintDialogImpl(true);
+        }
+
+        /// <summary>
+        /// direct (/DIRECT) prints with the settings of the command line instead of the dialog, after
+        /// a question only where DirektesDruckenNachfragen says so; /END:1 quits after it.
+        /// </summary>
+        private void CallPrintDialogImpl(bool direct)
+        {
+            int quit = direct && runtimeConfig.commandLine.batch ? DataModel.CLOSE : 0;
             if (dataModel.PreviewData != null)
             {
                 // -1 means no current page is known, when no preview tab is open.
@@ -244,9 +258,10 @@ namespace TextControl.TPREdit {
                     // initialize settings
                     printerSettings = new PrinterSettings();
                     printerSettings.PrinterName = runtimeConfig.printerName;
-                    // The page range from the print parameters is clamped to 1 and to the page
-                    // count. For example, PageTo 99 on a 4-page preview gives ToPage 4.
-                    printerSettings.FromPage = Math.Max(1, dataModel.PrintParameters.PageFrom);
+                    // The preview holds only the pages PageFrom..PageTo already (cut in
+                    // Print.PostProcessing), so the range starts at its first page; ToPage is
+                    // clamped to the page count. For example, PageTo 99 on a 4-page preview gives ToPage 4.
+                    printerSettings.FromPage = 1;
                     printerSettings.ToPage = Math.Min(textControl.Pages, dataModel.PrintParameters.PageTo);
                     // At least one copy is always printed, even when the command line gives 0.
                     printerSettings.Copies = (short) Math.Max(1, runtimeConfig.commandLine.print);
@@ -274,7 +289,9 @@ namespace TextControl.TPREdit {
                 pageSettings.SchachtN = runtimeConfig.paperSourceN;
                 pageSettings.AktuelleSeite = pageToPrint;
 
-                if (pageSettings.ShowDialog(this) == DialogResult.OK)
+                bool confirm = runtimeConfig.config.startConfig != null && runtimeConfig.config.startConfig.confirmDirectPrint;
+                if (direct ? !confirm || MessageBox.Show(this, "Bericht jetzt drucken?", "Drucken", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes
+                    : pageSettings.ShowDialog(this) == DialogResult.OK)
                 {
                     runtimeConfig.paperSource = pageSettings.Schacht1;
                     runtimeConfig.paperSourceN = pageSettings.SchachtN;
@@ -284,11 +301,11 @@ namespace TextControl.TPREdit {
 
                     // Bit 8 starts the processing that prints. Cancelling still runs the GUI
                     // update with the same flags, which closes the progress window.
-                    StartProcess(8, new ProcessHandler(processDatamodel), dataModel, new CompleteWorkHandler(processUpdateGUI), null);
+                    StartProcess(8 | quit, new ProcessHandler(processDatamodel), dataModel, new CompleteWorkHandler(processUpdateGUI), null);
                 }
                 else
                 {
-                    processUpdateGUI(8);
+                    processUpdateGUI(8 | quit);
                 }
             }
         }
