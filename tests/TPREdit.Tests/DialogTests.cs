@@ -17,14 +17,9 @@ namespace TextControl.Tests
 	/// </summary>
 	public class DialogTests
 	{
-		private static T Get<T>(object owner, string name)
-		{
-			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-		}
-
 		private static void Click(Form dialog, string button)
 		{
-			Get<Button>(dialog, button).PerformClick();
+			FormTests.Get<Button>(dialog, button).PerformClick();
 		}
 
 		private static DataModel Load(EditMode mode, string name)
@@ -46,13 +41,13 @@ namespace TextControl.Tests
 				using (SourceDialog source = new SourceDialog(dialog.ResultField, null, false))
 				{
 					source.Show();
-					Get<TextBox>(source, "textBoxDatakind").Text = datakind.ToString();
-					Get<TextBox>(source, "textBoxColumn").Text = column;
+					FormTests.Get<TextBox>(source, "textBoxDatakind").Text = datakind.ToString();
+					FormTests.Get<TextBox>(source, "textBoxColumn").Text = column;
 					Click(source, "okButton");
 				}
-				Get<ComboBox>(dialog, "comboBoxCategory").Text = "Test";
-				Get<TextBox>(dialog, "textBoxName").Text = name;
-				Get<ComboBox>(dialog, "comboBoxFormat").SelectedItem = FieldFormat.Text;
+				FormTests.Get<ComboBox>(dialog, "comboBoxCategory").Text = "Test";
+				FormTests.Get<TextBox>(dialog, "textBoxName").Text = name;
+				FormTests.Get<ComboBox>(dialog, "comboBoxFormat").SelectedItem = FieldFormat.Text;
 				Click(dialog, "okButton");
 			}
 		}
@@ -62,10 +57,10 @@ namespace TextControl.Tests
 			using (FieldOptionDialog dialog = new FieldOptionDialog(dataModel, dataModel.FieldDictionary[field], false))
 			{
 				dialog.Show();
-				ComboBox options = Get<ComboBox>(dialog, "comboBoxOption");
+				ComboBox options = FormTests.Get<ComboBox>(dialog, "comboBoxOption");
 				options.SelectedItem = options.Items.Cast<string>().First(x => x.StartsWith(option + " "));
 				Click(dialog, "buttonAdd");
-				Get<TextBox>(dialog, "textBoxParameter").Text = parameter;
+				FormTests.Get<TextBox>(dialog, "textBoxParameter").Text = parameter;
 				Click(dialog, "okButton");
 			}
 		}
@@ -77,9 +72,9 @@ namespace TextControl.Tests
 			using (ReportControlsDialog dialog = new ReportControlsDialog(dataModel))
 			{
 				dialog.Show();
-				DataGridView grid = Get<DataGridView>(dialog, "dataGridView");
+				DataGridView grid = FormTests.Get<DataGridView>(dialog, "dataGridView");
 				grid.CurrentCell = grid.Rows[1].Cells[0];
-				Get<TextBox>(dialog, "textBoxName").Text = "Posten";
+				FormTests.Get<TextBox>(dialog, "textBoxName").Text = "Posten";
 				Click(dialog, "upButton");
 				Click(dialog, "okButton");
 				Assert.True(dialog.IsChanged);
@@ -105,8 +100,8 @@ namespace TextControl.Tests
 			using (ReportControlsDialog dialog = new ReportControlsDialog(dataModel))
 			{
 				dialog.Show();
-				Assert.False(Get<GroupBox>(dialog, "groupBoxControl").Enabled);
-				Get<CheckBox[]>(dialog, "checkBoxOptions")[0].Checked = true;
+				Assert.False(FormTests.Get<GroupBox>(dialog, "groupBoxControl").Enabled);
+				FormTests.Get<CheckBox[]>(dialog, "checkBoxOptions")[0].Checked = true;
 				Click(dialog, "okButton");
 			}
 			Assert.False(dataModel.GetControl("Vorwort").controlOptions.pagebreakBefore);
@@ -120,7 +115,7 @@ namespace TextControl.Tests
 			using (AddFieldDialog dialog = new AddFieldDialog(dataModel.FieldDictionary, 4000))
 			{
 				dialog.Show();
-				DataGridView grid = Get<DataGridView>(dialog, "dataGridView");
+				DataGridView grid = FormTests.Get<DataGridView>(dialog, "dataGridView");
 				string[] names = grid.Rows.Cast<DataGridViewRow>().Select(x => (string)x.Cells[0].Value).ToArray();
 				Assert.Contains("Menge", names);
 				Assert.Contains("Seite", names);
@@ -163,7 +158,7 @@ namespace TextControl.Tests
 			using (FieldOptionDialog dialog = new FieldOptionDialog(dataModel, dataModel.FieldDictionary["Anrede"], false))
 			{
 				dialog.Show();
-				Get<ListView>(dialog, "listView").Items[0].Selected = true;
+				FormTests.Get<ListView>(dialog, "listView").Items[0].Selected = true;
 				Click(dialog, "buttonRemove");
 				Click(dialog, "okButton");
 			}

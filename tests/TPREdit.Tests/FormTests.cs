@@ -15,7 +15,7 @@ namespace TextControl.Tests
 	/// </summary>
 	public class FormTests
 	{
-		private static T Get<T>(object owner, string name)
+		internal static T Get<T>(object owner, string name)
 		{
 			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using TextControl.TPREdit;
@@ -33,7 +32,7 @@ namespace TextControl.Tests
 				runtimeConfig.commandLine.Read(args);
 				Start.ProcessCommandLine(runtimeConfig);
 				TPREditForm form = new TPREditForm(runtimeConfig);
-				dataModel = (DataModel)typeof(TPREditForm).GetField("dataModel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+				dataModel = FormTests.Get<DataModel>(form, "dataModel");
 				form.Show();
 				DateTime end = DateTime.Now.AddSeconds(60);
 				while (!form.IsDisposed && DateTime.Now < end)
