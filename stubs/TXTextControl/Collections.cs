@@ -503,7 +503,7 @@ namespace TXTextControl
 			for (int i = nc + 1; i < t.Pos.Count; i++)
 				t.Pos[i] += width;
 			t.ColCount++;
-			Document.Stamp++;
+			t.Sp.Doc.Notify(true);
 			return true;
 		}
 
@@ -535,7 +535,7 @@ namespace TXTextControl
 			for (int i = c; i < t.Pos.Count; i++)
 				t.Pos[i] -= width;
 			t.ColCount--;
-			Document.Stamp++;
+			d.Notify(true);
 			return true;
 		}
 

@@ -311,9 +311,8 @@ namespace TXTextControl
 			Attr(w, "moveable", img.Moveable, false);
 			Attr(w, "sizeable", img.Sizeable, false);
 			Attr(w, "savemode", (int)img.SaveMode, 0);
-			bool reference = img.FileName.Length > 0 && File.Exists(img.FileName)
-				&& (img.SaveMode == ImageSaveMode.SaveAsFileReference && (settings == null || settings.ImageSaveMode != ImageSaveMode.SaveAsData)
-					|| settings != null && settings.ImageSaveMode == ImageSaveMode.SaveAsFileReference);
+			ImageSaveMode mode = settings != null && settings.ImageSaveMode.HasValue ? settings.ImageSaveMode.Value : img.SaveMode;
+			bool reference = img.FileName.Length > 0 && File.Exists(img.FileName) && mode == ImageSaveMode.SaveAsFileReference;
 			if (!reference)
 				w.WriteString(Convert.ToBase64String(img.Bytes()));
 			w.WriteEndElement();

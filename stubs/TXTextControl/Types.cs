@@ -138,8 +138,8 @@ namespace TXTextControl
 
 	public class SaveSettings
 	{
-		/// <summary>SaveAsFileReference keeps only the file name of images that came from a file.</summary>
-		public ImageSaveMode ImageSaveMode { get; set; }
+		/// <summary>SaveAsFileReference keeps only the file name of images that came from a file; unset, each image's own SaveMode applies.</summary>
+		public ImageSaveMode? ImageSaveMode { get; set; }
 	}
 
 	/// <summary>Page size in the control's PageUnit.</summary>

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
@@ -46,15 +49,44 @@ namespace TextControl.Tests
 		}
 
 		/// <summary>
-		/// Starts the editor as Start does, with a copy of the example on the command line. The window settings go to
-		/// a folder of the test area.
+		/// Runs the action; each modal dialog that opens meanwhile is handed to answer, which closes it. Returns
+		/// the dialogs in their order.
 		/// </summary>
-		private static TPREditForm Open(string name)
+		internal static List<Form> Modal(Action action, Action<Form> answer)
+		{
+			List<Form> dialogs = new List<Form>();
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 50;
+				timer.Tick += (sender, e) =>
+				{
+					foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(x => x.Modal && !dialogs.Contains(x)).ToList())
+					{
+						dialogs.Add(dialog);
+						answer(dialog);
+					}
+				};
+				timer.Start();
+				action();
+			}
+			return dialogs;
+		}
+
+		/// <summary>
+		/// Starts the editor as Start does, with a copy of the example (or a document of the given content beside
+		/// it) on the command line. The window settings go to a folder of the test area.
+		/// </summary>
+		private static TPREditForm Open(string name, string document = null, string content = null)
 		{
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "tpredit-tests", "appdata"));
 			RuntimeConfig runtimeConfig = ModelTests.Runtime(EditMode.Entwickler);
 			runtimeConfig.localSettings = new Xml.LocalSettings();
 			runtimeConfig.commandLine.document = ModelTests.CopyExample(name);
+			if (document != null)
+			{
+				runtimeConfig.commandLine.document = Path.Combine(Path.GetDirectoryName(runtimeConfig.commandLine.document), document);
+				System.IO.File.WriteAllText(runtimeConfig.commandLine.document, content);
+			}
 			TPREditForm form = new TPREditForm(runtimeConfig);
 			form.Show();
 			Wait(form);
@@ -80,6 +112,53 @@ namespace TextControl.Tests
 				Assert.Equal(new[] { "Vorwort", "Position", "Gesamt" }, new[] { tabs.TabPages[0].Text, tabs.TabPages[1].Text, tabs.TabPages[2].Text });
 				Assert.Equal("TPREdit - BEISPIEL.RTX", form.Text);
 				Assert.Contains("Sehr geehrte", ((ReportControl)tabs.TabPages[0].Controls[0]).TextControl.Text);
+			}
+		}
+
+		[Fact]
+		public void AFileThatIsNoReportGivesOnlyItsErrorDialogAndNothingToSave()
+		{
+			string details = null;
+			TPREditForm form = null;
+			List<Form> dialogs = Modal(() => form = Open("keinbericht", "KEINBERICHT.RTX", "kein Bericht"), dialog =>
+			{
+				details = dialog is FailureDetailsDialog ? Get<TextBox>(dialog, "textBoxDetails").Text : details;
+				dialog.Close();
+			});
+			using (form)
+			{
+				Assert.IsType<FailureDetailsDialog>(Assert.Single(dialogs));
+				Assert.StartsWith("Unerwarteter Fehler bei der Verarbeitung: XML", details);
+				typeof(TPREditForm).GetMethod("ribbonMain_OrbDropDown_Opening", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, new CancelEventArgs() });
+				Assert.False(Get<RibbonButton>(form, "ribbonOrbMenuItemRtxSave").Enabled);
+				Assert.Null(Get<DataModel>(form, "dataModel").UserReport);
+				Assert.Equal("kein Bericht", System.IO.File.ReadAllText(Get<RuntimeConfig>(form, "runtimeConfig").commandLine.document));
+			}
+		}
+
+		[Fact]
+		public void TheLogoPlaceholderGetsASizeAndThePreviewTheLogoBesideTheReport()
+		{
+			using (TPREditForm form = Open("fenster-logo"))
+			{
+				Tabs(form).SelectedIndex = 0;
+				Application.DoEvents();
+				Call(form, "ribbonButtonAddImageLogo_Click");
+				TXTextControl.Image placeholder = form.GetActiveTextControl().Images.Cast<TXTextControl.Image>().Single();
+				Assert.True(placeholder.HorizontalScaling > 0 && placeholder.VerticalScaling > 0);
+
+				DataModel dataModel = Get<DataModel>(form, "dataModel");
+				string folder = Path.GetDirectoryName(dataModel.CurrentDocument);
+				string logo = Path.Combine(folder, "!TBMLOGO");
+				using (Bitmap bitmap = new Bitmap(50, 20))
+				{
+					bitmap.Save(logo, System.Drawing.Imaging.ImageFormat.Png);
+				}
+				Get<RuntimeConfig>(form, "runtimeConfig").currentDataDocument = Path.Combine(folder, "BEISPIEL+BEISPIEL.RTX-DAT");
+				Call(form, "ribbonButtonPreviewCreate_Click");
+				Wait(form);
+				Assert.Empty(dataModel.Errors);
+				Assert.Contains("name=\"" + logo + "\"", Encoding.UTF8.GetString(dataModel.PreviewData));
 			}
 		}
 

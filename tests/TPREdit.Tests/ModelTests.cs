@@ -1,5 +1,6 @@
 using System.IO;
 using System.Text;
+using System.Windows.Forms;
 using TextControl.Common;
 using TextControl.TPREdit;
 using TextControl.TPREdit.Xml;
@@ -101,6 +102,33 @@ namespace TextControl.Tests
 			DataModel reloaded = new DataModel(Runtime(TPREdit.Config.EditMode.Entwickler));
 			reloaded.CurrentDocument = Path.Combine(target, "BEISPIEL.RTX");
 			reloaded.Process(DataModel.LOAD);
+			Assert.Contains("Geaendert", Encoding.UTF8.GetString(reloaded.GetControlData("Position")));
+			Assert.Contains("Kunde", Encoding.UTF8.GetString(reloaded.GetControlData("Vorwort")));
+		}
+
+		[Fact]
+		public void BelowEntwicklerTextAndPageEditsAreSavedIntoTheUserFile()
+		{
+			string document = CopyExample("benutzerdatei");
+			string system = System.IO.File.ReadAllText(document);
+			DataModel dataModel = new DataModel(Runtime(TPREdit.Config.EditMode.Systemverwalter));
+			dataModel.CurrentDocument = document;
+			dataModel.Process(DataModel.LOAD);
+			using (PageFormatDialog dialog = new PageFormatDialog(dataModel.RuntimeConfig, dataModel))
+			{
+				dialog.Show();
+				FormTests.Get<NumericUpDown>(dialog, "marginTop").Value = 30;
+				FormTests.Get<Button>(dialog, "okButton").PerformClick();
+			}
+			dataModel.UpdateControl("Position", Encoding.UTF8.GetBytes("<txdoc><text>Geaendert\n</text></txdoc>"));
+			dataModel.Process(DataModel.SAVE);
+			Assert.Empty(dataModel.Errors);
+			Assert.Equal(system, System.IO.File.ReadAllText(document));
+
+			DataModel reloaded = new DataModel(Runtime(TPREdit.Config.EditMode.Systemverwalter));
+			reloaded.CurrentDocument = document;
+			reloaded.Process(DataModel.LOAD);
+			Assert.Equal(30, reloaded.UserReport.User.format.page.margin.top);
 			Assert.Contains("Geaendert", Encoding.UTF8.GetString(reloaded.GetControlData("Position")));
 			Assert.Contains("Kunde", Encoding.UTF8.GetString(reloaded.GetControlData("Vorwort")));
 		}

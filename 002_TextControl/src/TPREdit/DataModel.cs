@@ -254,9 +254,9 @@ namespace TextControl.TPREdit {
 
         private void CreateControlList() {
             int i = 0;
-            // Below Anwender mode, a control's user data replaces its system data when the user
-            // version exists and holds data. In all other modes only the system data is loaded.
-            bool userEditMode = runtimeConfig.editMode < EditMode.Anwender;
+            // Below Entwickler mode, a control's user data replaces its system data when the user
+            // version exists and holds data. In Entwickler mode only the system data is loaded.
+            bool userEditMode = runtimeConfig.editMode < EditMode.Entwickler;
             controlDataDictionary.Clear();
 
             ServerTextControl tx = new ServerTextControl();
@@ -315,10 +315,10 @@ namespace TextControl.TPREdit {
         public void UpdateControl(string controlName, byte[] data) {
             Control systemControl = userReport.System.GetControl(controlName);
             Control control = systemControl;
-            // Below Anwender mode, edits go to a user copy of the control, which is created on the
-            // first change from the system control. In other modes the system control itself is
+            // Below Entwickler mode, edits go to a user copy of the control, which is created on the
+            // first change from the system control. In Entwickler mode the system control itself is
             // changed.
-            if (runtimeConfig.editMode < EditMode.Anwender) {
+            if (runtimeConfig.editMode < EditMode.Entwickler) {
                 // Benutzerversion anlegen oder holen
                 Control userControl = userReport.User.GetControl(controlName);
                 if (userControl == null) {
@@ -381,9 +381,9 @@ namespace TextControl.TPREdit {
             userReport.UserName = UserReport.GetUserReportName(documentFileName);
 
             // This mode check is the opposite of the one in CreateControlList. The user file is
-            // read only below Anwender mode; otherwise User keeps what the new UserReport starts
+            // read only below Entwickler mode; otherwise User keeps what the new UserReport starts
             // with.
-            bool userEditMode = runtimeConfig.editMode >= EditMode.Anwender;
+            bool userEditMode = runtimeConfig.editMode >= EditMode.Entwickler;
             string directory = System.IO.Path.GetDirectoryName(documentFileName);
             string systemFilename = directory + System.IO.Path.DirectorySeparatorChar + userReport.SystemFileName;
             string userFilename = directory + System.IO.Path.DirectorySeparatorChar + userReport.UserFileName;
@@ -781,11 +781,11 @@ namespace TextControl.TPREdit {
             bool success = false;
             try
             {
-                bool userEditMode = runtimeConfig.editMode >= EditMode.Anwender;
+                bool userEditMode = runtimeConfig.editMode >= EditMode.Entwickler;
                 string systemFilename = path + System.IO.Path.DirectorySeparatorChar + userReport.SystemFileName;
                 string userFilename = path + System.IO.Path.DirectorySeparatorChar + userReport.UserFileName;
 
-                // The system report is written only from Anwender mode upwards, or when the file
+                // The system report is written only in Entwickler mode, or when the file
                 // does not exist yet. Lower modes never overwrite an existing system file.
                 if (userEditMode || !System.IO.File.Exists(systemFilename)) {
                     XmlFactory.WriteToFile(userReport.System, systemFilename);
@@ -1139,9 +1139,9 @@ namespace TextControl.TPREdit {
             string systemRtxFilename = outputPath + UserReport.SystemFileName;
             string userRtxFilename = outputPath + UserReport.UserFileName;
 
-            // The system report is written to the database only from Anwender mode upwards, the
+            // The system report is written to the database only in Entwickler mode, the
             // same rule Export uses for the system file.
-            if (runtimeConfig.editMode >= EditMode.Anwender)
+            if (runtimeConfig.editMode >= EditMode.Entwickler)
             {
                 Database.GetDatabase(runtimeConfig).SaveFileToDB(runtimeConfig, UserReport.SystemName, systemRtxFilename, 1);
             }

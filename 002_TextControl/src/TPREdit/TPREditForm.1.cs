@@ -167,6 +167,11 @@ namespace TextControl.TPREdit
             {
                 LOGGER.Error("Unerwarteter Fehler bei der Verarbeitung.", e.Error);
                 dataModel.Errors.Add(string.Format("Unerwarteter Fehler bei der Verarbeitung: {0}", e.Error.Message));
+                // a load that ended in an exception leaves the model as a failed load does
+                if ((processData.flags & DataModel.LOAD) != 0)
+                {
+                    dataModel.Clear();
+                }
             }
 
             LOGGER.DebugFormat("Hintergrundprozess beendet: {0}{1}", processData.flags, e.Cancelled ? " (abgebrochen)" : "");

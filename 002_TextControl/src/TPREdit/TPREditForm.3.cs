@@ -99,11 +99,10 @@ namespace TextControl.TPREdit
                 const ImageInsertionMode mode = (ImageInsertionMode)0x90002;
                 var loc = new System.Drawing.Point(cntrl.InputPosition.Location.X, cntrl.InputPosition.Location.Y);
                 cntrl.Images.Add(image, loc, mode);
-                // These are fixed target dimensions, and they go through the same percent formula
-                // as the conversion branch. With these small numbers, truncation to int can give a
-                // very small scaling value or zero, depending on image.Size.
-                var inxMM = 0.5;
-                var inyMM = 0.2;
+                // These are fixed target dimensions of 0.5 x 0.2 inch, given in twips like
+                // image.Size, and they go through the same percent formula as the conversion branch.
+                var inxMM = 0.5 * 1440;
+                var inyMM = 0.2 * 1440;
                 var outxMM = image.Size.Width;
                 var outyMM = image.Size.Height;
                 var improx = inxMM * 100.0 / outxMM;
