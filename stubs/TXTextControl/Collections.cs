@@ -490,11 +490,16 @@ namespace TXTextControl
 		public bool Add(TableAddPosition position)
 		{
 			int c = t.CurrentCell() % t.ColCount;
+			Document d = t.Sp.Doc;
+			int caret = d.SelStart;
 			for (int r = t.RowCount - 1; r >= 0; r--)
 			{
 				int index = r * t.ColCount + c;
 				int at = position == TableAddPosition.Before ? t.CellStart(index) : t.Ends[index] + 1;
-				t.Sp.Doc.InsertInTable(t, at, Document.CE.ToString());
+				d.InsertInTable(t, at, Document.CE.ToString());
+				// the input position stays in its cell
+				if (at <= caret)
+					d.SelStart++;
 			}
 			int nc = position == TableAddPosition.Before ? c : c + 1;
 			int width = t.W[c];
@@ -503,7 +508,7 @@ namespace TXTextControl
 			for (int i = nc + 1; i < t.Pos.Count; i++)
 				t.Pos[i] += width;
 			t.ColCount++;
-			t.Sp.Doc.Notify(true);
+			d.Notify(true);
 			return true;
 		}
 
@@ -523,12 +528,17 @@ namespace TXTextControl
 				d.RawDelete(t.Sp.S, t.Sp.L);
 				return true;
 			}
+			int caret = d.SelStart;
 			for (int r = t.RowCount - 1; r >= 0; r--)
 			{
 				int index = r * t.ColCount + c;
-				int s = t.CellStart(index);
-				d.RawDelete(s, t.Ends[index] + 1 - s);
+				int s = t.CellStart(index), e = t.Ends[index] + 1;
+				d.RawDelete(s, e - s);
+				// the input position keeps its place in the remaining text
+				if (s < caret)
+					d.SelStart -= Math.Min(caret, e) - s;
 			}
+			d.SelLength = 0;
 			int width = t.W[c];
 			t.W.RemoveAt(c);
 			t.Pos.RemoveAt(c);

@@ -1,6 +1,9 @@
 using System.Data.Odbc;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using TextControl.TPREdit;
 using Xunit;
 
@@ -160,6 +163,59 @@ namespace TextControl.Tests
 				Execute("DELETE FROM ie_file WHERE c_file_gruppe = ?", "TEST");
 				Execute("DELETE FROM ie_rpt WHERE k_i_rpt_nummer = ?", 9301);
 				Execute("DELETE FROM ie_urpt WHERE i_rpt_nummer = ?", 9301);
+			}
+		}
+
+		/// <summary>
+		/// Erweitert > Datenbank > RLV importieren in the window: the report chosen from the list is read from the
+		/// file store, opened with a tab per block and provided as RTX in the output folder.
+		/// </summary>
+		[Fact]
+		public void RlvImportFromTheDatabaseListOpensTheReportInTheWindow()
+		{
+			string rlv = RlvTests.RlvSet("db-rlv-fenster", "DAVORWORT=VORWORT.TX4;Anschreiben\nDAPOS=POS.TX4;Position\n");
+			string output = Path.Combine(Path.GetDirectoryName(rlv), "ausgabe");
+			Directory.CreateDirectory(output);
+			Execute("DELETE FROM ie_file WHERE c_file_gruppe = ?", "TEST");
+			Execute("DELETE FROM ie_rpt WHERE k_i_rpt_nummer = ?", 9302);
+			Execute("INSERT INTO ie_rpt (k_i_rpt_nummer, c_rpt_filename, c_rpt_bezeich, c_rpt_kz) VALUES (?, ?, ?, ?)", 9302, "TEST.RLV", "Testbericht", "L");
+			try
+			{
+				TPREditForm form = FormTests.Open("db-rlv-beispiel", runtimeConfig =>
+				{
+					runtimeConfig.sqlini = Path.Combine(ModelTests.ExampleDir, "../stubs/postgres/sql.ini");
+					runtimeConfig.commandLine.Read(new[] { "/DB:tpredit", "/MODE:Entwickler" });
+					Start.ProcessCommandLine(runtimeConfig);
+					runtimeConfig.outputPath = output;
+					TPREdit.External.Database database = TPREdit.External.Database.GetDatabase(runtimeConfig);
+					database.SaveFileToDB(runtimeConfig, "TEST", rlv, 1);
+					foreach (string file in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(rlv), "TEST")))
+					{
+						database.SaveFileToDB(runtimeConfig, "TEST", file, 1);
+					}
+				});
+				using (form)
+				{
+					FormTests.Modal(() =>
+					{
+						form.GetType().GetMethod("ribbonButtonDatabaseRlvImport_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, System.EventArgs.Empty });
+						FormTests.Wait(form);
+					}, dialog =>
+					{
+						DataGridView grid = FormTests.Get<DataGridView>(dialog, "dataGridView");
+						grid.Rows.Cast<DataGridViewRow>().First(x => "TEST.RLV".Equals(x.Cells["Druck"].Value)).Selected = true;
+						FormTests.Get<Button>(dialog, "okButton").PerformClick();
+					});
+					DataModel dataModel = FormTests.Get<DataModel>(form, "dataModel");
+					Assert.Empty(dataModel.Errors);
+					Assert.Contains("Position", FormTests.Get<TabControl>(form, "tabControl").TabPages.Cast<TabPage>().Select(x => x.Text));
+					Assert.True(System.IO.File.Exists(Path.Combine(output, "TEST.RTX")));
+				}
+			}
+			finally
+			{
+				Execute("DELETE FROM ie_file WHERE c_file_gruppe = ?", "TEST");
+				Execute("DELETE FROM ie_rpt WHERE k_i_rpt_nummer = ?", 9302);
 			}
 		}
 

@@ -29,32 +29,40 @@ namespace TextControl.Tests
 		}
 
 		/// <summary>
-		/// Pumps messages until the background job is done and its completion has run.
+		/// Pumps messages until the background job is done and its completion has run. A dialog that a failing
+		/// job leaves open is closed after 10 seconds, so that the test fails instead of hanging.
 		/// </summary>
-		private static void Wait(TPREditForm form)
+		internal static void Wait(TPREditForm form)
 		{
 			BackgroundWorker worker = Get<BackgroundWorker>(form, "loadWorker");
 			DateTime end = DateTime.Now.AddSeconds(30);
-			do
+			using (Timer guard = new Timer())
 			{
-				Application.DoEvents();
-				System.Threading.Thread.Sleep(20);
-			}
-			while (worker.IsBusy && DateTime.Now < end);
-			for (int i = 0; i < 20; i++)
-			{
-				Application.DoEvents();
-				System.Threading.Thread.Sleep(5);
+				guard.Interval = 10000;
+				guard.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(x => x.Modal).ToList().ForEach(x => x.Close());
+				guard.Start();
+				do
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(20);
+				}
+				while (worker.IsBusy && DateTime.Now < end);
+				for (int i = 0; i < 20; i++)
+				{
+					Application.DoEvents();
+					System.Threading.Thread.Sleep(5);
+				}
 			}
 		}
 
 		/// <summary>
 		/// Runs the action; each modal dialog that opens meanwhile is handed to answer, which closes it. Returns
-		/// the dialogs in their order.
+		/// the dialogs in their order. A failure of answer closes the dialog and is thrown after the action.
 		/// </summary>
 		internal static List<Form> Modal(Action action, Action<Form> answer)
 		{
 			List<Form> dialogs = new List<Form>();
+			Exception failure = null;
 			using (Timer timer = new Timer())
 			{
 				timer.Interval = 50;
@@ -63,34 +71,50 @@ namespace TextControl.Tests
 					foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(x => x.Modal && !dialogs.Contains(x)).ToList())
 					{
 						dialogs.Add(dialog);
-						answer(dialog);
+						try
+						{
+							answer(dialog);
+						}
+						catch (Exception ex)
+						{
+							failure = failure ?? ex;
+							dialog.Close();
+						}
 					}
 				};
 				timer.Start();
 				action();
 			}
+			if (failure != null)
+			{
+				throw failure;
+			}
 			return dialogs;
 		}
 
 		/// <summary>
-		/// Starts the editor as Start does, with a copy of the example (or a document of the given content beside
-		/// it) on the command line. The window settings go to a folder of the test area.
+		/// Starts the editor as Start does, with a copy of the example on the command line; prepare may change
+		/// the start values first. The window settings go to a folder of the test area.
 		/// </summary>
-		private static TPREditForm Open(string name, string document = null, string content = null)
+		internal static TPREditForm Open(string name, Action<RuntimeConfig> prepare = null)
 		{
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "tpredit-tests", "appdata"));
 			RuntimeConfig runtimeConfig = ModelTests.Runtime(EditMode.Entwickler);
 			runtimeConfig.localSettings = new Xml.LocalSettings();
 			runtimeConfig.commandLine.document = ModelTests.CopyExample(name);
-			if (document != null)
-			{
-				runtimeConfig.commandLine.document = Path.Combine(Path.GetDirectoryName(runtimeConfig.commandLine.document), document);
-				System.IO.File.WriteAllText(runtimeConfig.commandLine.document, content);
-			}
+			prepare?.Invoke(runtimeConfig);
 			TPREditForm form = new TPREditForm(runtimeConfig);
 			form.Show();
 			Wait(form);
 			return form;
+		}
+
+		/// <summary>
+		/// The example's data file beside the copy of the report.
+		/// </summary>
+		private static void ExampleData(RuntimeConfig runtimeConfig)
+		{
+			runtimeConfig.currentDataDocument = Path.Combine(Path.GetDirectoryName(runtimeConfig.commandLine.document), "BEISPIEL+BEISPIEL.RTX-DAT");
 		}
 
 		private static TabControl Tabs(TPREditForm form)
@@ -120,7 +144,11 @@ namespace TextControl.Tests
 		{
 			string details = null;
 			TPREditForm form = null;
-			List<Form> dialogs = Modal(() => form = Open("keinbericht", "KEINBERICHT.RTX", "kein Bericht"), dialog =>
+			List<Form> dialogs = Modal(() => form = Open("keinbericht", runtimeConfig =>
+			{
+				runtimeConfig.commandLine.document = Path.Combine(Path.GetDirectoryName(runtimeConfig.commandLine.document), "KEINBERICHT.RTX");
+				System.IO.File.WriteAllText(runtimeConfig.commandLine.document, "kein Bericht");
+			}), dialog =>
 			{
 				details = dialog is FailureDetailsDialog ? Get<TextBox>(dialog, "textBoxDetails").Text : details;
 				dialog.Close();
@@ -139,7 +167,7 @@ namespace TextControl.Tests
 		[Fact]
 		public void TheLogoPlaceholderGetsASizeAndThePreviewTheLogoBesideTheReport()
 		{
-			using (TPREditForm form = Open("fenster-logo"))
+			using (TPREditForm form = Open("fenster-logo", ExampleData))
 			{
 				Tabs(form).SelectedIndex = 0;
 				Application.DoEvents();
@@ -154,7 +182,6 @@ namespace TextControl.Tests
 				{
 					bitmap.Save(logo, System.Drawing.Imaging.ImageFormat.Png);
 				}
-				Get<RuntimeConfig>(form, "runtimeConfig").currentDataDocument = Path.Combine(folder, "BEISPIEL+BEISPIEL.RTX-DAT");
 				Call(form, "ribbonButtonPreviewCreate_Click");
 				Wait(form);
 				Assert.Empty(dataModel.Errors);
@@ -313,6 +340,169 @@ namespace TextControl.Tests
 				Application.DoEvents();
 				Assert.True(form.IsDisposed);
 				Assert.True(System.IO.File.Exists(settings));
+			}
+		}
+
+		[Fact]
+		public void OptionsKeepTheCopyWatermarkSettingThatTheExportOfCopiesReads()
+		{
+			using (TPREditForm form = Open("optionen", ExampleData))
+			{
+				Modal(() => Call(form, "ribbonOrbMenuItemOptions_Click"), dialog =>
+				{
+					Get<CheckBox>(dialog, "checkBoxCopyWatermark").Checked = false;
+					Get<Button>(dialog, "okButton").PerformClick();
+				});
+				RuntimeConfig runtimeConfig = Get<RuntimeConfig>(form, "runtimeConfig");
+				Assert.False(runtimeConfig.localSettings.GetBoolParameter("StartConfig.copyWatermark", true));
+
+				// as /PDF: with /PRINT:2: without the copy watermark and a copy field no marked copy is written
+				runtimeConfig.commandLine.print = 2;
+				DataModel dataModel = Get<DataModel>(form, "dataModel");
+				dataModel.ExportType = TXTextControl.StreamType.AdobePDF;
+				dataModel.ExportPath = Path.Combine(Path.GetDirectoryName(dataModel.CurrentDocument), "kopien.pdf");
+				dataModel.Process(DataModel.PREVIEW | DataModel.FILEEXPORT);
+				Assert.True(System.IO.File.Exists(dataModel.ExportPath));
+				Assert.False(System.IO.File.Exists(dataModel.ExportPath.Replace(".pdf", "-Kopie.pdf")));
+			}
+		}
+
+		[Fact]
+		public void LeavingThePreviewBringsBackTheEditingTabsAndRibbon()
+		{
+			using (TPREditForm form = Open("vorschau-bearbeiten", runtimeConfig =>
+			{
+				runtimeConfig.commandLine.notify = 1000;
+				ExampleData(runtimeConfig);
+			}))
+			{
+				TabControl tabs = Tabs(form);
+				Assert.Equal(TabAppearance.FlatButtons, tabs.Appearance);
+				Assert.True(Get<RibbonTab>(form, "ribbonTabStart").Visible);
+				Assert.False(Get<RibbonTab>(form, "ribbonTabHome").Visible);
+
+				Call(form, "ribbonButtonPreviewEdit_Click");
+				Assert.Equal(TabAppearance.Normal, tabs.Appearance);
+				Assert.False(Get<RibbonTab>(form, "ribbonTabStart").Visible);
+				Assert.True(Get<RibbonTab>(form, "ribbonTabHome").Visible && Get<RibbonTab>(form, "ribbonTabAdvanced").Visible);
+				Assert.Equal(new[] { "Vorwort", "Position" }, tabs.TabPages.Cast<TabPage>().Take(2).Select(x => x.Text));
+				Assert.False(Get<bool>(tabs.TabPages[0].Controls[0], "readOnly"));
+			}
+		}
+
+		[Fact]
+		public void PageFormatChangesTheReportAndTheSavedRtx()
+		{
+			using (TPREditForm form = Open("seite"))
+			{
+				Modal(() => Call(form, "ribbonButtonFormatPage_Click"), dialog =>
+				{
+					Get<ComboBox>(dialog, "comboBoxFormat").SelectedItem = "A5 (148 x 210mm)";
+					Get<NumericUpDown>(dialog, "marginLeft").Value = 30;
+					Get<Button>(dialog, "okButton").PerformClick();
+				});
+				DataModel dataModel = Get<DataModel>(form, "dataModel");
+				Assert.Equal(148, dataModel.UserReport.System.format.page.size.width);
+
+				Call(form, "ribbonOrbMenuItemRtxSave_Click");
+				Wait(form);
+				string saved = System.IO.File.ReadAllText(Path.Combine(Path.GetDirectoryName(dataModel.CurrentDocument), "BEISPIEL.RTX"));
+				Assert.Contains("<Rand Links=\"30\"", saved);
+				Assert.Contains("<Groesse Breite=\"148\" Hoehe=\"210\"", saved);
+			}
+		}
+
+		[Fact]
+		public void ATextWatermarkReachesTheReportAndThePreview()
+		{
+			// the dialog takes the mode from the program's runtime configuration
+			RuntimeConfig.Instance.editMode = EditMode.Entwickler;
+			using (TPREditForm form = Open("hintergrund", ExampleData))
+			{
+				Call(form, "ribbonButtonPreviewCreate_Click");
+				Wait(form);
+				Modal(() => Call(form, "ribbonButtonFormatWatermark_Click"), dialog =>
+				{
+					Get<RadioButton>(dialog, "radioButtonTypeText").Checked = true;
+					Get<ComboBox>(dialog, "comboBoxText").SelectedItem = "Vertraulich";
+					Get<Button>(dialog, "okButton").PerformClick();
+				});
+				DataModel dataModel = Get<DataModel>(form, "dataModel");
+				Assert.Equal(TPREdit.Xml.Watermark.ImageText.Secret, dataModel.UserReport.System.watermark.textText);
+				Assert.True(WatermarkUtils.ContainsWatermark(form.GetActiveTextControl()));
+
+				Call(form, "ribbonButtonPreviewCreate_Click");
+				Wait(form);
+				TXTextControl.ServerTextControl preview = new TXTextControl.ServerTextControl();
+				preview.Create();
+				TextControlUtils.SetData("Vorschau", preview, dataModel.PreviewData, null);
+				Assert.True(WatermarkUtils.ContainsWatermark(preview));
+			}
+		}
+
+		[Fact]
+		public void UsageListsEachBlockOfThePreviewWithItsCount()
+		{
+			using (TPREditForm form = Open("verwendung", ExampleData))
+			{
+				Call(form, "ribbonButtonPreviewCreate_Click");
+				Wait(form);
+				string[] rows = null;
+				Modal(() => Call(form, "ribbonButtonControlUsages_Click"), dialog =>
+				{
+					rows = Get<ListView>(dialog, "listView").Items.Cast<ListViewItem>().Select(x => x.SubItems[1].Text + " " + x.SubItems[6].Text).ToArray();
+					dialog.Close();
+				});
+				Assert.Equal(new[] { "Vorwort 1 von 1", "Position 1 von 2", "Position 2 von 2" }, rows);
+			}
+		}
+
+		[Fact]
+		public void ABlockSwitchedOffLosesItsTabAndIsSavedInvisible()
+		{
+			using (TPREditForm form = Open("bausteine-anzeigen"))
+			{
+				Modal(() => Call(form, "ribbonButtonViewControls_Click"), dialog =>
+				{
+					Get<CheckedListBox>(dialog, "checkedListBox").SetItemChecked(0, false);
+					Get<Button>(dialog, "okButton").PerformClick();
+				});
+				Assert.DoesNotContain("Vorwort", Tabs(form).TabPages.Cast<TabPage>().Select(x => x.Text));
+
+				Call(form, "ribbonOrbMenuItemRtxSave_Click");
+				Wait(form);
+				Assert.Contains("Name=\"Vorwort\" Beschreibung=\"Anschreiben\" Index=\"0\" DatenArt=\"1000\" DatenArtBez=\"DAVORWORT\" Typ=\"Content\" Sichtbar=\"false\"",
+					System.IO.File.ReadAllText(Path.Combine(Path.GetDirectoryName(Get<DataModel>(form, "dataModel").CurrentDocument), "BEISPIEL.RTX")));
+			}
+		}
+
+		[Fact]
+		public void ThePreviewTakesItsRowsFromTheOpenedDataFileUntilItIsClosed()
+		{
+			using (TPREditForm form = Open("datendatei"))
+			{
+				DataModel dataModel = Get<DataModel>(form, "dataModel");
+				string data = Path.Combine(Path.GetDirectoryName(dataModel.CurrentDocument), "BEISPIEL+BEISPIEL.RTX-DAT");
+				Modal(() => Call(form, "ribbonButtonOpenData_Click"), dialog =>
+				{
+					// the file name typed into Mono's file dialog, then its open button
+					FileDialog fileDialog = Get<OpenFileDialog>(form, "openFileDialog");
+					BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+					((Control)typeof(FileDialog).GetField("fileNameComboBox", flags).GetValue(fileDialog)).Text = data;
+					((Button)typeof(FileDialog).GetField("openSaveButton", flags).GetValue(fileDialog)).PerformClick();
+				});
+				Call(form, "ribbonButtonPreviewCreate_Click");
+				Wait(form);
+				Assert.Contains("Schrauben M8", Encoding.UTF8.GetString(dataModel.PreviewData));
+
+				// without a data file the preview reads the database, which none is given here
+				Call(form, "ribbonButtonCloseData_Click");
+				Modal(() =>
+				{
+					Call(form, "ribbonButtonPreviewCreate_Click");
+					Wait(form);
+				}, dialog => dialog.Close());
+				Assert.Null(dataModel.PreviewData);
 			}
 		}
 
