@@ -11,8 +11,7 @@ using TextControl.TPREdit.Xml;
 namespace TextControl.TPREdit
 {
 	/// <summary>
-	/// Dialog zur Auswahl eines Feldes, das in einen Textbaustein der gegebenen Datenart eingefügt
-	/// wird. Listed are the print fields that get a value while a row of that data kind is printed
+	/// Dialog that chooses a field to insert into a block of the given data kind. Listed are the print fields that get a value while a row of that data kind is printed
 	/// (the rules of PrintFieldManager.BuildDictionaries and Print), and the internal fields, which
 	/// fit every block. The chosen field is in PrintField after OK.
 	/// </summary>

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace TextControl.TPREdit
 {
 	/// <summary>
-	/// Dialog zur Auswahl der angezeigten Textbausteine: one check box per block of the report,
+	/// Dialog that chooses the blocks shown as tabs: one check box per block of the report,
 	/// checked if the block is shown as a tab (Control.designVisible). OK writes the checks back;
 	/// the caller then rebuilds the tabs and the overall view.
 	/// </summary>

@@ -6,7 +6,7 @@ using TextControl.TPREdit.Print;
 namespace TextControl.TPREdit
 {
 	/// <summary>
-	/// Dialog zur Anzeige der Textbaustein-Verwendung der letzten Vorschau: one row per inserted
+	/// Dialog that shows the block usage of the last preview: one row per inserted
 	/// block in print order, with the page, line and step it started at and the carry values
 	/// (the fields Print logs as "Verwendung"), and which use of the block it was ("2 von 5").
 	/// </summary>

@@ -7,7 +7,7 @@ using log4net;
 namespace TextControl.TPREdit
 {
 	/// <summary>
-	/// Dialog zur Auswahl eines Berichts aus der Datenbank. It lists the reports of the catalogue
+	/// Dialog that chooses a report from the database. It lists the reports of the catalogue
 	/// that have a file of the given type (".RLV" or ".RTX") in the file store, and returns the
 	/// chosen report file name (column "Druck", e.g. "ABC_R.RLV") in ReportName; the callers strip
 	/// its extension.

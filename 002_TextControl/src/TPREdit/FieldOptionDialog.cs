@@ -11,7 +11,7 @@ using TextControl.TPREdit.Xml;
 namespace TextControl.TPREdit
 {
 	/// <summary>
-	/// Dialog für die Feldoptionen eines Berichtsfeldes. The options are shown with their
+	/// Dialog for the field options of a report field. The options are shown with their
 	/// description from the configuration (Feldoptionen); options can be added from the option list
 	/// of the edit mode (Experte for Entwickler, Normal otherwise; all options if that list is not
 	/// configured, which the serializer reads as empty), removed and given a parameter. The dialog

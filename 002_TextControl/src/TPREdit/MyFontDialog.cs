@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace TextControl.TPREdit
 {
 	/// <summary>
-	/// Dialog zur Auswahl von Schrift und Farbe des Wasserzeichentextes. Unlike the system font
+	/// Dialog that chooses the font and colour of the watermark text. Unlike the system font
 	/// dialog it offers any colour and sizes up to 500 pt. The caller sets Font and Color before
 	/// ShowDialog and reads them after OK.
 	/// </summary>

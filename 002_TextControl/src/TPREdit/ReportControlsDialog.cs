@@ -10,8 +10,8 @@ using TextControl.TPREdit.Xml;
 namespace TextControl.TPREdit
 {
 	/// <summary>
-	/// Dialog für die Textbausteine des Berichts: anlegen, umbenennen, entfernen und ordnen, mit
-	/// Datenart, Typ und Optionen. Works on copies; the report is changed only by OK, and then
+	/// Dialog for the blocks of the report: add, rename, remove and order them, with data kind,
+	/// type and options. Works on copies; the report is changed only by OK, and then
 	/// IsChanged tells the main window to rebuild its tabs.
 	/// Only Entwickler change the blocks themselves. The order and the options can be changed in
 	/// every mode that may write; outside Entwickler the options go into the user report's copy of

@@ -10,7 +10,7 @@ using TextControl.TPREdit.Xml;
 namespace TextControl.TPREdit
 {
 	/// <summary>
-	/// Dialog mit den Feldern des Berichts nach Kategorien. Fields are added and edited through
+	/// Dialog with the fields of the report by category. Fields are added and edited through
 	/// ReportFieldDialog, which writes into the report itself, and removed here; IsChanged tells
 	/// the main window to rebuild the fields. Only Entwickler change the fields (the property grid
 	/// shows them read-only as well); in every other mode, or read-only, they are only shown.

@@ -8,7 +8,7 @@ using TextControl.Common;
 namespace TextControl.TPREdit
 {
 	/// <summary>
-	/// Dialog "Optionen" für die lokalen Einstellungen des Benutzers: the LocalSettings parameters
+	/// Dialog "Optionen" for the user's local settings: the LocalSettings parameters
 	/// the program reads (copy watermark when printing copies, image size limits, log level and log
 	/// editor) and the fixed and default fonts. A parameter not yet set shows the value of the
 	/// configuration, as its readers fall back to it. OK keeps the values in

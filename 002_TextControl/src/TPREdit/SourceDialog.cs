@@ -6,8 +6,8 @@ using TextControl.TPREdit.Xml;
 namespace TextControl.TPREdit
 {
 	/// <summary>
-	/// Dialog für eine Datenquelle eines Feldes: Datenart, ihre Bezeichnung und die Spalte, aus der
-	/// das Feld bei dieser Datenart seinen Wert nimmt. With a null source OK adds a new source to
+	/// Dialog for one data source of a field: the data kind, its name and the column from which the
+	/// field takes its value for that data kind. With a null source OK adds a new source to
 	/// the field, otherwise the source is changed in place. The caller refills its list from
 	/// field.sources after OK.
 	/// </summary>
