@@ -1,7 +1,6 @@
 using System.Data.Odbc;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using TextControl.TPREdit;
@@ -50,6 +49,19 @@ namespace TextControl.Tests
 		{
 			Execute("INSERT INTO " + table + " (i_druck_pid, i_druck_lfd, i_druck_datenart, sysreportfile, syspagestart, syspageend, syspageoffset, sysdruckart, sysdruckopt, syswaebasis, syswaezweit, syswaefaktor, syswaeopt, syseventual, systitelebene1)"
 				+ " VALUES (?, 1, 0, ?, 0, 0, 0, 1, 0, ?, ?, 1, 0, ?, ?)", pid, "BEISPIEL.RTX", "EUR,€,T€,Euro,0", "", "Eventualposition", "Los");
+		}
+
+		/// <summary>
+		/// Stores the RLV set of RlvTests.RlvSet (TEST.RLV and the files of its folder TEST) in the file store.
+		/// </summary>
+		private static void SaveRlvSet(RuntimeConfig runtimeConfig, string rlv)
+		{
+			TPREdit.External.Database database = TPREdit.External.Database.GetDatabase(runtimeConfig);
+			database.SaveFileToDB(runtimeConfig, "TEST", rlv, 1);
+			foreach (string file in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(rlv), "TEST")))
+			{
+				database.SaveFileToDB(runtimeConfig, "TEST", file, 1);
+			}
 		}
 
 		[Theory]
@@ -125,18 +137,13 @@ namespace TextControl.Tests
 		public void ConvertAllTurnsTheRlvReportsOfTheDatabaseIntoRtx()
 		{
 			RuntimeConfig runtimeConfig = Runtime(true, "/DB:tpredit");
-			TPREdit.External.Database database = TPREdit.External.Database.GetDatabase(runtimeConfig);
 			string rlv = RlvTests.RlvSet("db-rlv", "DAVORWORT=VORWORT.TX4;Anschreiben\nDAPOS=POS.TX4;Position\n");
 			Execute("DELETE FROM ie_file WHERE c_file_gruppe = ?", "TEST");
 			Execute("DELETE FROM ie_rpt WHERE k_i_rpt_nummer = ?", 9301);
 			Execute("DELETE FROM ie_urpt WHERE i_rpt_nummer = ?", 9301);
 			Execute("INSERT INTO ie_rpt (k_i_rpt_nummer, c_rpt_filename, c_rpt_bezeich, c_rpt_kz) VALUES (?, ?, ?, ?)", 9301, "TEST.RLV", "Testbericht", "L");
 			Execute("INSERT INTO ie_urpt (i_rpt_nummer, c_urpt_filename, c_urpt_bezeich) VALUES (?, ?, ?)", 9301, "TEST_KUNDE.RLV", "Kundenbericht");
-			database.SaveFileToDB(runtimeConfig, "TEST", rlv, 1);
-			foreach (string file in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(rlv), "TEST")))
-			{
-				database.SaveFileToDB(runtimeConfig, "TEST", file, 1);
-			}
+			SaveRlvSet(runtimeConfig, rlv);
 			string target = Path.Combine(Path.GetTempPath(), "tpredit-tests", "db-konvertiert");
 			if (Directory.Exists(target))
 			{
@@ -187,18 +194,13 @@ namespace TextControl.Tests
 					runtimeConfig.commandLine.Read(new[] { "/DB:tpredit", "/MODE:Entwickler" });
 					Start.ProcessCommandLine(runtimeConfig);
 					runtimeConfig.outputPath = output;
-					TPREdit.External.Database database = TPREdit.External.Database.GetDatabase(runtimeConfig);
-					database.SaveFileToDB(runtimeConfig, "TEST", rlv, 1);
-					foreach (string file in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(rlv), "TEST")))
-					{
-						database.SaveFileToDB(runtimeConfig, "TEST", file, 1);
-					}
+					SaveRlvSet(runtimeConfig, rlv);
 				});
 				using (form)
 				{
 					FormTests.Modal(() =>
 					{
-						form.GetType().GetMethod("ribbonButtonDatabaseRlvImport_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, System.EventArgs.Empty });
+						FormTests.Call(form, "ribbonButtonDatabaseRlvImport_Click");
 						FormTests.Wait(form);
 					}, dialog =>
 					{

@@ -23,7 +23,7 @@ namespace TextControl.Tests
 			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}
 
-		private static void Call(object owner, string handler)
+		internal static void Call(object owner, string handler)
 		{
 			owner.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, new object[] { owner, EventArgs.Empty });
 		}
