@@ -123,8 +123,8 @@ namespace TextControl.Common
         }
 
         /// <summary>
-        /// Columns use the property's declared type, so a nullable property such as int? gives a
-        /// column type that DataTable may reject.
+        /// Columns use the property's declared type; a nullable property such as int? gives a
+        /// column of its underlying type.
         /// </summary>
         public static DataTable CreateTable<T>()
         {
@@ -135,7 +135,7 @@ namespace TextControl.Common
             foreach (PropertyDescriptor prop in properties)
             {
                 LOGGER.DebugFormat("Spalte hinzufügen für: {0}", prop.Name);
-                table.Columns.Add(prop.Name, prop.PropertyType);
+                table.Columns.Add(prop.Name, Nullable.GetUnderlyingType(prop.PropertyType) ?? prop.PropertyType);
             }
             return table;
         }

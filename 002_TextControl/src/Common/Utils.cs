@@ -156,9 +156,9 @@ namespace TextControl.Common
             foreach (PropertyDescriptor prop in properties)
             {
                 LOGGER.DebugFormat("Spalte hinzufügen für: {0}", prop.Name);
-                // DataColumn does not accept Nullable<T> as a column type, so such properties make
-                // Add throw.
-                table.Columns.Add(prop.Name, prop.PropertyType);
+                // DataColumn does not accept Nullable<T> as a column type, so such properties get
+                // a column of their underlying type.
+                table.Columns.Add(prop.Name, Nullable.GetUnderlyingType(prop.PropertyType) ?? prop.PropertyType);
             }
             return table;
         }
