@@ -42,7 +42,7 @@ namespace TextControl
             // abgebrochen..." text stays visible.
             if(cancellation == null || !cancellation.IsCancellationPending())
             {
-                cancelButton.Visible = true;
+                cancelButton.Visible = cancellation != null;
                 progressLabel.Text = text;
             }
         }
@@ -50,7 +50,7 @@ namespace TextControl
         {
             if(cancellation == null || !cancellation.IsCancellationPending())
             {
-                cancelButton.Visible = true;
+                cancelButton.Visible = cancellation != null;
                 // A negative value hides the bar. Other values must lie within the bar's
                 // Minimum..Maximum, which is 0..100 by default, or setting Value throws.
                 progressBar.Visible = (value >= 0);
