@@ -327,9 +327,9 @@ namespace TextControl
                     if (correction > .2)
                     {
                         double corr = (Math.Abs(correction_x) > Math.Abs(correction_y)) ? correction_x : correction_y;
-                        // corr is the relative gap, not a ratio. This divides the scaling by it
-                        // and truncates the result to whole percent.
-                        scaleInt = (int)((double)scaleInt / corr);
+                        // corr is the relative gap, so 1 + corr is the ratio. This divides the
+                        // scaling by that ratio and truncates the result to whole percent.
+                        scaleInt = (int)((double)scaleInt / (1 + corr));
                         image.HorizontalScaling = scaleInt;
                         image.VerticalScaling = scaleInt;
                         LOGGER.DebugFormat("Bild neu skalieren: {0}; Korrektur: {1}; Soll-Skalierung: {2}; Bild-Skalierung: {3}, {4}", image.FileName, corr, scaleInt, image.HorizontalScaling, image.VerticalScaling);
@@ -471,7 +471,7 @@ namespace TextControl
             selection.Bold = font.bold;
             selection.Italic = font.italic;
             selection.Strikeout = font.strikeout;
-            selection.Underline = FontUnderlineStyle.Double | FontUnderlineStyle.Bold;
+            selection.Underline = FontUnderlineStyle.None;
         }
 
         /// <summary>
