@@ -81,7 +81,7 @@ namespace TextControl.UI
                     {
                         TabPage dragTabPage = (TabPage)e.Data.GetData(typeof(TabPage));
                         int dragTabIndex = GetIndex(dragTabPage);
-                        if (dragTabIndex != hoverTabIndex)
+                        if (dragTabIndex != -1 && dragTabIndex != hoverTabIndex)
                         {
                             e.Effect = DragDropEffects.Move;
 
