@@ -1439,7 +1439,7 @@ namespace TextControl.TPREdit {
                     if(System.IO.Path.GetExtension(reportName).Equals(".RTX")) {
                         reportName = System.IO.Path.GetFileNameWithoutExtension(reportName) + ".RLV";
                     }
-                    if (onlyReportName == null || onlyReportName.Equals(System.IO.Path.GetFileName(reportName)))
+                    if (onlyReportName == null || onlyReportName.Equals(System.IO.Path.GetFileName(reportName), StringComparison.OrdinalIgnoreCase))
                     {
                         // A report name seen before is logged as defined more than once and
                         // counted as failed. It still advances the progress count.
@@ -1461,7 +1461,7 @@ namespace TextControl.TPREdit {
                                 // The control-to-report map is filled once per system report.
                                 // Several user reports sharing one system report would otherwise
                                 // count its controls twice.
-                                if (!nameFilter.Contains(dataModel.UserReport.SystemName))
+                                if (dataModel.UserReport != null && !nameFilter.Contains(dataModel.UserReport.SystemName))
                                 {
                                     nameFilter.Add(dataModel.UserReport.SystemName);
 
