@@ -284,6 +284,10 @@ namespace TextControl.TPREdit
                 foreach (PaperSource p in paperSources)
                 {
                     dataSource.Rows.Add(new object[] { p.RawKind, p.SourceName, p });
+                    if (current != null && p.RawKind == current.RawKind)
+                    {
+                        current = p;
+                    }
                 }
 
                 comboBox.DataSource = dataSource;
@@ -410,8 +414,8 @@ namespace TextControl.TPREdit
             {
                 this.printerSettings.PrinterName = (string)listPrinter.SelectedItems[0].Tag;
             }
-            // The spin box starts at 1 and keeps its default upper limit, so the value fits in a
-            // short.
+            // The spin box starts at 1 and its upper limit is short.MaxValue, so the value fits
+            // in a short.
             this.printerSettings.Copies = (short)this.numericUpDownExemplare.Value;
 
             if (this.printerSettings.CanDuplex)
@@ -799,6 +803,7 @@ namespace TextControl.TPREdit
             // numericUpDownExemplare
             // 
             this.numericUpDownExemplare.Location = new System.Drawing.Point(128, 19);
+            this.numericUpDownExemplare.Maximum = short.MaxValue;
             this.numericUpDownExemplare.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.numericUpDownExemplare.Name = "numericUpDownExemplare";
             this.numericUpDownExemplare.Size = new System.Drawing.Size(48, 20);
