@@ -1265,7 +1265,14 @@ namespace TextControl.TPREdit.Print
                                             // Tries to split the previous page into its own
                                             // section at its last line outside a table, so the
                                             // earlier pages keep their own carry values.
+                                            int sectionsBefore = textControl.Sections.Count;
                                             section = CheckAdditionalSection(textControl, pageCount - 1, section);
+                                            if (textControl.Sections.Count > sectionsBefore)
+                                            {
+                                                // The extra section break lies before the
+                                                // insertion point and moves it by one character.
+                                                textPosition++;
+                                            }
                                         }
                                         // Probes one character at a time, starting two before the
                                         // insertion point and moving forward until a paragraph end
