@@ -45,6 +45,8 @@ namespace TextControl.TPREdit.Print
         private bool zweitwaehrung;
         /// Tausenderwährung
         private bool tausenderwaehrung;
+        /// Umgerechneter Wert für Zeitdauer-Anzeige
+        private double dauerWert;
         /// Wert für Drucken
         public object value = null;
         /// Wert für Drucken als formatierter String
@@ -251,7 +253,7 @@ namespace TextControl.TPREdit.Print
                                 }
                                 else
                                 {
-                                    throw new Exception("Unbkannter Datentyp");
+                                    throw new InvalidCastException("Unbkannter Datentyp");
                                 }
                             }
                             catch (InvalidCastException)
@@ -259,7 +261,7 @@ namespace TextControl.TPREdit.Print
                                 LOGGER.WarnFormat("Implizite Feldkonvertierung für Feld '{0}': {1}", this.name, this.value);
                                 // Reached when the value is a boxed int. A boxed long or anything
                                 // else still fails here and ends in the general catch below.
-                                dVal = (int)this.value;
+                                dVal = this.value != null ? (int)this.value : 0;
                             }
                             // Bit 1024 chooses multiplication and bit 256 swaps the roles of the
                             // first and second currency. Example: a WB field with factor 2.0 and
@@ -284,6 +286,7 @@ namespace TextControl.TPREdit.Print
 
                             if (tdura)
                             {
+                                dauerWert = dVal;
                                 result = GetTimeDurationValue();
                             }
                             else
@@ -739,7 +742,7 @@ namespace TextControl.TPREdit.Print
             long lDays, lHours;
             int iMins, iSecs;
 
-            double dTemp = (double)this.value;
+            double dTemp = dauerWert;
             int prec = Math.Min(Math.Abs(this.precision), 4);
             bool keinTg = false;
             bool neg = dTemp < 0;
@@ -762,9 +765,9 @@ namespace TextControl.TPREdit.Print
             dVal = dTemp - lDays;
             dVal = dVal * 24;
             lHours = (long)Math.Floor(dVal);
-            dVal = dVal * 60;
+            dVal = (dVal - lHours) * 60;
             iMins = (int)Math.Floor(dVal);
-            dVal = dVal * 60;
+            dVal = (dVal - iMins) * 60;
             iSecs = (int)Math.Round(dVal);
             // Rounding the seconds can reach 60, so the carry is passed up to minutes, hours and
             // days in this order.
