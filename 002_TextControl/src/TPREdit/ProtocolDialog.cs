@@ -282,7 +282,7 @@ namespace TextControl.TPREdit {
 			saveFileDialog.Filter = "Hotline-Datei (*.zip)|*.zip";
 			saveFileDialog.Title = "Hotline-Datei speichern";
 
-			if(saveFileDialog.ShowDialog(this) == DialogResult.OK) {
+			if(!backgroundWorker.IsBusy && saveFileDialog.ShowDialog(this) == DialogResult.OK) {
 				fileName	= saveFileDialog.FileName;
 				
 				// The second-resolution timestamp gives "ex" plus 14 digits as the folder name,
