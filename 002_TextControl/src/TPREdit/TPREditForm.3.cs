@@ -249,7 +249,7 @@ namespace TextControl.TPREdit
             {
                 // GetItem() returns the table at the input position. If the caret is outside a
                 // table, the result is null. This applies to all the table actions below.
-                txt.Tables.GetItem().Columns.Add(TableAddPosition.Before);
+                txt.Tables.GetItem()?.Columns.Add(TableAddPosition.Before);
             }
         }
 
@@ -262,7 +262,7 @@ namespace TextControl.TPREdit
             TXTextControl.TextControl txt = GetActiveTextControl();
             if (txt != null)
             {
-                txt.Tables.GetItem().Columns.Add(TableAddPosition.After);
+                txt.Tables.GetItem()?.Columns.Add(TableAddPosition.After);
             }
         }
 
@@ -275,7 +275,7 @@ namespace TextControl.TPREdit
             TXTextControl.TextControl txt = GetActiveTextControl();
             if (txt != null)
             {
-                txt.Tables.GetItem().Rows.Add(TableAddPosition.Before, 1);
+                txt.Tables.GetItem()?.Rows.Add(TableAddPosition.Before, 1);
             }
         }
 
@@ -288,7 +288,7 @@ namespace TextControl.TPREdit
             TXTextControl.TextControl txt = GetActiveTextControl();
             if (txt != null)
             {
-                txt.Tables.GetItem().Rows.Add(TableAddPosition.After, 1);
+                txt.Tables.GetItem()?.Rows.Add(TableAddPosition.After, 1);
             }
         }
 
@@ -301,7 +301,7 @@ namespace TextControl.TPREdit
             TXTextControl.TextControl txt = GetActiveTextControl();
             if (txt != null)
             {
-                txt.Tables.GetItem().Rows.Remove();
+                txt.Tables.GetItem()?.Rows.Remove();
             }
         }
 
@@ -314,7 +314,7 @@ namespace TextControl.TPREdit
             TXTextControl.TextControl txt = GetActiveTextControl();
             if (txt != null)
             {
-                txt.Tables.GetItem().Columns.Remove();
+                txt.Tables.GetItem()?.Columns.Remove();
             }
         }
 
@@ -342,7 +342,7 @@ namespace TextControl.TPREdit
             {
                 // Splitting above the current row is attempted only when the control reports that
                 // a split is possible.
-                if (txt.Tables.GetItem().CanSplit)
+                if (txt.Tables.GetItem()?.CanSplit == true)
                 {
                     txt.Tables.GetItem().Split(TableAddPosition.Before);
                 }
