@@ -209,7 +209,14 @@ namespace TextControl.TPREdit {
             // while the pages are being removed. They are reattached afterwards.
             tabControl.Deselected -= tabControl_Deselected;
             tabControl.SelectedIndexChanged -= tabControl_SelectedIndexChanged;
+            List<TabPage> removedPages = new List<TabPage>();
+            foreach (TabPage page in tabControl.TabPages) {
+                removedPages.Add(page);
+            }
             tabControl.TabPages.Clear();
+            foreach (TabPage page in removedPages) {
+                page.Dispose();
+            }
             dataModel.Clear();
             tabControl.Deselected += tabControl_Deselected;
             tabControl.SelectedIndexChanged += tabControl_SelectedIndexChanged;
