@@ -844,7 +844,7 @@ namespace TextControl.TPREdit {
             foreach (TabPage tabPage in tabControl.TabPages)
             {
                 ReportControl reportControl = (ReportControl)tabPage.Controls[0];
-                reportControl.SetReadOnly(value);
+                reportControl.SetReadOnly(runtimeConfig.readOnly);
             }
             ribbonMain.Refresh();
         }
@@ -1051,14 +1051,14 @@ namespace TextControl.TPREdit {
                 if (control is ReportControl)
                 {
                     // maybe the user did select another order
-                    Control fixControl = dataModel.GetControl(tabPage.Text);
+                    Control fixControl = dataModel.GetControl(tabPage.Name);
                     if (fixControl != null)
                     {
                         // store back index
                         fixControl.index = newIndex;
 
                         // get user must have this control too
-                        Control userControl = dataModel.GetUserControl(tabPage.Text);
+                        Control userControl = dataModel.GetUserControl(tabPage.Name);
                         if (userControl != null)
                         {
                             userControl.index = newIndex;
