@@ -977,7 +977,7 @@ namespace TextControl
 
 					// The new location is taken from the position saved before the mode change,
 					// because changing the mode can move the image.
-					image.Location = new Point(position.X - (int)pageMarginLeft + (pos1.X - (int)pageMarginLeft), position.Y + pos1.Y);
+					image.Location = new Point(position.X - (int)(pageMarginLeft * convF), position.Y - (int)(pageMarginTop * convF));
 				}
 			}
 		}
