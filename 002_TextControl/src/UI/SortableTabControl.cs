@@ -109,7 +109,7 @@ namespace TextControl.UI
                         int oldPosition = GetIndex(tabPageBeingDragged);
 
                         // Don't bother if we are hovering over ourselves
-                        if (oldPosition != tabIndex)
+                        if (oldPosition != -1 && oldPosition != tabIndex)
                         {
                             // Yes we do a move operation
                             e.Effect = DragDropEffects.Move;
