@@ -391,6 +391,45 @@ namespace TextControl.Tests
 		}
 
 		[Fact]
+		public void TableActionsWithTheInputPositionOutsideATableChangeNothing()
+		{
+			using (TPREditForm form = Open("tabelle-ohne"))
+			{
+				TXTextControl.TextControl text = form.GetActiveTextControl();
+				string before = text.Text;
+				foreach (string action in new[] { "AddColumnLeft", "AddColumnRight", "AddRowAbove", "AddRowBelow", "RemoveRow", "RemoveColumn", "Split" })
+				{
+					Call(form, "ribbonButtonFormatTable" + action + "_Click");
+				}
+				Assert.Equal(before, text.Text);
+			}
+		}
+
+		[Fact]
+		public void ThePrintDialogTakesTheCopiesOfTheSwitch()
+		{
+			using (TPREditForm form = Open("drucken-exemplare", runtimeConfig =>
+			{
+				runtimeConfig.commandLine.print = 150;
+				ExampleData(runtimeConfig);
+			}))
+			{
+				Call(form, "ribbonButtonPreviewCreate_Click");
+				Wait(form);
+				List<Form> dialogs = Modal(() =>
+				{
+					Call(form, "ribbonButtonPreviewPrint_Click");
+					Wait(form);
+				}, dialog =>
+				{
+					Assert.Equal(150, Get<NumericUpDown>(dialog, "numericUpDownExemplare").Value);
+					dialog.Close();
+				});
+				Assert.IsType<PageSettings>(Assert.Single(dialogs));
+			}
+		}
+
+		[Fact]
 		public void PageFormatChangesTheReportAndTheSavedRtx()
 		{
 			using (TPREditForm form = Open("seite"))

@@ -1,7 +1,10 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 using TextControl.TPREdit;
+using TextControl.TPREdit.Print;
+using TextControl.TPREdit.Xml;
 using TXTextControl;
 using Xunit;
 
@@ -62,6 +65,30 @@ namespace TextControl.Tests
 			Assert.True(vorwort >= 0 && position1 > vorwort && position2 > position1, text);
 			Assert.DoesNotContain("{", text);
 			Assert.Equal(new[] { "Vorwort:2", "Position:3", "Position:4" }, dataModel.ControlUsages.Select(u => u.control.name + ":" + u.dataset));
+		}
+
+		[Fact]
+		public void NumberFieldsTakeWholeNumbersAndPrintDurationsInDaysHoursAndMinutes()
+		{
+			Field field = new Field();
+			field.format = FieldFormat.Zahl;
+			PrintField number = new PrintField(field);
+			// as an integer column of the database gives it
+			number.value = 3;
+			PrintField duration = new PrintField(field);
+			FieldOption durationOption = new FieldOption();
+			durationOption.name = FieldOptionName.ZT;
+			duration.Update(new List<FieldOption> { durationOption });
+			// 12 hours and 15 minutes in days, as a numeric column gives it
+			duration.value = 0.5104166666666666666666666667m;
+			string[] texts = new string[2];
+
+			Assert.Empty(FormTests.Modal(() =>
+			{
+				texts[0] = number.GetValue(new Parameters());
+				texts[1] = duration.GetValue(new Parameters());
+			}, dialog => dialog.Close()));
+			Assert.Equal(new[] { "3", "12h 15min" }, texts);
 		}
 
 		[Fact]
