@@ -1,45 +1,44 @@
 namespace TextControl.TPREdit
 {
 	/// <summary>
-	/// Steps the form hands to DataModel.Process, as combinations of the DataModel flags
-	/// (LOAD = 1, OVERALL_VIEW = 2, PREVIEW = 4, FILEEXPORT = 16, CLOSE = 32, SAVE = 64,
-	/// PREVIEW_PARTIAL = 4096). Callers cast to int and combine with |.
+	/// Steps the form hands to DataModel.Process, as combinations of the DataModel flags.
+	/// Callers cast to int and combine with |.
 	/// </summary>
 	public enum ProcessMode
 	{
 		/// <summary>
 		/// Load the report (LOAD); the GUI update then rebuilds the tabs.
 		/// </summary>
-		ProcessDataModelExec = 1,
+		ProcessDataModelExec = DataModel.LOAD,
 		/// <summary>
 		/// Build the overall document (OVERALL_VIEW).
 		/// </summary>
-		OverallView = 2,
+		OverallView = DataModel.OVERALL_VIEW,
 		/// <summary>
 		/// Build the preview after loading (PREVIEW).
 		/// </summary>
-		OpenPreview = 4,
+		OpenPreview = DataModel.PREVIEW,
 		/// <summary>
 		/// Build the preview from the data (PREVIEW).
 		/// </summary>
-		CreatePreview = 4,
+		CreatePreview = DataModel.PREVIEW,
 		/// <summary>
 		/// Build the preview anew from the data; a cancelled run keeps the pages made so far
 		/// (PREVIEW | PREVIEW_PARTIAL).
 		/// </summary>
-		CreateNewPrintData = 4 | 4096,
+		CreateNewPrintData = DataModel.PREVIEW | DataModel.PREVIEW_PARTIAL,
 		/// <summary>
 		/// Export the preview to ExportPath as ExportType (FILEEXPORT).
 		/// </summary>
-		ExportPreview = 16,
+		ExportPreview = DataModel.FILEEXPORT,
 		/// <summary>
 		/// Save the report files (SAVE); the tabs are kept.
 		/// </summary>
-		SaveAllRTX = 64,
+		SaveAllRTX = DataModel.SAVE,
 		/// <summary>
 		/// Save and close the editor afterwards (SAVE | CLOSE).
 		/// </summary>
-		SaveAndQuit = 64 | 32
+		SaveAndQuit = DataModel.SAVE | DataModel.CLOSE
 	}
 
 	/// <summary>
@@ -50,14 +49,14 @@ namespace TextControl.TPREdit
 		/// <summary>
 		/// Load the report (LOAD).
 		/// </summary>
-		public const int ReportDocument = 1;
+		public const int ReportDocument = DataModel.LOAD;
 		/// <summary>
 		/// Build the overall document (OVERALL_VIEW).
 		/// </summary>
-		public const int CreateOverallViewData = 2;
+		public const int CreateOverallViewData = DataModel.OVERALL_VIEW;
 		/// <summary>
 		/// Build the preview (PREVIEW).
 		/// </summary>
-		public const int CreatePreviewData = 4;
+		public const int CreatePreviewData = DataModel.PREVIEW;
 	}
 }

@@ -293,11 +293,11 @@ namespace TextControl.TPREdit {
 				reportOutputPath = dataModel.OutputPath;
 				dataModel.OutputPath = outputPath;
 				dataModel.ExportPath = outputPath + Path.DirectorySeparatorChar + "DATA.RTX-DAT";
-				// 1024 is added only when a user report is loaded, and the export file is then
+				// EXPORT is added only when a user report is loaded, and the export file is then
 				// named after that report.
-				flags = 256;
+				flags = DataModel.DATAEXPORT;
 				if(dataModel.UserReport != null) {
-					flags |= 1024;
+					flags |= DataModel.EXPORT;
 					dataModel.ExportPath = outputPath + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(dataModel.UserReport.UserFileName) + ".RTX-DAT";
 				}
 	

@@ -236,7 +236,7 @@ namespace TextControl.TPREdit
         }
 
         /// <summary>
-        /// Completion of a save: updates the GUI (bit 32 closes the editor there) and then runs
+        /// Completion of a save: updates the GUI (CLOSE closes the editor there) and then runs
         /// the action that waited for the save, unless the save failed or the editor quits.
         /// </summary>
         private void processCalledAction(int flags)
@@ -245,7 +245,7 @@ namespace TextControl.TPREdit
 
             ProcessAction action = calledAction;
             calledAction = null;
-            if (action != null && (flags & 32) == 0 && dataModel.Errors.Count == 0)
+            if (action != null && (flags & DataModel.CLOSE) == 0 && dataModel.Errors.Count == 0)
             {
                 action();
             }

@@ -58,9 +58,9 @@ namespace TextControl.TPREdit
                     var resStream = new MemoryStream(resFile, 0, resFile.Length, false, true);
                     var image = new TXTextControl.Image(resStream);
                     image.Name = "!TBMLOGO";
-                    // The insertion mode is a combined flag value taken as it stands. The fallback
-                    // branch uses the same value, so both inserts behave the same way.
-                    const ImageInsertionMode mode = (ImageInsertionMode)0x90002;
+                    // The fallback branch uses the same insertion mode, so both inserts behave the
+                    // same way.
+                    const ImageInsertionMode mode = ImageInsertionMode.AboveTheText | ImageInsertionMode.MoveWithText | ImageInsertionMode.DisplaceText;
                     var loc = new System.Drawing.Point(logoX.Location.X, logoX.Location.Y);
                     cntrl.Images.Add(image, loc, mode);
                     // This is the rendered size of the selected image: its size times its scaling
@@ -96,7 +96,7 @@ namespace TextControl.TPREdit
                 var resStream = new MemoryStream(resFile, 0, resFile.Length, false, true);
                 var image = new TXTextControl.Image(resStream);
                 image.Name = "!TBMLOGO";
-                const ImageInsertionMode mode = (ImageInsertionMode)0x90002;
+                const ImageInsertionMode mode = ImageInsertionMode.AboveTheText | ImageInsertionMode.MoveWithText | ImageInsertionMode.DisplaceText;
                 var loc = new System.Drawing.Point(cntrl.InputPosition.Location.X, cntrl.InputPosition.Location.Y);
                 cntrl.Images.Add(image, loc, mode);
                 // These are fixed target dimensions of 0.5 x 0.2 inch, given in twips like
@@ -583,10 +583,9 @@ namespace TextControl.TPREdit
                     if (ribbonCheckBoxOverallView.Checked)
                     {
                         UpdateControls();   // benutzte Controls einlesen
-                        int SwitchToOverallView = ProcessActions.CreateOverallViewData;
                         // The overall view data is built in a background process. The tab is
                         // updated in processUpdateOverallView once the process finishes.
-                        StartProcess(SwitchToOverallView, processDatamodel, dataModel, processUpdateOverallView);
+                        StartProcess(ProcessActions.CreateOverallViewData, processDatamodel, dataModel, processUpdateOverallView);
                     }
                     else
                     {
@@ -692,8 +691,7 @@ namespace TextControl.TPREdit
                 if (runtimeConfig.viewPreviewAuto)
                 {
                     UpdateControls();   // benutzte Controls einlesen
-                    int OpenDataFile = ProcessActions.CreatePreviewData;
-                    StartProcess(OpenDataFile, processDatamodel, dataModel, processUpdatePreview);
+                    StartProcess(ProcessActions.CreatePreviewData, processDatamodel, dataModel, processUpdatePreview);
                 }
             }
         }
@@ -740,9 +738,8 @@ namespace TextControl.TPREdit
                     Path.GetExtension(saveFileDialog.FileName).ToLower());
                 runtimeConfig.localSettings.SetDirectory(ACTION_DATAFILE, Path.GetDirectoryName(saveFileDialog.FileName));
                 dataModel.ExportPath = saveFileDialog.FileName;
-                // The process action bits are given as a raw number here. The completion callback
-                // is completeExport.
-                StartProcess(256, processDatamodel, dataModel, completeExport);
+                // The completion callback is completeExport.
+                StartProcess(DataModel.DATAEXPORT, processDatamodel, dataModel, completeExport);
 
             }
         }
@@ -760,11 +757,11 @@ namespace TextControl.TPREdit
                 {
                     LOGGER.InfoFormat("Verzeichnis für RLV Export: {0}", folderBrowserDialog.SelectedPath);
                     dataModel.ExportPath = folderBrowserDialog.SelectedPath;
-                    // This is a raw action value for exporting all reports into the chosen folder.
-                    // Errors that occur while the dialog or the process is being started are
-                    // logged and shown here; errors that occur later, inside the process, are not
-                    // caught here.
-                    StartProcess(49664,
+                    // All reports of the database are converted into the chosen folder. Errors
+                    // that occur while the dialog or the process is being started are logged and
+                    // shown here; errors that occur later, inside the process, are not caught
+                    // here.
+                    StartProcess(DataModel.CONVERT | DataModel.CONVERT_ALL | DataModel.LOAD_DB,
                         processDatamodel, dataModel, completeExport);
                 }
             }
@@ -821,10 +818,10 @@ namespace TextControl.TPREdit
             {
                 CloseReport();
                 // The database name gets ".RLV" appended so the process can recognise the document
-                // type. The raw start value 32769 is combined with the same optional flags as in
+                // type. The load from the database is combined with the same optional flags as in
                 // the file case.
                 dataModel.CurrentDocument = Path.GetFileNameWithoutExtension(dbReport.ReportName)+ ".RLV";
-                int ProcessOptions = 32769;
+                int ProcessOptions = DataModel.LOAD_DB | DataModel.LOAD;
                 if (ribbonCheckBoxOverallView.Checked)
                     ProcessOptions |= ProcessActions.CreateOverallViewData;
                 if (runtimeConfig.viewPreviewAuto) 
@@ -846,7 +843,7 @@ namespace TextControl.TPREdit
                 CloseReport();
                 // This works the same way as the RLV import, but with the ".RTX" suffix.
                 dataModel.CurrentDocument = Path.GetFileNameWithoutExtension(dbReport.ReportName) + ".RTX";
-                int ProcessOptions = 32769;
+                int ProcessOptions = DataModel.LOAD_DB | DataModel.LOAD;
                 if (ribbonCheckBoxOverallView.Checked)
                     ProcessOptions |= ProcessActions.CreateOverallViewData;
                 if (runtimeConfig.viewPreviewAuto) 
@@ -875,7 +872,7 @@ namespace TextControl.TPREdit
                 Directory.CreateDirectory(dataModel.OutputPath);
                 // The save runs in the background. Only errors raised while starting it are caught
                 // here.
-                StartProcess(192, processDatamodel, dataModel, processUpdateGUI);
+                StartProcess(DataModel.SAVE | DataModel.IMPORTDB, processDatamodel, dataModel, processUpdateGUI);
             }
             catch (Exception exception)
             {

@@ -13,6 +13,7 @@ namespace TextControl.TPREdit {
 
     using TXTextControl;
 
+    using TextControl.TPREdit.Config;
     using TextControl.TPREdit.Xml;
     using TextControl.TPREdit.Print;
     using Gupta.SQLBase.Data;
@@ -71,7 +72,7 @@ namespace TextControl.TPREdit {
                 reportControl.SetReadOnly(runtimeConfig.readOnly);
                 // The flag passed here is true only when editMode's numeric value is below 2, the
                 // same test SetDirty uses.
-                Print.Print.AdjustPage(dataModel.UserReport, textControl, (int)runtimeConfig.editMode < 2, null);
+                Print.Print.AdjustPage(dataModel.UserReport, textControl, runtimeConfig.editMode < EditMode.Entwickler, null);
             } else {
                 // TabPage aus tabControl entfernen
                 if (tabPage != null) {
@@ -160,7 +161,7 @@ namespace TextControl.TPREdit {
             // ClearDirty resets the flag.
             if (!dataModel.IsDirty(controlName)) {
                 dataModel.SetDirty(controlName);
-                if ((int)runtimeConfig.editMode < 2) {
+                if (runtimeConfig.editMode < EditMode.Entwickler) {
                     // The overall and preview tabs are never synced back into the data model.
                     if (!"Gesamt".Equals(controlName) && !"Vorschau".Equals(controlName)) {
                         // nur spezielle Controls managen

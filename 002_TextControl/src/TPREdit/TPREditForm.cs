@@ -39,9 +39,9 @@ namespace TextControl.TPREdit {
         /// <param name="flags">&lt;c&gt;Long&lt;/c&gt;</param>
         private void processUpdateGUI(Int32 flags)
         {
-            // Handles the end of a background process. The flag bits used here are: 1 report
-            // loaded (clear tabs), 32 quit after processing, 64 keep existing tabs, and 512 auto
-            // export (other wording, log file opened).
+            // Handles the end of a background process. The flags used here are: LOAD report
+            // loaded (clear tabs), CLOSE quit after processing, SAVE keep existing tabs, and
+            // CONVERT auto export (other wording, log file opened).
             try
             {
                 // update status line
@@ -58,7 +58,7 @@ namespace TextControl.TPREdit {
                     String hint = "Bitte prüfen Sie die Log-Datei!";
 
                     // in case of auto export, slightly different warnings are displayed
-                    if ((flags & 512) != 0)
+                    if ((flags & DataModel.CONVERT) != 0)
                     {
                         message = "Bei der Konvertierung sind Fehler aufgetreten.";
                         detail = "Bitte prüfen Sie die Log-Datei!";
@@ -72,14 +72,14 @@ namespace TextControl.TPREdit {
                     dialog.ShowDialog(this);
                 }
                 // was user or system report loaded?
-                if ((flags & 1) != 0)
+                if ((flags & DataModel.LOAD) != 0)
                 {
                     // clear all control tabs after loading report
                     tabControl.TabPages.Clear();
                 }
 
                 // controls updated?
-                if ((flags & 32) != 0)
+                if ((flags & DataModel.CLOSE) != 0)
                 {
                     // When quitting, the GUI is not rebuilt. processQuitProcess decides whether
                     // the form closes.
@@ -87,9 +87,9 @@ namespace TextControl.TPREdit {
                 }
                 else
                 {
-                    // Bit 64 means "don't reload". The tabs are kept and only captions, title and
+                    // SAVE means "don't reload". The tabs are kept and only captions, title and
                     // grid are refreshed.
-                    Boolean load = (flags & 64) == 0;
+                    Boolean load = (flags & DataModel.SAVE) == 0;
                     UpdateGUI(load);
 
                     // create tabs
@@ -142,7 +142,7 @@ namespace TextControl.TPREdit {
             // In auto export the form always closes, after showing the log file if there were
             // errors. In interactive use it closes only when no errors occurred, so the user can
             // react.
-            if ((flags & 512) != 0)
+            if ((flags & DataModel.CONVERT) != 0)
             {
                 if (dataModel.Errors.Count != 0)
                 {
@@ -299,9 +299,9 @@ namespace TextControl.TPREdit {
                     // remember printer settings
                     dataModel.PrinterSettings = printerSettings;
 
-                    // Bit 8 starts the processing that prints. Cancelling still runs the GUI
+                    // PRINT starts the processing that prints. Cancelling still runs the GUI
                     // update with the same flags, which closes the progress window.
-                    StartProcess(8 | quit, new ProcessHandler(processDatamodel), dataModel, new CompleteWorkHandler(processUpdateGUI), null);
+                    StartProcess(DataModel.PRINT | quit, new ProcessHandler(processDatamodel), dataModel, new CompleteWorkHandler(processUpdateGUI), null);
                 }
                 else
                 {
@@ -325,7 +325,7 @@ namespace TextControl.TPREdit {
                 String hint = "Bitte prüfen Sie die Log-Datei!";
 
                 // in case of auto export, slightly different warnings are displayed
-                if ((flags & 512) != 0)
+                if ((flags & DataModel.CONVERT) != 0)
                 {
                     message = "Bei der Konvertierung sind Fehler aufgetreten.";
                     detail = "Bitte prüfen Sie die Log-Datei!";
@@ -338,7 +338,7 @@ namespace TextControl.TPREdit {
             }
 
             progressWindow.Close();
-            if ((flags & 32) != 0)
+            if ((flags & DataModel.CLOSE) != 0)
             {
                 processQuitProcess(flags);
             }

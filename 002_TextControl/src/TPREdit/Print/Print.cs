@@ -918,7 +918,7 @@ namespace TextControl.TPREdit.Print
 #endregion
                     // The first row with data kind 1000 or more fixes the report parameters. Field
                     // values read before that row are only formatted once isEtb is set.
-                    if (!isEtb && datakind >= 1000)
+                    if (!isEtb && datakind >= DatenArt.Vorwort)
                     {
                         parameters.SetParameter(userReport.System.reportType, datakindControlDictionary, printFieldManager.FieldDictionary, printErrors);
                         if (LOGGER.IsDebugEnabled)
@@ -930,7 +930,7 @@ namespace TextControl.TPREdit.Print
 
                     // Dynamic formatting applies only to data kind 4000 rows. Every other row
                     // resets it, so the settings never carry over into the next row.
-                    if (datakind == 4000)
+                    if (datakind == DatenArt.Pos)
                     {
                         string forbiddenToExport = (string)printFieldManager.FieldDictionary["SysLpoArt"].value;
                         int umschaltOption = (int)printFieldManager.FieldDictionary["SysNichtLeerOptionen"].value;
@@ -963,22 +963,22 @@ namespace TextControl.TPREdit.Print
                         // the lookup below throws.
                         if (parameters.Druckart != ReportType.Universal)
                         {
-                            if (datakind == 8000 && (int)printFieldManager.FieldDictionary["SysTitelebene"].value == 1)
+                            if (datakind == DatenArt.STitelF && (int)printFieldManager.FieldDictionary["SysTitelebene"].value == 1)
                             {
                                 // 2. (Grund)Titelzeilenebene
-                                datakind = 8001;
+                                datakind = DatenArt.SLosF;
                             }
-                            else if (datakind == 12000 && (int)printFieldManager.FieldDictionary["SysRechnungsVariante"].value == 5)
+                            else if (datakind == DatenArt.SSchlussF && (int)printFieldManager.FieldDictionary["SysRechnungsVariante"].value == 5)
                             {
-                                datakind = 12001;
+                                datakind = DatenArt.SBruttoF;
                             }
-                            else if (datakind == 13000 && parameters.UmschaltungNachwort)
+                            else if (datakind == DatenArt.Nachwort && parameters.UmschaltungNachwort)
                             {
-                                datakind = 13001;
+                                datakind = DatenArt.Nachwort2;
                             }
-                            else if (datakind == 13000 && parameters.UmschaltungNachwort2)
+                            else if (datakind == DatenArt.Nachwort && parameters.UmschaltungNachwort2)
                             {
-                                datakind = 13002;
+                                datakind = DatenArt.Nachwort3;
                             }
                         }
 #endregion
@@ -1113,7 +1113,7 @@ namespace TextControl.TPREdit.Print
 
                             // For a data kind 4000 block, bit 1 of SysPositionSteuerung forces a
                             // page break when MarkPosExtraSeite is set.
-                            if (datakind == 4000)
+                            if (datakind == DatenArt.Pos)
                             {
                                 //für Extra-Seite
                                 if (parameters.MarkPosExtraSeite)
@@ -1125,7 +1125,7 @@ namespace TextControl.TPREdit.Print
                                     }
                                 }
                             }
-                            else if (datakind == 3000)
+                            else if (datakind == DatenArt.TitelH)
                             {
                                 // For a data kind 3000 block, bit 2 of SysTitelSteuerung cancels a
                                 // requested break. A null value counts as 0, and a non-numeric
@@ -2020,7 +2020,7 @@ namespace TextControl.TPREdit.Print
                                 // longWithShorttext. Kurzfassung1 alone gives SysKurztext1.
                                 // Kurzfassung joins the non-blank texts 1 to 10 with "\n",
                                 // starting at 2 when Kurzfassung1 is also set.
-                                if (control.datakind == 4000 
+                                if (control.datakind == DatenArt.Pos 
                                     && control.controlOptions.longWithShorttext)
                                 {
                                     CONTENT_LOGGER.DebugFormat("parameters.Kurzfassung1 {0} parameters.Kurzfassung {1}",parameters.Kurzfassung1,parameters.Kurzfassung);
@@ -2048,8 +2048,8 @@ namespace TextControl.TPREdit.Print
                                     // Long text is dropped unless the parameters allow it:
                                     // Langfassung for data kind 4000 and LangfassungTitel for data
                                     // kind 3000.
-                                    bool skipLongText = (control.datakind == 4000 && !parameters.Langfassung)
-                                        || (control.datakind == 3000 && !parameters.LangfassungTitel);
+                                    bool skipLongText = (control.datakind == DatenArt.Pos && !parameters.Langfassung)
+                                        || (control.datakind == DatenArt.TitelH && !parameters.LangfassungTitel);
                                     if (!skipLongText)
                                     {
                                         text = (string)printField.value;
