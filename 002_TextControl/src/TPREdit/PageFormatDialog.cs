@@ -110,7 +110,7 @@ namespace TextControl.TPREdit
                 comboBoxFormat.Items.Add(pageFormats[i].name);
             }
 
-            // Any edit mode below ADVANCED counts as user mode.
+            // Any edit mode below Entwickler counts as user mode.
             bool userMode = runtimeConfig.editMode < Config.EditMode.Entwickler;
             TextControl.Xml.Page pageUser = new TextControl.Xml.Page();
             // In user mode, size, margin and header/footer distances each fall back to the system

@@ -425,7 +425,7 @@ namespace TextControl.TPREdit
 
             runtimeConfig.readOnly = commandLine.readOnly;
             // A positive notify value is kept as the parent window handle, and an unknown mode
-            // then defaults to Preview rather than the configured default mode.
+            // then defaults to Anwender rather than the configured default mode.
             if (commandLine.notify > 0)
             {
                 runtimeConfig.editMode = commandLine.mode == Config.EditMode.Unbekannt ? Config.EditMode.Anwender : commandLine.mode;

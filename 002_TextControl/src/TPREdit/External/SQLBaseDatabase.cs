@@ -91,7 +91,7 @@ namespace TextControl.TPREdit.External
 					writer.Write(data);
 					writer.Close();
 					stream.Close();
-					// NTEXTEV-839 Änderungsdatum überschreiben
+					// Änderungsdatum überschreiben
 					FileInfo file = new FileInfo(path);
 					if (file.Exists)
 					{
@@ -186,7 +186,7 @@ namespace TextControl.TPREdit.External
 					writer.Write(rtxContent);
 					writer.Close();
 					stream.Close();
-					// NTEXTEV-839 Änderungsdatum überschreiben
+					// Änderungsdatum überschreiben
 					FileInfo file = new FileInfo(path);
 					if (file.Exists)
 					{
