@@ -125,7 +125,7 @@ namespace TextControl.Common
         /// get the next supplement bidder name
         /// </summary>
         /// <returns>the next supplement bidder name</returns>
-        public static string GetNextBitterName(List<Supplement> supplements)
+        public static string GetNextBidderName(List<Supplement> supplements)
         {
             // Same numbering as GetNextOwnerName, counted over TB names only; owner numbers do not
             // affect it.

@@ -292,11 +292,11 @@ namespace TextControl.Common
         /// <returns></returns>
         public static string GetModuleName()
         {
-            string assebmlyName = Assembly.GetExecutingAssembly().GetName().FullName;
+            string assemblyName = Assembly.GetExecutingAssembly().GetName().FullName;
             // Keeps the simple name before the first comma, so "Name, Version=..., Culture=..."
             // gives "Name". A name without a comma is returned unchanged.
-            assebmlyName = assebmlyName.IndexOf(',') > 0 ? assebmlyName.Substring(0, assebmlyName.IndexOf(',')) : assebmlyName;
-            return assebmlyName;
+            assemblyName = assemblyName.IndexOf(',') > 0 ? assemblyName.Substring(0, assemblyName.IndexOf(',')) : assemblyName;
+            return assemblyName;
         }
 
         /// <summary>

@@ -383,7 +383,7 @@ namespace TextControl.TPREdit {
             // This mode check is the opposite of the one in CreateControlList. The user file is
             // read only below Entwickler mode; otherwise User keeps what the new UserReport starts
             // with.
-            bool userEditMode = runtimeConfig.editMode >= EditMode.Entwickler;
+            bool entwicklerMode = runtimeConfig.editMode >= EditMode.Entwickler;
             string directory = System.IO.Path.GetDirectoryName(documentFileName);
             string systemFilename = directory + System.IO.Path.DirectorySeparatorChar + userReport.SystemFileName;
             string userFilename = directory + System.IO.Path.DirectorySeparatorChar + userReport.UserFileName;
@@ -397,7 +397,7 @@ namespace TextControl.TPREdit {
                 userReport.System = XmlFactory.LoadFromFile<Report>(systemFilename);
             }
 
-            if (!userEditMode) {
+            if (!entwicklerMode) {
                 // Zusatzfile, falls vorhanden, einlesen
                 if (System.IO.File.Exists(userFilename)) {
                     // A user file of zero bytes is valid and means "no user changes". It is the
@@ -498,9 +498,9 @@ namespace TextControl.TPREdit {
                             // A single section is left as is, because the control data must not
                             // carry section breaks of its own.
                             while (sectionCount > 1) {
-                                Section seciton = stxSection.Sections[sectionCount];
+                                Section blockSection = stxSection.Sections[sectionCount];
                                 sectionCount--;
-                                int start = seciton.Start - 2;
+                                int start = blockSection.Start - 2;
                                 stxSection.InputPosition = new InputPosition(start, TextFieldPosition.OutsideTextField);
                                 stxSection.Selection.Start = start;
                                 stxSection.Selection.Length = 0;
@@ -781,18 +781,18 @@ namespace TextControl.TPREdit {
             bool success = false;
             try
             {
-                bool userEditMode = runtimeConfig.editMode >= EditMode.Entwickler;
+                bool entwicklerMode = runtimeConfig.editMode >= EditMode.Entwickler;
                 string systemFilename = path + System.IO.Path.DirectorySeparatorChar + userReport.SystemFileName;
                 string userFilename = path + System.IO.Path.DirectorySeparatorChar + userReport.UserFileName;
 
                 // The system report is written only in Entwickler mode, or when the file
                 // does not exist yet. Lower modes never overwrite an existing system file.
-                if (userEditMode || !System.IO.File.Exists(systemFilename)) {
+                if (entwicklerMode || !System.IO.File.Exists(systemFilename)) {
                     XmlFactory.WriteToFile(userReport.System, systemFilename);
                     LOGGER.DebugFormat("RTX: Systembericht erfolgreich gespeichert: {0}", systemFilename);
                 }
 
-                if (!userEditMode) { 
+                if (!entwicklerMode) { 
                     if (!userReport.User.IsEmpty()) { 
                         XmlFactory.WriteToFile(userReport.User, userFilename);
                         LOGGER.DebugFormat("RTX: Benutzerbericht erfolgreich gespeichert: {0}", userFilename);
@@ -939,10 +939,10 @@ namespace TextControl.TPREdit {
                     TextControlUtils.SetData(NAME_PREVIEW, copyServerTextControl, previewData, errors);
 
                     // Kopie - Wasserzeichen setzen
-                    bool copyDone = false;
+                    bool addCopyWatermark = false;
                     if (copyWatermark && !WatermarkUtils.ContainsWatermark(copyServerTextControl))
                     {
-                        copyDone = true;
+                        addCopyWatermark = true;
                     }
                     else
                     {
@@ -977,7 +977,7 @@ namespace TextControl.TPREdit {
                         }
                     }
 
-                    if (copyDone)
+                    if (addCopyWatermark)
                     {
                         Xml.Watermark copyWatermark01 = new Xml.Watermark();
                         copyWatermark01.type = Xml.Watermark.Type.Text;
@@ -1077,11 +1077,11 @@ namespace TextControl.TPREdit {
                             // Each placeholder gets its own stream over the shared resource bytes,
                             // because every inserted image reads its own stream.
                             System.IO.MemoryStream memoryStream = new System.IO.MemoryStream(imageData, 0, imageData.Length, false, true);
-                            TXTextControl.Image sourceImage = new TXTextControl.Image(memoryStream);
-                            headerFooter.Images.Add(sourceImage, image.TextPosition);
+                            TXTextControl.Image placeholderImage = new TXTextControl.Image(memoryStream);
+                            headerFooter.Images.Add(placeholderImage, image.TextPosition);
                             Point imageLocation = new Point(image.Location.X, image.Location.Y);
-                            sourceImage.InsertionMode = image.InsertionMode;
-                            sourceImage.Location = image.Location;
+                            placeholderImage.InsertionMode = image.InsertionMode;
+                            placeholderImage.Location = image.Location;
                             // The target size is the original size times its scaling percent, and
                             // the placeholder's scaling is set to reach that size. For example, a
                             // 2000-twip image at 50 % is shown at 1000 twips; a 500-twip
@@ -1089,12 +1089,12 @@ namespace TextControl.TPREdit {
                             // percent.
                             double srcx = image.Size.Width * image.HorizontalScaling / 100.0;
                             double srcy = image.Size.Height * image.VerticalScaling / 100.0;
-                            double tw = sourceImage.Size.Width;
-                            double th = sourceImage.Size.Height;
+                            double tw = placeholderImage.Size.Width;
+                            double th = placeholderImage.Size.Height;
                             double factorw = srcx * 100.0 / tw;
                             double factorh = srcy * 100.0 / th;
-                            sourceImage.HorizontalScaling = (int)factorw;
-                            sourceImage.VerticalScaling = (int)factorh;
+                            placeholderImage.HorizontalScaling = (int)factorw;
+                            placeholderImage.VerticalScaling = (int)factorh;
                             // The placeholder is added before the original is removed, so the text
                             // position taken from the original is still valid when it is used.
                             headerFooter.Images.Remove(image);
@@ -1116,19 +1116,19 @@ namespace TextControl.TPREdit {
 
                 foreach (TXTextControl.Image image in imagesToReplace) {
                     System.IO.MemoryStream memoryStream = new System.IO.MemoryStream(imageData, 0, imageData.Length, false, true);
-                    TXTextControl.Image sourceImage = new TXTextControl.Image(memoryStream);
-                    textControl.Images.Add(sourceImage, image.TextPosition);
+                    TXTextControl.Image placeholderImage = new TXTextControl.Image(memoryStream);
+                    textControl.Images.Add(placeholderImage, image.TextPosition);
                     Point imageLocation = new Point(image.Location.X, image.Location.Y);
-                    sourceImage.InsertionMode = image.InsertionMode;
-                    sourceImage.Location = image.Location;
+                    placeholderImage.InsertionMode = image.InsertionMode;
+                    placeholderImage.Location = image.Location;
                     double srcx = image.Size.Width * image.HorizontalScaling / 100.0;
                     double srcy = image.Size.Height * image.VerticalScaling / 100.0;
-                    double tw = sourceImage.Size.Width;
-                    double th = sourceImage.Size.Height;
+                    double tw = placeholderImage.Size.Width;
+                    double th = placeholderImage.Size.Height;
                     double factorw = srcx * 100.0 / tw;
                     double factorh = srcy * 100.0 / th;
-                    sourceImage.HorizontalScaling = (int)factorw;
-                    sourceImage.VerticalScaling = (int)factorh;
+                    placeholderImage.HorizontalScaling = (int)factorw;
+                    placeholderImage.VerticalScaling = (int)factorh;
                     textControl.Images.Remove(image);
                 }
             }
@@ -1393,7 +1393,7 @@ namespace TextControl.TPREdit {
                 int workflags = DataModel.LOAD | DataModel.SAVE | DataModel.SAVE_ZERO;
                 List<String> documentList = new List<string>();
                 List<String> nameFilter = new List<string>();
-                List<String> proccesedReports = new List<string>();
+                List<String> processedReports = new List<string>();
                 Dictionary<string,Dictionary<string,string>> control2ReportName = new Dictionary<string, Dictionary<string, string>>();
 
                 if ((flags & LOAD_DB) == 0)
@@ -1443,9 +1443,9 @@ namespace TextControl.TPREdit {
                     {
                         // A report name seen before is logged as defined more than once and
                         // counted as failed. It still advances the progress count.
-                        if (!proccesedReports.Contains(reportName))
+                        if (!processedReports.Contains(reportName))
                         {
-                            proccesedReports.Add(reportName);
+                            processedReports.Add(reportName);
 
                             string state = string.Format("Exportieren des Berichts: {0}", reportName);
                             // Progress is based on the full document list, including entries that

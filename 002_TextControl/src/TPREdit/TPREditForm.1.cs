@@ -283,7 +283,7 @@ namespace TextControl.TPREdit
             boundsApplied = true;
 
             StartConfig startConfig = runtimeConfig.config.startConfig ?? new StartConfig();
-            ribbonCheckBoxProperties.Checked = startConfig.viewProperies;
+            ribbonCheckBoxProperties.Checked = startConfig.viewProperties;
             ribbonCheckBoxProperties_CheckBoxCheckChanged(this, EventArgs.Empty);
             ribbonCheckBoxControls.Checked = startConfig.viewControls;
             ribbonCheckBoxControls_CheckBoxCheckChanged(this, EventArgs.Empty);

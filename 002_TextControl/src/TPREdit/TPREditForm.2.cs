@@ -817,7 +817,7 @@ namespace TextControl.TPREdit
         /// </summary>
         /// <param name="sender">object</param>
         /// <param name="eventArgs">EventArgs</param>
-        private void ribbonButtonAddPageBrake_Click(object sender, EventArgs eventArgs)
+        private void ribbonButtonAddPageBreak_Click(object sender, EventArgs eventArgs)
         {
             Execution.LOGGER.InfoFormat("Aktion: Start - Einfügen - Umbruch");
             TXTextControl.TextControl textControl = GetActiveTextControl();

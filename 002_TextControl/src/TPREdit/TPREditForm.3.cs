@@ -47,7 +47,7 @@ namespace TextControl.TPREdit
                     // When the user accepts, the selected image is replaced by the logo
                     // placeholder. The new image takes the old image's position and rendered size,
                     // and the old image is removed afterwards.
-                    var logoX = repCon.SelectedImage;
+                    var selectedImage = repCon.SelectedImage;
                     var Errors = new List<string>();
                     // The logo placeholder comes from an embedded resource. The same resource name
                     // and image name "!TBMLOGO" are used again in the fallback branch below, so
@@ -61,27 +61,27 @@ namespace TextControl.TPREdit
                     // The fallback branch uses the same insertion mode, so both inserts behave the
                     // same way.
                     const ImageInsertionMode mode = ImageInsertionMode.AboveTheText | ImageInsertionMode.MoveWithText | ImageInsertionMode.DisplaceText;
-                    var loc = new System.Drawing.Point(logoX.Location.X, logoX.Location.Y);
+                    var loc = new System.Drawing.Point(selectedImage.Location.X, selectedImage.Location.Y);
                     cntrl.Images.Add(image, loc, mode);
                     // This is the rendered size of the selected image: its size times its scaling
                     // percent. For example, a width of 2000 at 50 % gives 1000.
-                    var inxMM = logoX.Size.Width * logoX.HorizontalScaling / 100.0;
-                    var inyMM = logoX.Size.Height * logoX.VerticalScaling / 100.0;
-                    var outxMM =  image.Size.Width;
-                    var outyMM = image.Size.Height;
+                    var targetWidth = selectedImage.Size.Width * selectedImage.HorizontalScaling / 100.0;
+                    var targetHeight = selectedImage.Size.Height * selectedImage.VerticalScaling / 100.0;
+                    var imageWidth =  image.Size.Width;
+                    var imageHeight = image.Size.Height;
                     // This is the scaling percent that makes the new image match the old rendered
                     // size. For example, 1000 * 100 / 4000 = 25, so the new image is scaled to 25
                     // %. It is computed after Images.Add so that image.Size refers to the inserted
                     // image. A zero width would divide by zero before the int cast.
-                    var improx = inxMM * 100.0 / outxMM;
-                    var impry = inyMM * 100.0 / outyMM;
+                    var scaleX = targetWidth * 100.0 / imageWidth;
+                    var scaleY = targetHeight * 100.0 / imageHeight;
                     // The cast to int truncates the percent, so a fractional result such as 25.9
                     // becomes 25.
-                    image.HorizontalScaling = (int) improx;
-                    image.VerticalScaling = (int) impry;
+                    image.HorizontalScaling = (int) scaleX;
+                    image.VerticalScaling = (int) scaleY;
                     // The old image is removed only after its location, size and scaling have been
                     // read above.
-                    cntrl.Images.Remove(logoX);
+                    cntrl.Images.Remove(selectedImage);
                     // This flag stops the fallback branch from inserting a second logo.
                     insFromSelection = true;
                 }
@@ -101,14 +101,14 @@ namespace TextControl.TPREdit
                 cntrl.Images.Add(image, loc, mode);
                 // These are fixed target dimensions of 0.5 x 0.2 inch, given in twips like
                 // image.Size, and they go through the same percent formula as the conversion branch.
-                var inxMM = 0.5 * 1440;
-                var inyMM = 0.2 * 1440;
-                var outxMM = image.Size.Width;
-                var outyMM = image.Size.Height;
-                var improx = inxMM * 100.0 / outxMM;
-                var impry = inyMM * 100.0 / outyMM;
-                image.HorizontalScaling = (int) improx;
-                image.VerticalScaling = (int) impry;
+                var targetWidth = 0.5 * 1440;
+                var targetHeight = 0.2 * 1440;
+                var imageWidth = image.Size.Width;
+                var imageHeight = image.Size.Height;
+                var scaleX = targetWidth * 100.0 / imageWidth;
+                var scaleY = targetHeight * 100.0 / imageHeight;
+                image.HorizontalScaling = (int) scaleX;
+                image.VerticalScaling = (int) scaleY;
             }
 
         }
@@ -388,7 +388,7 @@ namespace TextControl.TPREdit
                     {
                         ReportControl repCon = (ReportControl)tp.Controls[0];
                         // The last argument is true for edit modes that sort below
-                        // EditMode.Template.
+                        // EditMode.Entwickler.
                         Print.Print.AdjustPage(dataModel.UserReport, repCon.TextControl, runtimeConfig.editMode < Config.EditMode.Entwickler, null);
                     }
                     dataModel.SetDirty();
@@ -458,7 +458,7 @@ namespace TextControl.TPREdit
                 UpdateStatusbar();
                 // If a text block is shown in the property grid, it is re-fetched by name after
                 // the dialog, so the grid shows the instance that is now in the data model.
-                Xml.Control control = (Xml.Control)multiPropertyGrid.GetBackedObect("Textbaustein");
+                Xml.Control control = (Xml.Control)multiPropertyGrid.GetBackedObject("Textbaustein");
                 if (control != null)
                 {
                     control = dataModel.GetControl(control.name);
@@ -486,7 +486,7 @@ namespace TextControl.TPREdit
                 // reflects the changes made in the dialog.
                 dataModel.RebuildFields();
                 // News PrintField des gewählten Feldes in PropertyGrid
-                PrintField field = (PrintField)multiPropertyGrid.GetBackedObect("Feld");
+                PrintField field = (PrintField)multiPropertyGrid.GetBackedObject("Feld");
                 if (field != null)
                 {
                     // A field that was deleted or renamed in the dialog can no longer be found, so
@@ -641,7 +641,7 @@ namespace TextControl.TPREdit
             // Pending overall-view edits are committed before the set of visible text blocks can
             // change.
             CommitChangesOverallView();
-            ReportControl overallReportControl = GetActiveReportControl();
+            ReportControl activeReportControl = GetActiveReportControl();
             var dlg = new ControlChooseDialog(dataModel.Controls);
             dlg.StartPosition = FormStartPosition.CenterParent;
             if (dlg.ShowDialog(this) == DialogResult.OK)
@@ -649,11 +649,11 @@ namespace TextControl.TPREdit
                 UpdateTabControl();
                 // The control captured before the dialog is checked here. If it was the overall
                 // view, that view is rebuilt with the new selection. This assumes some tab was
-                // active, because overallReportControl is not checked for null.
-                if (overallReportControl.Type == ReportControlType.OverallView)
+                // active, because activeReportControl is not checked for null.
+                if (activeReportControl.Type == ReportControlType.OverallView)
                 {
                     dataModel.CreateOverallView();
-                    overallReportControl = CreateOverallTab();
+                    activeReportControl = CreateOverallTab();
                 }
             }
         }

@@ -83,7 +83,7 @@ namespace TextControl.TPREdit
             this.ribbonButtonAddImageFromFile = new System.Windows.Forms.RibbonButton();
             this.ribbonButtonAddImageLogo = new System.Windows.Forms.RibbonButton();
             this.ribbonButtonAddTable = new System.Windows.Forms.RibbonButton();
-            this.ribbonButtonAddPageBrake = new System.Windows.Forms.RibbonButton();
+            this.ribbonButtonAddPageBreak = new System.Windows.Forms.RibbonButton();
             this.ribbonButtonAddFilecontent = new System.Windows.Forms.RibbonButton();
             this.ribbonButtonAddSymbol = new System.Windows.Forms.RibbonButton();
             this.ribbonPanelFormat = new System.Windows.Forms.RibbonPanel();
@@ -725,7 +725,7 @@ namespace TextControl.TPREdit
             this.ribbonPanelInsert.Items.Add(this.ribbonButtonAddField);
             this.ribbonPanelInsert.Items.Add(this.ribbonButtonAddImage);
             this.ribbonPanelInsert.Items.Add(this.ribbonButtonAddTable);
-            this.ribbonPanelInsert.Items.Add(this.ribbonButtonAddPageBrake);
+            this.ribbonPanelInsert.Items.Add(this.ribbonButtonAddPageBreak);
             this.ribbonPanelInsert.Items.Add(this.ribbonButtonAddFilecontent);
             this.ribbonPanelInsert.Items.Add(this.ribbonButtonAddSymbol);
             this.ribbonPanelInsert.Name = "ribbonPanelInsert";
@@ -786,16 +786,16 @@ namespace TextControl.TPREdit
             this.ribbonButtonAddTable.ToolTip = "Tabelle";
             this.ribbonButtonAddTable.Click += new System.EventHandler(this.ribbonButtonAddTable_Click);
             // 
-            // ribbonButtonAddPageBrake
+            // ribbonButtonAddPageBreak
             // 
-            this.ribbonButtonAddPageBrake.Enabled = false;
-            this.ribbonButtonAddPageBrake.Image = ((System.Drawing.Image)(resources.GetObject("ribbonButtonAddPageBrake.Image")));
-            this.ribbonButtonAddPageBrake.LargeImage = ((System.Drawing.Image)(resources.GetObject("ribbonButtonAddPageBrake.LargeImage")));
-            this.ribbonButtonAddPageBrake.Name = "ribbonButtonAddPageBrake";
-            this.ribbonButtonAddPageBrake.SmallImage = ((System.Drawing.Image)(resources.GetObject("ribbonButtonAddPageBrake.SmallImage")));
-            this.ribbonButtonAddPageBrake.Text = "Umbruch";
-            this.ribbonButtonAddPageBrake.ToolTip = "Umbruch";
-            this.ribbonButtonAddPageBrake.Click += new System.EventHandler(this.ribbonButtonAddPageBrake_Click);
+            this.ribbonButtonAddPageBreak.Enabled = false;
+            this.ribbonButtonAddPageBreak.Image = ((System.Drawing.Image)(resources.GetObject("ribbonButtonAddPageBreak.Image")));
+            this.ribbonButtonAddPageBreak.LargeImage = ((System.Drawing.Image)(resources.GetObject("ribbonButtonAddPageBreak.LargeImage")));
+            this.ribbonButtonAddPageBreak.Name = "ribbonButtonAddPageBreak";
+            this.ribbonButtonAddPageBreak.SmallImage = ((System.Drawing.Image)(resources.GetObject("ribbonButtonAddPageBreak.SmallImage")));
+            this.ribbonButtonAddPageBreak.Text = "Umbruch";
+            this.ribbonButtonAddPageBreak.ToolTip = "Umbruch";
+            this.ribbonButtonAddPageBreak.Click += new System.EventHandler(this.ribbonButtonAddPageBreak_Click);
             // 
             // ribbonButtonAddFilecontent
             // 
@@ -1416,7 +1416,7 @@ namespace TextControl.TPREdit
         private System.Windows.Forms.RibbonButton ribbonButtonAddImageFromFile;
         private System.Windows.Forms.RibbonButton ribbonButtonAddImageLogo;
         private System.Windows.Forms.RibbonButton ribbonButtonAddTable;
-        private System.Windows.Forms.RibbonButton ribbonButtonAddPageBrake;
+        private System.Windows.Forms.RibbonButton ribbonButtonAddPageBreak;
         private System.Windows.Forms.RibbonButton ribbonButtonAddFilecontent;
         private System.Windows.Forms.RibbonButton ribbonButtonAddSymbol;
         private System.Windows.Forms.RibbonPanel ribbonPanelFormat;

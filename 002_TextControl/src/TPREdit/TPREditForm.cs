@@ -421,7 +421,7 @@ namespace TextControl.TPREdit {
         /// </summary>
         public void userReport_PropertyChanging(object sender, PropertyChangeEventArgs changeEventArgs)
         {
-            // Below freeX the system report is treated as the base and edits go into the user
+            // Below Entwickler the system report is treated as the base and edits go into the user
             // report. On first edit, this handler copies the system page size, margin or
             // header/footer distance into the user format. It then redirects the property to that
             // copy, so the system values are never written.
@@ -470,8 +470,8 @@ namespace TextControl.TPREdit {
         /// </summary>
         public void control_PropertyChanging(object sender, PropertyChangeEventArgs changeEventArgs)
         {
-            // Below freeX, control options are edited on a user-side copy, as in
-            // userReport_PropertyChanging. At freeX and above the options are not redirected, and
+            // Below Entwickler, control options are edited on a user-side copy, as in
+            // userReport_PropertyChanging. In Entwickler mode the options are not redirected, and
             // only a rename is checked.
             if (runtimeConfig.editMode < EditMode.Entwickler)
             {
@@ -493,7 +493,7 @@ namespace TextControl.TPREdit {
                     ControlOptions userOptions = userControl.controlOptions;
                     if (userOptions == null)
                     {
-                        // 330616 korrekt kopieren
+                        // korrekt kopieren
                         ControlOptions backedObject = (ControlOptions)changeEventArgs.Property.BackedObject;
                         // The options shown in the grid are deep-cloned into the user control, so
                         // later edits don't reach the object they came from. That object may be
@@ -892,7 +892,7 @@ namespace TextControl.TPREdit {
             // insert
             ribbonButtonAddField.Enabled = tabModifiable & tabSelectable;
             ribbonButtonAddTable.Enabled = tabModifiable;
-            ribbonButtonAddPageBrake.Enabled = tabModifiable;
+            ribbonButtonAddPageBreak.Enabled = tabModifiable;
             ribbonButtonAddImage.Enabled = tabModifiable;
             ribbonButtonAddImageLogo.Enabled = tabModifiable & tabSelectable;
             ribbonButtonAddSymbol.Enabled = tabModifiable;

@@ -85,13 +85,13 @@ namespace TextControl.TPREdit
             this.dataModel = dataModel;
             this.textControl = textControl;
 
-            bool entweder = dataModel.RuntimeConfig.editMode == TextControl.TPREdit.Config.EditMode.Entwickler;
+            bool entwickler = dataModel.RuntimeConfig.editMode == TextControl.TPREdit.Config.EditMode.Entwickler;
 
             // Entwickler mode always starts from the system watermark; other modes take the user
             // watermark when one exists. The two fallbacks below mean the field is never null
             // after construction. The dialog edits a copy, so the object it was taken from is not
             // changed in place.
-            watermark = entweder || this.dataModel.UserReport.User.watermark == null ?
+            watermark = entwickler || this.dataModel.UserReport.User.watermark == null ?
                 this.dataModel.UserReport.System.watermark : this.dataModel.UserReport.User.watermark;
             if (watermark == null) watermark = this.dataModel.Watermark;
             if (watermark == null) watermark = new Watermark();
@@ -345,48 +345,48 @@ namespace TextControl.TPREdit
             ///
             /// handling disable/enable components
             ///
-            bool bol = !verriegelt && radioButtonTypeText.Checked;
-            comboBoxText.Enabled = bol;
-            bol = !verriegelt && radioButtonTypeFree.Checked;
-            textBoxFreeTextN.Enabled = bol;
+            bool enabled = !verriegelt && radioButtonTypeText.Checked;
+            comboBoxText.Enabled = enabled;
+            enabled = !verriegelt && radioButtonTypeFree.Checked;
+            textBoxFreeTextN.Enabled = enabled;
             // With "Wie andere Seiten" checked, the first page follows the other pages, so its own
             // text, image and position inputs are disabled.
-            textBoxFreeText1.Enabled = bol && !checkBoxLikeN.Checked;
+            textBoxFreeText1.Enabled = enabled && !checkBoxLikeN.Checked;
 
-            bol = !verriegelt && radioButtonTypeCustom.Checked;
-            textBoxImageN.Enabled = bol;
-            textBoxImage1.Enabled = bol && !checkBoxLikeN.Checked;
-            buttonChooseImageN.Enabled = bol;
-            buttonChooseImage.Enabled = bol && !checkBoxLikeN.Checked;
+            enabled = !verriegelt && radioButtonTypeCustom.Checked;
+            textBoxImageN.Enabled = enabled;
+            textBoxImage1.Enabled = enabled && !checkBoxLikeN.Checked;
+            buttonChooseImageN.Enabled = enabled;
+            buttonChooseImage.Enabled = enabled && !checkBoxLikeN.Checked;
 
             // Other-page position and size apply to every type except None.
-            bol = !verriegelt && !radioButtonTypeNone.Checked;
-            comboBoxSizeN.Enabled = bol;
-            radioButtonPosLeftTopN.Enabled = bol;
-            radioButtonPosLeftMiddleN.Enabled = bol;
-            radioButtonPosLeftBottomN.Enabled = bol;
-            radioButtonPosCenterTopN.Enabled = bol;
-            radioButtonPosCenterMiddleN.Enabled = bol;
-            radioButtonPosCenterBottomN.Enabled = bol;
-            radioButtonPosRightTopN.Enabled = bol;
-            radioButtonPosRightMiddleN.Enabled = bol;
-            radioButtonPosRightBottomN.Enabled = bol;
+            enabled = !verriegelt && !radioButtonTypeNone.Checked;
+            comboBoxSizeN.Enabled = enabled;
+            radioButtonPosLeftTopN.Enabled = enabled;
+            radioButtonPosLeftMiddleN.Enabled = enabled;
+            radioButtonPosLeftBottomN.Enabled = enabled;
+            radioButtonPosCenterTopN.Enabled = enabled;
+            radioButtonPosCenterMiddleN.Enabled = enabled;
+            radioButtonPosCenterBottomN.Enabled = enabled;
+            radioButtonPosRightTopN.Enabled = enabled;
+            radioButtonPosRightMiddleN.Enabled = enabled;
+            radioButtonPosRightBottomN.Enabled = enabled;
 
             checkBoxLikeN.Enabled = !verriegelt && 
                 (radioButtonTypeCustom.Checked || radioButtonTypeFree.Checked);
             // First-page position and size apply only to free text and images, and only when the
             // first page has its own settings.
-            bol = !verriegelt &&  (radioButtonTypeCustom.Checked || radioButtonTypeFree.Checked) && !checkBoxLikeN.Checked;
-            comboBoxSize.Enabled = bol;
-            radioButtonPosLeftTop.Enabled = bol;
-            radioButtonPosLeftMiddle.Enabled = bol;
-            radioButtonPosLeftBottom.Enabled = bol;
-            radioButtonPosCenterTop.Enabled = bol;
-            radioButtonPosCenterMiddle.Enabled = bol;
-            radioButtonPosCenterBottom.Enabled = bol;
-            radioButtonPosRightTop.Enabled = bol;
-            radioButtonPosRightMiddle.Enabled = bol;
-            radioButtonPosRightBottom.Enabled = bol;
+            enabled = !verriegelt &&  (radioButtonTypeCustom.Checked || radioButtonTypeFree.Checked) && !checkBoxLikeN.Checked;
+            comboBoxSize.Enabled = enabled;
+            radioButtonPosLeftTop.Enabled = enabled;
+            radioButtonPosLeftMiddle.Enabled = enabled;
+            radioButtonPosLeftBottom.Enabled = enabled;
+            radioButtonPosCenterTop.Enabled = enabled;
+            radioButtonPosCenterMiddle.Enabled = enabled;
+            radioButtonPosCenterBottom.Enabled = enabled;
+            radioButtonPosRightTop.Enabled = enabled;
+            radioButtonPosRightMiddle.Enabled = enabled;
+            radioButtonPosRightBottom.Enabled = enabled;
 
             // Only text-based types use a font.
             buttonFont.Enabled = !verriegelt && (radioButtonTypeText.Checked || radioButtonTypeFree.Checked);
@@ -659,8 +659,7 @@ namespace TextControl.TPREdit
             // otherwise the system watermark.
             if (verwalter) dataModel.UserReport.User.watermark = null;
             else dataModel.Watermark = null;
-            bool file = dataModel.RuntimeConfig.editMode != TextControl.TPREdit.Config.EditMode.Entwickler;
-            dataModel.Watermark = file && dataModel.UserReport.User.watermark != null ?
+            dataModel.Watermark = !entwickler && dataModel.UserReport.User.watermark != null ?
                 dataModel.UserReport.User.watermark : dataModel.UserReport.System.watermark;
             List<string> messages = new List<string>();
             if (textControl != null)

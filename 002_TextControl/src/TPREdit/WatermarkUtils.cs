@@ -57,10 +57,10 @@ namespace TextControl.TPREdit {
 
             if (watermark != null && watermark.type != Watermark.Type.None) {
 
-                // N is drawn on page 1 and S on every later page. A null leaves those pages
-                // without a watermark.
-                System.Drawing.Image N = null;
-                System.Drawing.Image S = null;
+                // image1 is drawn on page 1 and imageN on every later page. A null leaves those
+                // pages without a watermark.
+                System.Drawing.Image image1 = null;
+                System.Drawing.Image imageN = null;
 
                 // Default placement: top left, unscaled.
                 ImagePosition imagePos1 = ImagePosition.Left | ImagePosition.Top | ImagePosition.Original;
@@ -68,14 +68,14 @@ namespace TextControl.TPREdit {
 
                 if (watermark.type == Watermark.Type.Text) {
                     if (watermark.textText == ImageText.Draft) {
-                        S = CreateMetafile("Entwurf", watermark.textFontName, watermark.textFontSize, watermark.textFontStyle, Color.FromArgb(watermark.textFontColor), FREETEXT_ROTATION, errors);
-                        N = S;
+                        imageN = CreateMetafile("Entwurf", watermark.textFontName, watermark.textFontSize, watermark.textFontStyle, Color.FromArgb(watermark.textFontColor), FREETEXT_ROTATION, errors);
+                        image1 = imageN;
                     } else if (watermark.textText == ImageText.Copy) {
-                        S = CreateMetafile("Kopie", watermark.textFontName, watermark.textFontSize, watermark.textFontStyle, Color.FromArgb(watermark.textFontColor), FREETEXT_ROTATION, errors);
-                        N = S;
+                        imageN = CreateMetafile("Kopie", watermark.textFontName, watermark.textFontSize, watermark.textFontStyle, Color.FromArgb(watermark.textFontColor), FREETEXT_ROTATION, errors);
+                        image1 = imageN;
                     } else if (watermark.textText == ImageText.Secret) {
-                        S = CreateMetafile("Vertraulich", watermark.textFontName, watermark.textFontSize, watermark.textFontStyle, Color.FromArgb(watermark.textFontColor), FREETEXT_ROTATION, errors);
-                        N = S;
+                        imageN = CreateMetafile("Vertraulich", watermark.textFontName, watermark.textFontSize, watermark.textFontStyle, Color.FromArgb(watermark.textFontColor), FREETEXT_ROTATION, errors);
+                        image1 = imageN;
                     }
                     // Fixed words use one image and the later-page placement for every page, the
                     // first included.
@@ -83,25 +83,25 @@ namespace TextControl.TPREdit {
                     imagePosN = watermark.textPosN;
                 } else if (watermark.type == Watermark.Type.FreeText) {
                     if (watermark.freeTextN != null && watermark.freeTextN.Length > 0) {
-                        S = CreateMetafile(watermark.freeTextN, watermark.freeFontName, watermark.freeFontSize, watermark.freeFontStyle, Color.FromArgb(watermark.freeFontColor), FREETEXT_ROTATION, errors);
+                        imageN = CreateMetafile(watermark.freeTextN, watermark.freeFontName, watermark.freeFontSize, watermark.freeFontStyle, Color.FromArgb(watermark.freeFontColor), FREETEXT_ROTATION, errors);
                         imagePosN = watermark.freePosN;
                     }
-                    // When the first page follows the later pages, N shares S and its placement,
-                    // even if S stayed null.
+                    // When the first page follows the later pages, image1 shares imageN and its
+                    // placement, even if imageN stayed null.
                     if (watermark.freeLikeN) {
-                        N = S;
+                        image1 = imageN;
                         imagePos1 = watermark.freePosN;
                     } else {
                         // With freeLikeN off and no first-page text, page 1 gets no watermark.
                         if (watermark.freeText1 != null && watermark.freeText1.Length > 0) {
-                            N = CreateMetafile(watermark.freeText1, watermark.freeFontName, watermark.freeFontSize, watermark.freeFontStyle, Color.FromArgb(watermark.freeFontColor), FREETEXT_ROTATION, errors);
+                            image1 = CreateMetafile(watermark.freeText1, watermark.freeFontName, watermark.freeFontSize, watermark.freeFontStyle, Color.FromArgb(watermark.freeFontColor), FREETEXT_ROTATION, errors);
                             imagePos1 = watermark.freePos1;
                         }
                     }
                 } else if (watermark.type == Watermark.Type.Custom) {
                     if (watermark.imageFileN != null && watermark.imageFileN.Length > 0) {
                         if (File.Exists(watermark.imageFileN)) {
-                            S = new Bitmap(watermark.imageFileN);
+                            imageN = new Bitmap(watermark.imageFileN);
                             imagePosN = watermark.imagePosN;
                         } else {
                             LOGGER.ErrorFormat("Hintergrund-Bild '{0}' nicht gefunden", watermark.imageFileN);
@@ -111,7 +111,7 @@ namespace TextControl.TPREdit {
                     if (!watermark.image1LikeN) {
                         if (watermark.imageFile1 != null && watermark.imageFile1.Length > 0) {
                             if (File.Exists(watermark.imageFile1)) {
-                                N = new Bitmap(watermark.imageFile1);
+                                image1 = new Bitmap(watermark.imageFile1);
                                 imagePos1 = watermark.imagePos1;
                             } else {
                                 LOGGER.ErrorFormat("Hintergrund-Bild '{0}' nicht gefunden", watermark.imageFile1);
@@ -120,7 +120,7 @@ namespace TextControl.TPREdit {
                         }
                     } else {
                         // The first page reuses the later-page bitmap and placement.
-                        N = S;
+                        image1 = imageN;
                         imagePos1 = watermark.imagePosN;
                     }
                 }
@@ -131,15 +131,15 @@ namespace TextControl.TPREdit {
                         imagewater = null;
                         ImagePosition imagePos = ImagePosition.Left | ImagePosition.Top | ImagePosition.Original;
                         if (pageobject.Number == 1) {
-                            if (N != null) {
+                            if (image1 != null) {
                                 // Each page gets its own Image object built from the shared
                                 // drawing.
-                                imagewater = new Image(N);
+                                imagewater = new Image(image1);
                                 imagePos = imagePos1;
                             }
                         } else {
-                            if (S != null) {
-                                imagewater = new Image(S);
+                            if (imageN != null) {
+                                imagewater = new Image(imageN);
                                 imagePos = imagePosN;
                             }
                         }

@@ -38,7 +38,7 @@ namespace TextControl.TPREdit.Config
     public class StartConfig
     {
         [XmlElement(ElementName = "EigenschaftenAnzeigen")]
-        public bool viewProperies = false;
+        public bool viewProperties = false;
 
         [XmlElement(ElementName = "TextbausteineAnzeigen")]
         public bool viewControls = false;

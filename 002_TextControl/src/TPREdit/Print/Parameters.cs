@@ -281,35 +281,35 @@ namespace TextControl.TPREdit.Print
             // The template value is used when it lies in 1..65535. Otherwise the command-line
             // value is used, and that is clamped to the same range. With both at 0 the first page
             // becomes 1.
-            int lpra = printField != null ? (int)printField.GetLongValue() : 0;
-            if (lpra <= 0 || lpra > 65535)
-                lpra = RuntimeConfig.Instance.commandLine.pageFrom;
-            if (lpra <= 0)
-                lpra = 1;
-            if (lpra > 65535)
-                lpra = 65535;
-            this.PageFrom = (int)lpra;
+            int pageNumber = printField != null ? (int)printField.GetLongValue() : 0;
+            if (pageNumber <= 0 || pageNumber > 65535)
+                pageNumber = RuntimeConfig.Instance.commandLine.pageFrom;
+            if (pageNumber <= 0)
+                pageNumber = 1;
+            if (pageNumber > 65535)
+                pageNumber = 65535;
+            this.PageFrom = pageNumber;
             printField = GetPrintField(Const.PAGE_END_FIELD, fieldDictionary, printErrors);
-            lpra = printField != null ? (int)printField.GetLongValue() : 0;
+            pageNumber = printField != null ? (int)printField.GetLongValue() : 0;
             // An end outside 1..65535 in both sources means no upper limit (65535).
-            if (lpra <= 0 || lpra > 65535)
-                lpra = RuntimeConfig.Instance.commandLine.pageTo;
-            if (lpra <= 0 || lpra > 65535)
-                lpra = 65535;
-            this.PageTo = (int)lpra;
+            if (pageNumber <= 0 || pageNumber > 65535)
+                pageNumber = RuntimeConfig.Instance.commandLine.pageTo;
+            if (pageNumber <= 0 || pageNumber > 65535)
+                pageNumber = 65535;
+            this.PageTo = pageNumber;
             // An end before the start sets PageTo to 0 instead of swapping the two values.
             if (this.PageTo < this.PageFrom)
                 this.PageTo = 0;
             printField = GetPrintField(Const.DRUCK_ART_FIELD, fieldDictionary, printErrors);
-            long lpra0 = printField != null ? printField.GetLongValue() : 0;
+            long fieldValue = printField != null ? printField.GetLongValue() : 0;
             // The long value is cast to the enum without a range check. A missing field gives 0.
-            this.Druckart = (ReportType)lpra0;
+            this.Druckart = (ReportType)fieldValue;
             printField = GetPrintField(Const.DRUCK_OPT_FIELD, fieldDictionary, printErrors);
-            lpra0 = printField != null ? printField.GetLongValue() : 0;
-            this.OptionBits = (uint)lpra0;
+            fieldValue = printField != null ? printField.GetLongValue() : 0;
+            this.OptionBits = (uint)fieldValue;
             printField = GetPrintField(Const.PAGE_OFFSET_FIELD, fieldDictionary, printErrors);
-            lpra0 = printField != null ? printField.GetLongValue() : 0;
-            this.SeitenOffset = (int)lpra0;
+            fieldValue = printField != null ? printField.GetLongValue() : 0;
+            this.SeitenOffset = (int)fieldValue;
             LOGGER.DebugFormat("GetPara() Druckart {0}, Bits {1}, SeitenOffset {2}", this.Druckart, this.OptionBits, this.SeitenOffset);
             // Universal reports always drop both short-text bits and force long text, whatever the
             // template says.

@@ -932,11 +932,11 @@ namespace TextControl.TPREdit.Print
                     // resets it, so the settings never carry over into the next row.
                     if (datakind == DatenArt.Pos)
                     {
-                        string forbiddenToExport = (string)printFieldManager.FieldDictionary["SysLpoArt"].value;
-                        int umschaltOption = (int)printFieldManager.FieldDictionary["SysNichtLeerOptionen"].value;
+                        string lpoArt = (string)printFieldManager.FieldDictionary["SysLpoArt"].value;
+                        int nichtLeerOptionen = (int)printFieldManager.FieldDictionary["SysNichtLeerOptionen"].value;
                         // Only bit 8 of SysNichtLeerOptionen is passed on. Example: a value of 12
                         // passes 8, and a value of 4 passes 0.
-                        parameters.SetDynamicFormat(forbiddenToExport, umschaltOption & 8);
+                        parameters.SetDynamicFormat(lpoArt, nichtLeerOptionen & 8);
                     }
                     else
                     {
@@ -1227,10 +1227,10 @@ namespace TextControl.TPREdit.Print
                                             }
                                         }
                                     }
-                                    Dictionary<string, string> coprFieldValues = this.carryFieldValues[carryFieldIndex];
+                                    Dictionary<string, string> chosenCarryValues = this.carryFieldValues[carryFieldIndex];
                                     // A new section is only made when the chosen carry values
                                     // differ from those last written.
-                                    testChanged = testChanged || changedCarryFieldValues(coprFieldValues);
+                                    testChanged = testChanged || changedCarryFieldValues(chosenCarryValues);
                                     if (testChanged)
                                     {
                                         // lastCarryFieldValues is refreshed before the section is
@@ -1376,11 +1376,11 @@ namespace TextControl.TPREdit.Print
                     // Percentage of rows processed, computed before numSteps is increased.
                     // Example: 250 rows done out of 500 gives 50.
                     statusValue = (100 * numSteps) / (maxStepCount);
-                    string tmpMaxStepCountString = textControl.Pages.ToString() + " Seiten";
+                    string pagesText = textControl.Pages.ToString() + " Seiten";
                     numSteps = numSteps + 1;
 
-                    statusAdapter.printProgress(statusValue, tmpMaxStepCountString);
-                    LOGGER.DebugFormat("{0} - {1}%", tmpMaxStepCountString, statusValue);
+                    statusAdapter.printProgress(statusValue, pagesText);
+                    LOGGER.DebugFormat("{0} - {1}%", pagesText, statusValue);
                     if (cancellation.IsCancellationPending())
                         end = true;
                 } // while
@@ -2097,10 +2097,10 @@ namespace TextControl.TPREdit.Print
                                             }
                                         }
 
-                                        string addTextSting = rtfTextControl.Text;
+                                        string addText = rtfTextControl.Text;
                                         //Hinten überstehende Leerzeichen und Tabs entfernen
-                                        addTextSting = addTextSting.TrimEnd(' ', '\t');
-                                        if (!addTextSting.EndsWith("\r\n"))
+                                        addText = addText.TrimEnd(' ', '\t');
+                                        if (!addText.EndsWith("\r\n"))
                                         {
                                             //Leerzeile am Ende anhängen
                                             rtfTextControl.Select(rtfTextControl.Text.Length, 0);
@@ -2108,14 +2108,14 @@ namespace TextControl.TPREdit.Print
                                         }
                                         else
                                         {
-                                            addTextSting = addTextSting.Replace("\r\n", "\n");
+                                            addText = addText.Replace("\r\n", "\n");
                                             // An image at or after the end of the text, counting
                                             // "\r\n" as one character, gets a line break after it,
                                             // so it is not the last character of the inserted
                                             // content.
                                             foreach (TXTextControl.Image image in rtfTextControl.Images)
                                             {
-                                                if (image.TextPosition >= addTextSting.Length)
+                                                if (image.TextPosition >= addText.Length)
                                                 {
                                                     rtfTextControl.Select(rtfTextControl.Text.Length, 0);
                                                     rtfTextControl.Selection.Text = "\r\n";
@@ -2464,7 +2464,7 @@ namespace TextControl.TPREdit.Print
                                         // dpi. Example: 1200 px at 96 dpi gives 12.5 inches, which
                                         // is 18000 twips.
                                         double sourceBitmapWidth = bitmap.Width / (double)bitmap.HorizontalResolution * 1440.0f;
-                                        double sourceBitmapHeigth = bitmap.Height / (double)bitmap.VerticalResolution * 1440.0f;
+                                        double sourceBitmapHeight = bitmap.Height / (double)bitmap.VerticalResolution * 1440.0f;
                                         // Only pictures wider than the space available are scaled
                                         // down, to the configured imageResolution with the aspect
                                         // ratio kept. Example: 9000 twips at 300 dpi gives 1875 px
@@ -2473,7 +2473,7 @@ namespace TextControl.TPREdit.Print
                                         {
                                             float resolution = runtimeConfig.config.imageResolution;
                                             double newWidth = (maxWidth / 1440) * resolution;
-                                            double newHeight = (newWidth / sourceBitmapWidth) * sourceBitmapHeigth;
+                                            double newHeight = (newWidth / sourceBitmapWidth) * sourceBitmapHeight;
                                             Bitmap croppedBitmap = new Bitmap(bitmap, Convert.ToInt32(newWidth), Convert.ToInt32(newHeight));
                                             croppedBitmap.SetResolution(resolution, resolution);
                                             bitmap = croppedBitmap;

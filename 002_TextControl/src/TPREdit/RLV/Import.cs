@@ -970,8 +970,8 @@ namespace TextControl.TPREdit.RLV
                                                 // In a PF parameter only "%s" and the escape "%%"
                                                 // are allowed. For example, "Nr. %s %%" passes while
                                                 // "%d" is rejected.
-                                                string test = fieldOption.parameter.Replace("%s", "__").Replace("%%", "__");
-                                                if (test.Contains("%"))
+                                                string placeholderFree = fieldOption.parameter.Replace("%s", "__").Replace("%%", "__");
+                                                if (placeholderFree.Contains("%"))
                                                 {
                                                     Field systemXmlField = null;
                                                     // A user field with an invalid PF falls back to the
@@ -984,9 +984,9 @@ namespace TextControl.TPREdit.RLV
                                                         string msg = string.Format("Report {0}: Feld '{1}': Parameter '{2}' ungültig für Option '{3}' - ignoriert",
                                                             userReport.SystemName, xmlField.name, fieldOption.parameter, fieldOption.name);
                                                         LOGGER.Warn(msg);
-                                                        FieldOption test1 = systemXmlField.GetFieldOption(FieldOptionName.PF);
-                                                        if (test1 != null)
-                                                            fieldOption.parameter = test1.parameter;
+                                                        FieldOption systemPfOption = systemXmlField.GetFieldOption(FieldOptionName.PF);
+                                                        if (systemPfOption != null)
+                                                            fieldOption.parameter = systemPfOption.parameter;
                                                         else
                                                             remove = true;
                                                     }

@@ -914,7 +914,7 @@ namespace TextControl.TPREdit.UI
 		/// <summary>
 		/// Returns the object a table was built from, or null for an empty or unknown name.
 		/// </summary>
-		public object GetBackedObect(string name)
+		public object GetBackedObject(string name)
 		{
 			object result = null;
 
