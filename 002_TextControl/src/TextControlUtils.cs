@@ -963,17 +963,12 @@ namespace TextControl
 					Point position = image.Location;
 					double pageMarginLeft = textControl.Sections.GetItem().Format.PageMargins.Left;
 					double pageMarginTop = textControl.Sections.GetItem().Format.PageMargins.Top;
-					double posOnPageX = page.margin.left * convF;
-					double posOnPageY = page.margin.top * convF;
-					// The caret is moved to the first text position so that its location can serve
-					// as the origin of the text flow when the image is re-anchored.
+					// The caret is moved to the first text position before the image is re-anchored.
 					InputPosition old = new InputPosition(1);
 					textControl.InputPosition = old;
-					Point pos1 = old.Location;
 					// Only the FixedOnPage bit is swapped for MoveWithText; all other insertion
 					// flags stay as they were.
 					image.InsertionMode = (image.InsertionMode & ~ImageInsertionMode.FixedOnPage) | ImageInsertionMode.MoveWithText;
-					Point pos2 = image.Location;
 
 					// The new location is taken from the position saved before the mode change,
 					// because changing the mode can move the image.

@@ -154,32 +154,27 @@ namespace TextControl.TPREdit
                 // /TX:). The value is the raw text after the colon and may be empty.
                 if (arg.StartsWith(ARG_BIN1, true, Thread.CurrentThread.CurrentCulture))
                 {
-                    var p = arg.Substring(ARG_BIN1.Length);
-                    paperSource = p;
+                    paperSource = arg.Substring(ARG_BIN1.Length);
                     LOGGER.DebugFormat("PaperSource erkannt: {0}", paperSource);
                 }
                 else if (arg.StartsWith(ARG_BINREST, true, Thread.CurrentThread.CurrentCulture))
                 {
-                    var p = arg.Substring(ARG_BINREST.Length);
-                    paperSourceN = p;
+                    paperSourceN = arg.Substring(ARG_BINREST.Length);
                     LOGGER.DebugFormat("PaperSourceN erkannt: {0}", paperSourceN);
                 }
                 else if (arg.StartsWith(ARG_CONVERT, true, Thread.CurrentThread.CurrentCulture))
                 {
-                    var p = arg.Substring(ARG_CONVERT.Length);
-                    convertDirectory = p;
+                    convertDirectory = arg.Substring(ARG_CONVERT.Length);
                     LOGGER.DebugFormat("ConvertDirectory erkannt: {0}", convertDirectory);
                 }
                 else if (arg.StartsWith(ARG_DATA, true, Thread.CurrentThread.CurrentCulture))
                 {
-                    var d = arg.Substring(ARG_DATA.Length);
-                    dataDocument = d;
+                    dataDocument = arg.Substring(ARG_DATA.Length);
                     LOGGER.DebugFormat("Daten-Datei erkannt: {0}", dataDocument);
                 }
                 else if (arg.StartsWith(ARG_DATABASE, true, Thread.CurrentThread.CurrentCulture))
                 {
-                    var d = arg.Substring(ARG_DATABASE.Length);
-                    database = d;
+                    database = arg.Substring(ARG_DATABASE.Length);
                     LOGGER.DebugFormat("Datenbank erkannt: {0}", database);
                 }
                 else if (arg.StartsWith(ARG_SQLINI, true, Thread.CurrentThread.CurrentCulture))
@@ -189,8 +184,7 @@ namespace TextControl.TPREdit
                 }
                 else if (arg.StartsWith(ARG_FILE, true, Thread.CurrentThread.CurrentCulture))
                 {
-                    var d = arg.Substring(ARG_FILE.Length);
-                    document = d;
+                    document = arg.Substring(ARG_FILE.Length);
                     LOGGER.DebugFormat("Dokument erkannt: {0}", document);
                 }
                 else if (arg.StartsWith(ARG_MODE, true, Thread.CurrentThread.CurrentCulture))
@@ -233,8 +227,7 @@ namespace TextControl.TPREdit
                 }
                 else if (arg.StartsWith(ARG_PDEV, true, Thread.CurrentThread.CurrentCulture))
                 {
-                    var p = arg.Substring(ARG_PDEV.Length);
-                    printerDevice = p;
+                    printerDevice = arg.Substring(ARG_PDEV.Length);
                     LOGGER.DebugFormat("Printer erkannt: {0}", printerDevice);
                 }
                 else if (arg.StartsWith(ARG_PID, true, Thread.CurrentThread.CurrentCulture))
@@ -265,47 +258,41 @@ namespace TextControl.TPREdit
                 }
                 else if (arg.StartsWith(ARG_PDFFILE, true, Thread.CurrentThread.CurrentCulture))
                 {
-                    var d = arg.Substring(ARG_PDFFILE.Length);
                     // Every export switch sets type and file together, so only the last export
                     // switch given takes effect.
                     exporttype = TXTextControl.StreamType.AdobePDF;
-                    exportfile = d;
+                    exportfile = arg.Substring(ARG_PDFFILE.Length);
                     LOGGER.DebugFormat("Exportfile erkannt: {0} ({1})", exportfile, exporttype);
                 }
                 else if (arg.StartsWith(ARG_DOCFILE, true, Thread.CurrentThread.CurrentCulture))
                 {
-                    var d = arg.Substring(ARG_DOCFILE.Length);
                     exporttype = TXTextControl.StreamType.MSWord;
-                    exportfile = d;
+                    exportfile = arg.Substring(ARG_DOCFILE.Length);
                     LOGGER.DebugFormat("Exportfile erkannt: {0} ({1})", exportfile, exporttype);
                 }
                 else if (arg.StartsWith(ARG_DOCXFILE, true, Thread.CurrentThread.CurrentCulture))
                 {
-                    var d = arg.Substring(ARG_DOCXFILE.Length);
                     exporttype = TXTextControl.StreamType.WordprocessingML;
-                    exportfile = d;
+                    exportfile = arg.Substring(ARG_DOCXFILE.Length);
                     LOGGER.DebugFormat("Exportfile erkannt: {0} ({1})", exportfile, exporttype);
                 }
                 else if (arg.StartsWith(ARG_RTFFILE, true, Thread.CurrentThread.CurrentCulture))
                 {
-                    var d = arg.Substring(ARG_RTFFILE.Length);
                     exporttype = TXTextControl.StreamType.RichTextFormat;
-                    exportfile = d;
+                    exportfile = arg.Substring(ARG_RTFFILE.Length);
                     LOGGER.DebugFormat("Exportfile erkannt: {0} ({1})", exportfile, exporttype);
                 }
                 else if (arg.StartsWith(ARG_TX4FILE, true, Thread.CurrentThread.CurrentCulture))
                 {
-                    var d = arg.Substring(ARG_TX4FILE.Length);
                     exporttype = TXTextControl.StreamType.InternalUnicodeFormat;
-                    exportfile = d;
+                    exportfile = arg.Substring(ARG_TX4FILE.Length);
                     LOGGER.DebugFormat("Exportfile erkannt: {0} ({1})", exportfile, exporttype);
                 }
                 else if (arg.StartsWith(ARG_TXFILE, true, Thread.CurrentThread.CurrentCulture))
                 {
                     // Same stream type as /TX4:; only the switch text differs.
-                    var d = arg.Substring(ARG_TXFILE.Length);
                     exporttype = TXTextControl.StreamType.InternalUnicodeFormat;
-                    exportfile = d;
+                    exportfile = arg.Substring(ARG_TXFILE.Length);
                     LOGGER.DebugFormat("Exportfile erkannt: {0} ({1})", exportfile, exporttype);
                 }
                 else if (arg.StartsWith(ARG_END, true, Thread.CurrentThread.CurrentCulture))

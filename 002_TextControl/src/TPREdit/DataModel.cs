@@ -296,8 +296,7 @@ namespace TextControl.TPREdit {
                     controlDataDictionary.Add(control.name, data);
                 } catch (Exception ex) {
                     LOGGER.ErrorFormat("Fehler beim Laden von Textbaustein {0}: {1}", control.name, ex.Message);
-                    Exception applicationException = new System.ApplicationException(String.Format("Fehler beim Laden von Textbaustein {0}: {1}", control.name, ex.Message), ex);
-                    throw applicationException;
+                    throw new System.ApplicationException(String.Format("Fehler beim Laden von Textbaustein {0}: {1}", control.name, ex.Message), ex);
                 }
                 i++;
             }
@@ -1079,7 +1078,6 @@ namespace TextControl.TPREdit {
                             System.IO.MemoryStream memoryStream = new System.IO.MemoryStream(imageData, 0, imageData.Length, false, true);
                             TXTextControl.Image placeholderImage = new TXTextControl.Image(memoryStream);
                             headerFooter.Images.Add(placeholderImage, image.TextPosition);
-                            Point imageLocation = new Point(image.Location.X, image.Location.Y);
                             placeholderImage.InsertionMode = image.InsertionMode;
                             placeholderImage.Location = image.Location;
                             // The target size is the original size times its scaling percent, and
@@ -1118,7 +1116,6 @@ namespace TextControl.TPREdit {
                     System.IO.MemoryStream memoryStream = new System.IO.MemoryStream(imageData, 0, imageData.Length, false, true);
                     TXTextControl.Image placeholderImage = new TXTextControl.Image(memoryStream);
                     textControl.Images.Add(placeholderImage, image.TextPosition);
-                    Point imageLocation = new Point(image.Location.X, image.Location.Y);
                     placeholderImage.InsertionMode = image.InsertionMode;
                     placeholderImage.Location = image.Location;
                     double srcx = image.Size.Width * image.HorizontalScaling / 100.0;

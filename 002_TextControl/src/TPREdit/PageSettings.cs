@@ -437,7 +437,6 @@ namespace TextControl.TPREdit
         {
             IntPtr devModeData = IntPtr.Zero;
             IntPtr buffer = IntPtr.Zero;
-            IntPtr zero = IntPtr.Zero;
             string printerName = printerSettings.PrinterName;
 
             try

@@ -100,7 +100,6 @@ namespace TextControl.TPREdit
             {
                 PrintField printField = this.dataModel.FieldDictionary[fieldname];
                 bool readOnly = this.runtimeConfig.readOnly == true || this.runtimeConfig.editMode == Config.EditMode.Anwender || printField.type != PrintFieldType.Report;
-                List<FieldOption> oldFieldOptions = printField.fieldOptions;
                 FieldOptionDialog fieldOptionDialog = new FieldOptionDialog(this.dataModel, printField, readOnly);
                 fieldOptionDialog.StartPosition = FormStartPosition.CenterParent;
                 if (fieldOptionDialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)

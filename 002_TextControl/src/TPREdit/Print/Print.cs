@@ -1668,7 +1668,7 @@ namespace TextControl.TPREdit.Print
                             }
                             headerFooter.Selection.Start = 0;
                             headerFooter.Selection.Length = sectionEnd;
-                            string filename = string.Format("{0}\\{1}\\{2}-{3}.tx", documentPath, userReport.UserName, hfType, (int)section.Number);
+                            string filename = string.Format("{0}\\{1}\\{2}-{3}.tx", documentPath, userReport.UserName, hfType, section.Number);
                             SaveSettings saveSettings = new SaveSettings();
                             headerFooter.Selection.Save(filename, StreamType.InternalUnicodeFormat, saveSettings);
                             headerFooter.Deactivate();
@@ -1682,7 +1682,7 @@ namespace TextControl.TPREdit.Print
                     // not touched.
                     if (section.Number > 1 && !isHeader)
                     {
-                        Section oldSection = textControl.Sections[(int)section.Number - 1];
+                        Section oldSection = textControl.Sections[section.Number - 1];
                         HeaderFooter oldHeaderFooter = oldSection.HeadersAndFooters.GetItem(hfType);
                         if (oldHeaderFooter != null)
                         {
@@ -1797,7 +1797,7 @@ namespace TextControl.TPREdit.Print
                     // Section 1 is always used here, so this branch does not run.
                     if (section.Number > 1 && !isHeader)
                     {
-                        Section oldSection = textControl.Sections[(int)section.Number - 1];
+                        Section oldSection = textControl.Sections[section.Number - 1];
                         HeaderFooter oldHeaderFooter = oldSection.HeadersAndFooters.GetItem(hfType);
                         if (oldHeaderFooter != null)
                         {

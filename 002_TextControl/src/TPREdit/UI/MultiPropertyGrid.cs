@@ -178,12 +178,12 @@ namespace TextControl.TPREdit.UI
 			properties.Properties.Add(
 				new TextControl.Common.PropertySpec("Y-Position", typeof(System.Double), typeof(MillimeterConverter), "Position", "Die vertikale Position des Bildes", onlyRead));
 
-			properties["Y-Position"] = (double)(image.Location.Y / factor);
+			properties["Y-Position"] = image.Location.Y / factor;
 
 			properties.Properties.Add(
 				new TextControl.Common.PropertySpec("X-Position", typeof(System.Double), typeof(MillimeterConverter), "Position", "Die horizontale Position des Bildes", onlyRead));
 
-			properties["X-Position"] = (double)(image.Location.X / factor);
+			properties["X-Position"] = image.Location.X / factor;
 			
 			properties.Properties.Add(
 				new TextControl.Common.PropertySpec("Y-Skalierung", typeof(System.Int32), typeof(PercentageConverter), "Skalierung", "Die Skalierung des Bildes in Y Richtung", onlyRead));
