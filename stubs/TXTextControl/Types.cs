@@ -201,25 +201,3 @@ namespace TXTextControl
 		}
 	}
 }
-
-// Namespaces the callers name in using directives only; nothing in them is used.
-namespace TXTextControl.Server
-{
-	internal static class NamespacePlaceholder
-	{
-	}
-}
-
-namespace TXTextControl.DocumentServer
-{
-	internal static class NamespacePlaceholder
-	{
-	}
-}
-
-namespace TXTextControl.DocumentServer.Text.HistoryEntries
-{
-	internal static class NamespacePlaceholder
-	{
-	}
-}
