@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 using TXTextControl;
+using TextControl.Common;
 using TextControl.TPREdit.Xml;
 
 namespace TextControl.TPREdit
@@ -95,7 +96,7 @@ namespace TextControl.TPREdit
                 this.dataModel.UserReport.System.watermark : this.dataModel.UserReport.User.watermark;
             if (watermark == null) watermark = this.dataModel.Watermark;
             if (watermark == null) watermark = new Watermark();
-            watermark = copyWatermark(watermark);
+            watermark = Utils.Clone(watermark);
 
             // Controls are built after the watermark is chosen, but they are filled only on Load,
             // in FillDialog.
@@ -105,33 +106,6 @@ namespace TextControl.TPREdit
         private void WatermarkDialog_Load(object sender, EventArgs e)
         {
             FillDialog();
-        }
-
-        private static Watermark copyWatermark(Watermark source)
-        {
-            Watermark copy = new Watermark();
-            copy.type = source.type;
-            copy.textText = source.textText;
-            copy.textPosN = source.textPosN;
-            copy.textFontName = source.textFontName;
-            copy.textFontSize = source.textFontSize;
-            copy.textFontStyle = source.textFontStyle;
-            copy.textFontColor = source.textFontColor;
-            copy.freeText1 = source.freeText1;
-            copy.freeTextN = source.freeTextN;
-            copy.freeLikeN = source.freeLikeN;
-            copy.freePos1 = source.freePos1;
-            copy.freePosN = source.freePosN;
-            copy.freeFontName = source.freeFontName;
-            copy.freeFontSize = source.freeFontSize;
-            copy.freeFontStyle = source.freeFontStyle;
-            copy.freeFontColor = source.freeFontColor;
-            copy.imageFile1 = source.imageFile1;
-            copy.imageFileN = source.imageFileN;
-            copy.image1LikeN = source.image1LikeN;
-            copy.imagePos1 = source.imagePos1;
-            copy.imagePosN = source.imagePosN;
-            return copy;
         }
 
         private void FillDialog() {
