@@ -45,8 +45,6 @@ namespace TextControl.TPREdit.Print
         private bool zweitwaehrung;
         /// Tausenderwährung
         private bool tausenderwaehrung;
-        /// Umgerechneter Wert für Zeitdauer-Anzeige
-        private double dauerWert;
         /// Wert für Drucken
         public object value = null;
         /// Wert für Drucken als formatierter String
@@ -286,8 +284,7 @@ namespace TextControl.TPREdit.Print
 
                             if (tdura)
                             {
-                                dauerWert = dVal;
-                                result = GetTimeDurationValue();
+                                result = GetTimeDurationValue(dVal);
                             }
                             else
                             {
@@ -735,14 +732,14 @@ namespace TextControl.TPREdit.Print
         }
 
         /// Bereite einen String für Zeitdauer-Anzeige auf 
+        /// <param name="dTemp">Die Zeitdauer in Tagen, nach der Währungsumrechnung</param>
         /// <returns>Der errechnete Ausgabe-String</returns>
-        string GetTimeDurationValue()
+        string GetTimeDurationValue(double dTemp)
         {
             double dVal;
             long lDays, lHours;
             int iMins, iSecs;
 
-            double dTemp = dauerWert;
             int prec = Math.Min(Math.Abs(this.precision), 4);
             bool keinTg = false;
             bool neg = dTemp < 0;
