@@ -99,6 +99,33 @@ namespace TextControl.Tests
 			}
 		}
 
+		/// <summary>
+		/// A print adapter whose connect failed (no such data source) connects anew after Close.
+		/// </summary>
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void PrintAdapterConnectsAnewAfterAFailedConnectAndClose(bool sqlBase)
+		{
+			Execute("DELETE FROM te_druck WHERE i_druck_pid = ?", 9104);
+			ControlRow("te_druck", 9104);
+			try
+			{
+				RuntimeConfig runtimeConfig = Runtime(sqlBase, "/DB:fehlt", "/PID:9104");
+				runtimeConfig.config.tableMode = TPREdit.Config.TableMode.Static;
+				TPREdit.Print.IPrintAdapter adapter = sqlBase ? (TPREdit.Print.IPrintAdapter)new TPREdit.Print.PrintAdapter.SQLBase(runtimeConfig, null) : new TPREdit.Print.PrintAdapter.Odbc(runtimeConfig, null);
+				Assert.ThrowsAny<System.Exception>(() => adapter.ReadCount());
+				adapter.Close();
+				runtimeConfig.database = "tpredit";
+				Assert.Equal(1, adapter.ReadCount());
+				adapter.Close();
+			}
+			finally
+			{
+				Execute("DELETE FROM te_druck WHERE i_druck_pid = ?", 9104);
+			}
+		}
+
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]

@@ -300,17 +300,16 @@ namespace TextControl.TPREdit.Print.PrintAdapter
 
             if (odbc != null)
             {
-                // The connection is released and set to null only when it is not already Closed or
-                // Broken. Otherwise the field keeps the old object, so a later Open or ReadCount
-                // will not reopen it and will skip the query.
+                // A connection that is already Closed or Broken is not closed again, but it is
+                // released too, so a later Open or ReadCount connects anew.
                 if ((odbc.State != System.Data.ConnectionState.Closed) && (odbc.State != System.Data.ConnectionState.Broken))
                 {
                     odbc.Close();
-                    odbc.Dispose();
-                    odbc = null;
 
                     LOGGER.InfoFormat("Adapter geschlossen für: {0}", runtimeConfig.GetOdbcConnect());
                 }
+                odbc.Dispose();
+                odbc = null;
             }
 
         }

@@ -314,8 +314,8 @@ namespace TextControl.TPREdit.Print.PrintAdapter
 
             if(sqlconnect != null)
             {
-                // The commit and release happen only when the connection is not Closed or Broken.
-                // In those states the transaction and connection fields keep their old objects.
+                // The commit and close happen only when the connection is not Closed or Broken;
+                // the connection is released in any case, so a later Open or ReadCount connects anew.
                 if ((sqlconnect.State != System.Data.ConnectionState.Closed) && (sqlconnect.State != System.Data.ConnectionState.Broken))
                 {
                     // The commit ends the transaction opened together with the connection. It must
@@ -327,11 +327,11 @@ namespace TextControl.TPREdit.Print.PrintAdapter
                     }
 
                     sqlconnect.Close();
-                    sqlconnect.Dispose();
-                    sqlconnect = null;
 
                     LOGGER.InfoFormat("Adapter geschlossen für: {0}", runtimeConfig.GetSQLBaseConnect());
                 }
+                sqlconnect.Dispose();
+                sqlconnect = null;
             }
             
         }
