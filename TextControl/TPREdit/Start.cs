@@ -73,37 +73,7 @@ namespace TextControl.TPREdit
             {
                 try
                 {
-                    // This stage reads runtimeConfig.config.fixedFont and defaultFont, but config
-                    // is assigned only in the next stage; if it is still unset here, the copies
-                    // throw and the error is reported as a logging configuration failure.
                     runtimeConfig.localSettings = LocalSettings.Load("TPREdit");
-                    // Per-user fonts that are absent are filled field by field from the central
-                    // configuration, so every later reader can rely on both fonts being non-null.
-                    if (runtimeConfig.localSettings.fixedFont == null)
-                    {
-                        runtimeConfig.localSettings.fixedFont = new TextControl.Xml.Font();
-                        runtimeConfig.localSettings.fixedFont.fontName = runtimeConfig.config.fixedFont.fontName;
-                        runtimeConfig.localSettings.fixedFont.fontSize = runtimeConfig.config.fixedFont.fontSize;
-                        runtimeConfig.localSettings.fixedFont.bold = runtimeConfig.config.fixedFont.bold;
-                        runtimeConfig.localSettings.fixedFont.italic = runtimeConfig.config.fixedFont.italic;
-                        runtimeConfig.localSettings.fixedFont.strikeout = runtimeConfig.config.fixedFont.strikeout;
-                        runtimeConfig.localSettings.fixedFont.underline = runtimeConfig.config.fixedFont.underline;
-                        runtimeConfig.localSettings.fixedFont.backgroundColor = runtimeConfig.config.fixedFont.backgroundColor;
-                        runtimeConfig.localSettings.fixedFont.color = runtimeConfig.config.fixedFont.color;
-                    }
-                    if (runtimeConfig.localSettings.defaultFont == null)
-                    {
-                        runtimeConfig.localSettings.defaultFont = new TextControl.Xml.Font();
-                        runtimeConfig.localSettings.defaultFont.fontName = runtimeConfig.config.defaultFont.fontName;
-                        runtimeConfig.localSettings.defaultFont.fontSize = runtimeConfig.config.defaultFont.fontSize;
-                        runtimeConfig.localSettings.defaultFont.bold = runtimeConfig.config.defaultFont.bold;
-                        runtimeConfig.localSettings.defaultFont.italic = runtimeConfig.config.defaultFont.italic;
-                        runtimeConfig.localSettings.defaultFont.strikeout = runtimeConfig.config.defaultFont.strikeout;
-                        runtimeConfig.localSettings.defaultFont.underline = runtimeConfig.config.defaultFont.underline;
-                        runtimeConfig.localSettings.defaultFont.backgroundColor = runtimeConfig.config.defaultFont.backgroundColor;
-                        runtimeConfig.localSettings.defaultFont.color = runtimeConfig.config.defaultFont.color;
-                    }
-
                     // Log output is configured before the first InfoFormat, so the version and
                     // start lines land in the log file.
                     LogUtils.ConfigureLogFile(false);
@@ -142,6 +112,32 @@ namespace TextControl.TPREdit
                     // The sqlini value from the XML file is the default; ProcessCommandLine
                     // replaces it when the command line supplies one.
                     runtimeConfig.sqlini = runtimeConfig.config.sqlini;
+                    // Per-user fonts that are absent are filled field by field from the central
+                    // configuration, so every later reader can rely on both fonts being non-null.
+                    if (runtimeConfig.localSettings.fixedFont == null)
+                    {
+                        runtimeConfig.localSettings.fixedFont = new TextControl.Xml.Font();
+                        runtimeConfig.localSettings.fixedFont.fontName = runtimeConfig.config.fixedFont.fontName;
+                        runtimeConfig.localSettings.fixedFont.fontSize = runtimeConfig.config.fixedFont.fontSize;
+                        runtimeConfig.localSettings.fixedFont.bold = runtimeConfig.config.fixedFont.bold;
+                        runtimeConfig.localSettings.fixedFont.italic = runtimeConfig.config.fixedFont.italic;
+                        runtimeConfig.localSettings.fixedFont.strikeout = runtimeConfig.config.fixedFont.strikeout;
+                        runtimeConfig.localSettings.fixedFont.underline = runtimeConfig.config.fixedFont.underline;
+                        runtimeConfig.localSettings.fixedFont.backgroundColor = runtimeConfig.config.fixedFont.backgroundColor;
+                        runtimeConfig.localSettings.fixedFont.color = runtimeConfig.config.fixedFont.color;
+                    }
+                    if (runtimeConfig.localSettings.defaultFont == null)
+                    {
+                        runtimeConfig.localSettings.defaultFont = new TextControl.Xml.Font();
+                        runtimeConfig.localSettings.defaultFont.fontName = runtimeConfig.config.defaultFont.fontName;
+                        runtimeConfig.localSettings.defaultFont.fontSize = runtimeConfig.config.defaultFont.fontSize;
+                        runtimeConfig.localSettings.defaultFont.bold = runtimeConfig.config.defaultFont.bold;
+                        runtimeConfig.localSettings.defaultFont.italic = runtimeConfig.config.defaultFont.italic;
+                        runtimeConfig.localSettings.defaultFont.strikeout = runtimeConfig.config.defaultFont.strikeout;
+                        runtimeConfig.localSettings.defaultFont.underline = runtimeConfig.config.defaultFont.underline;
+                        runtimeConfig.localSettings.defaultFont.backgroundColor = runtimeConfig.config.defaultFont.backgroundColor;
+                        runtimeConfig.localSettings.defaultFont.color = runtimeConfig.config.defaultFont.color;
+                    }
                 }
                 catch (Exception ex)
                 {
